@@ -1,0 +1,15 @@
+using PeldaTia.Framework.Data.Profiles;
+
+namespace PeldaTia.Framework.Data
+{
+    public class DatabaseBase<T> : DatabaseBlueprint<T> where T : EntityProfileBase
+    {
+        protected override void OnAddAsset(T asset)
+        {
+        }
+
+        protected override void OnRemoveAsset(T asset)
+        {
+        }
+    }
+}

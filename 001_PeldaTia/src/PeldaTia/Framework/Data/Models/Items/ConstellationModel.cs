@@ -1,0 +1,9 @@
+using System;
+
+namespace PeldaTia.Framework.Data.Models.Items
+{
+    [Serializable]
+    public class ConstellationModel
+    {
+    }
+}

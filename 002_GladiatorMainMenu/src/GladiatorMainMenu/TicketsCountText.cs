@@ -1,0 +1,23 @@
+using Game.Framework.Systems;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GladiatorMainMenu
+{
+    [RequireComponent(typeof(Text))]
+    public class TicketsCountText : MonoBehaviour
+    {
+        private Text text;
+        void Awake()
+        {
+            text = GetComponent<Text>();
+            Update();
+        }
+        void Update()
+        {
+            int currentTicketCount = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrentEnergy;
+            int maxTicketCount = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.EnergyMax;
+            text.text = string.Format("{0}/{1}", currentTicketCount, maxTicketCount);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace GladiatorMainMenu
+{
+    public class UiPanelArgs
+    {
+        public List<SpecialRewardType> specialRewardTypes;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ManagableGloryAdapter : MonoBehaviour
+{
+    public int CurrentGlory
+    {
+        get { return GameData.GetGameData().CurrentArenaGlory; }
+        set
+        {
+            GameData.GetGameData().CurrentArenaGlory = value;
+            GameData.GetGameData().Save();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SerialTest : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+
+    void OnDestroy()
+    {
+        GameData.Unload();
+    }
+	
+    void Save()
+    {
+        GameData.GetGameData().Save();
+    }
+}
