@@ -1,0 +1,48 @@
+// Stand-in for the Unity engine (UnityEngine): Input. A host or a test presses keys, buttons and touches;
+// "down" and "up" states last one frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+        public int tapCount { get; set; }
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static int pressFrame = -1;
+        public static Vector3 mousePosition { get; set; }
+        public static Touch[] touches { get; set; } = new Touch[0];
+        public static int touchCount { get { return touches.Length; } }
+        public static bool multiTouchEnabled { get; set; } = true;
+
+        // Presses a key (or a mouse button as KeyCode.Mouse0..2) for the next frame; release lifts it.
+        public static void Press(KeyCode key) { Sync(); held.Add(key); down.Add(key); }
+        public static void Release(KeyCode key) { Sync(); held.Remove(key); up.Add(key); }
+        static void Sync()
+        {
+            if (pressFrame == Time.frameCount) return;
+            pressFrame = Time.frameCount;
+            down.Clear(); up.Clear();
+        }
+        static bool Current(HashSet<KeyCode> set, KeyCode key) { return (pressFrame == Time.frameCount || pressFrame == Time.frameCount - 1) && set.Contains(key); }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); touches = new Touch[0]; mousePosition = Vector3.zero; pressFrame = -1; }
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return Current(down, key); }
+        public static bool GetKeyUp(KeyCode key) { return Current(up, key); }
+        public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return Current(down, KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return Current(up, KeyCode.Mouse0 + button); }
+        public static Touch GetTouch(int index) { return touches[index]; }
+    }
+}

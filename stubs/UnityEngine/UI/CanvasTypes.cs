@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine (UnityEngine): CanvasGroup, written for this project's scripts.
+namespace UnityEngine
+{
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool ignoreParentGroups { get; set; }
+        public bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return blocksRaycasts; }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for the Unity engine (UnityEngine.UI): Dropdown, written for this project's scripts.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+            public OptionData(Sprite image) { this.image = image; }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+            public string text { get; set; }
+            public Sprite image { get; set; }
+        }
+
+        [Serializable]
+        public class OptionDataList
+        {
+            public List<OptionData> options { get; set; } = new List<OptionData>();
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int> { }
+
+        List<OptionData> m_Options = new List<OptionData>();
+        int m_Value;
+
+        public RectTransform template { get; set; }
+        public Text captionText { get; set; }
+        public Image captionImage { get; set; }
+        public Text itemText { get; set; }
+        public Image itemImage { get; set; }
+        public float alphaFadeSpeed { get; set; } = 0.15f;
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
+
+        public int value { get { return m_Value; } set { Set(value, true); } }
+        public void SetValueWithoutNotify(int input) { Set(input, false); }
+
+        void Set(int input, bool sendCallback)
+        {
+            if (input == m_Value || m_Options.Count == 0) return;
+            m_Value = Math.Clamp(input, 0, m_Options.Count - 1);
+            RefreshShownValue();
+            if (sendCallback) onValueChanged.Invoke(m_Value);
+        }
+
+        public void RefreshShownValue()
+        {
+            OptionData data = m_Options.Count > 0 ? m_Options[Math.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
+            if (captionText != null) captionText.text = data?.text ?? string.Empty;
+            if (captionImage != null) { captionImage.sprite = data?.image; captionImage.enabled = captionImage.sprite != null; }
+        }
+
+        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<string> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
+        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+
+        public bool IsExpanded { get { return false; } }
+        public void Show() { }
+        public void Hide() { }
+        public virtual void OnPointerClick(PointerEventData eventData) { }
+        public virtual void OnSubmit(BaseEventData eventData) { }
+        public virtual void OnCancel(BaseEventData eventData) { }
+
+        protected override void Start() { base.Start(); RefreshShownValue(); }
+    }
+}
