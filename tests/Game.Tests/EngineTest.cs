@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,18 @@ namespace Game.Tests
         {
             Engine.Reset();
             Application.persistentDataPath = DataPath;
+            ResetPlayerData();
+        }
+
+        // A fresh start of the program for the data layer's static state.
+        protected static void ResetPlayerData()
+        {
+            var pdm = typeof(Game.Framework.Systems.PlayerDataManager);
+            foreach (var name in new[] { "currentAccountModel", "currentUser", "GetServerTime", "availableTournament", "availableArenaModel", "allAvailableTournaments", "enemyTournamentUserProfiles", "IsDataLoaded" })
+            {
+                var f = pdm.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                f.SetValue(null, f.FieldType == typeof(bool) ? false : f.FieldType.IsGenericType && f.FieldType.Name.StartsWith("List") || f.FieldType.Name.StartsWith("Available") ? Activator.CreateInstance(f.FieldType) : null);
+            }
         }
 
         public virtual void Dispose()
@@ -27,6 +40,17 @@ namespace Game.Tests
         protected static T Make<T>(string name = null) where T : Component
         {
             return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+        }
+
+        // Sets a serialized field as the inspector does, private ones of base classes included.
+        protected static void Set(object target, string field, object value)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

@@ -52,12 +52,7 @@ namespace DZ_RPG_Engine
         private float _rotY;
         private float _rotZ;
 
-        /// <summary>
-        /// Subclasses such as ClothArmor set _carringTypes; GetPosibleCarrings reads
-        /// _avalibleCarringTypes instead.
-        /// </summary>
         protected CarringType[] _carringTypes = new CarringType[0];
-        private CarringType[] _avalibleCarringTypes = new CarringType[0];
 
         private float _size = 1f;
         private float _mass = 1f;
@@ -87,7 +82,7 @@ namespace DZ_RPG_Engine
 
         public CarringType[] CarringTypes => _carringTypes;
 
-        public CarringType[] AvalibleCarringTypes => _avalibleCarringTypes;
+        public CarringType[] AvalibleCarringTypes => _carringTypes;
 
         public RPGGameObject CarredBy
         {

@@ -30,6 +30,9 @@ namespace PeldaTia
     {
         Self,
         AllEnemy,
+        Me = Self,
+        User = Self,
+        Enemy = AllEnemy,
 
         None = 1000
     }
@@ -91,6 +94,7 @@ namespace PeldaTia
     public enum StatType
     {
         Strength, Health, Defense, Endurance,
+        Defence = Defense,
 
         None = 1000
     }

@@ -36,6 +36,7 @@ namespace UnityEngine
                 clone = CloneTree(go, pairs);
                 foreach (var pair in pairs.ToList())
                     if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, pairs);
+                clone.transform.parentT = null; // the copied link still names the original's parent, which does not list the clone
                 clone.name = go.name + "(Clone)";
                 var t = clone.transform;
                 if (parent == null || worldPositionStays) { t.position = go.transform.position; t.rotation = go.transform.rotation; }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: the player loop. A host or a test steps it frame by frame; it sends the
 // components' messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy),
-// runs coroutines and invokes, and destroys objects at the end of the frame.
+// runs coroutines and invokes, sends OnMouseDown/OnMouseUp, and destroys objects at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         static int suspended;
         static float fixedAccumulator;
+        static GameObject mouseTarget;
 
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested { get; internal set; }
@@ -32,7 +33,7 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             foreach (var so in assets.ToArray()) DestroyNow(so);
             objects.Clear(); assets.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-            Exceptions.Clear(); suspended = 0; fixedAccumulator = 0f; QuitRequested = false;
+            Exceptions.Clear(); suspended = 0; fixedAccumulator = 0f; QuitRequested = false; mouseTarget = null;
             Time.ResetClock();
             Input.Reset();
             SceneManager.Reset();
@@ -52,10 +53,9 @@ namespace UnityEngine
         internal static int Suspend() { suspended++; return serial; }
         internal static void Resume(int mark)
         {
-            var created = objects.Where(o => o.serial >= mark).ToList();
             if (--suspended > 0) return;
-            foreach (var go in created)
-                if (!go.destroyed && go.activeInHierarchy)
+            foreach (var go in objects.ToList())
+                if (!go.destroyed && go.activeInHierarchy && go.components.Any(c => c is MonoBehaviour b && !b.awoken))
                     foreach (var b in go.components.OfType<MonoBehaviour>().ToArray()) if (!b.destroyed) Wake(b);
         }
         public static void Build(Action build) { Build<object>(() => { build(); return null; }); }
@@ -89,6 +89,7 @@ namespace UnityEngine
                 Time.inFixedStep = false;
                 RunCoroutines(y => y is WaitForFixedUpdate);
             }
+            SendMouseEvents();
             foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled) CallMessage(b, "Update", null);
             RunInvokes();
             RunCoroutines(y => !(y is WaitForEndOfFrame) && !(y is WaitForFixedUpdate));
@@ -97,6 +98,22 @@ namespace UnityEngine
             RunCoroutines(y => y is WaitForEndOfFrame);
             foreach (var pair in pendingDestroy.ToArray())
                 if (pair.Value <= Time.time) { pendingDestroy.Remove(pair); DestroyNow(pair.Key); }
+        }
+
+        // A left press over a collider that the main camera sees sends it OnMouseDown; the release, OnMouseUp.
+        static void SendMouseEvents()
+        {
+            var cam = Camera.main;
+            if (Input.GetMouseButtonDown(0) && cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
+            {
+                mouseTarget = hit.collider.gameObject;
+                mouseTarget.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+            }
+            if (Input.GetMouseButtonUp(0) && mouseTarget)
+            {
+                mouseTarget.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
+                mouseTarget = null;
+            }
         }
 
         public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }

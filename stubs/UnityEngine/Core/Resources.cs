@@ -54,6 +54,11 @@ namespace UnityEngine
             var full = Path.Combine(Root, path);
             var dir = Path.GetDirectoryName(full);
             if (!Directory.Exists(dir)) return null;
+            if (type == typeof(TextAsset))
+            {
+                var textFile = Directory.GetFiles(dir, Path.GetFileName(full) + ".*").FirstOrDefault();
+                return textFile != null ? new TextAsset(File.ReadAllText(textFile)) { name = Path.GetFileName(path) } : null;
+            }
             string json = full + ".json";
             if (File.Exists(json))
             {
@@ -172,7 +177,8 @@ namespace UnityEngine
             if (token is JObject obj && !type.IsPrimitive && type != typeof(string) && type.IsDefined(typeof(SerializableAttribute), false)
                 && type.Assembly != typeof(Object).Assembly)
             {
-                var instance = Activator.CreateInstance(type, true);
+                var instance = type.GetConstructor(Members, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 Populate(instance, obj, root);
                 return instance;
             }

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Animator. Nothing is animated; it keeps its parameters, the
-// state that Play/CrossFade name, and that state's normalized time as frames pass.
+// state that Play/CrossFade name, and that state's normalized time as frames pass. States that a host adds
+// carry their tag and StateMachineBehaviours, which hear OnStateExit/OnStateEnter when Play changes state.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,6 +39,7 @@ namespace UnityEngine
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly HashSet<int> triggers = new HashSet<int>();
         readonly Dictionary<HumanBodyBones, Transform> bonesByName = new Dictionary<HumanBodyBones, Transform>();
+        readonly Dictionary<int, KeyValuePair<int, StateMachineBehaviour[]>> states = new Dictionary<int, KeyValuePair<int, StateMachineBehaviour[]>>();
         AnimatorStateInfo state = new AnimatorStateInfo { length = 1f };
 
         public bool applyRootMotion { get; set; }
@@ -81,7 +84,27 @@ namespace UnityEngine
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { state.nameHash = StringToHash(stateName); state.normalizedTime = normalizedTime < 0 ? 0f : normalizedTime; }
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            var old = state;
+            state.nameHash = StringToHash(stateName);
+            state.normalizedTime = normalizedTime < 0 ? 0f : normalizedTime;
+            state.tagHash = states.TryGetValue(state.nameHash, out var s) ? s.Key : 0;
+            if (old.nameHash == state.nameHash) return;
+            Send(old, b => b.OnStateExit(this, old, 0));
+            Send(state, b => b.OnStateEnter(this, state, 0));
+        }
+        // The host's part, as the controller asset: a state's tag and its behaviours.
+        public void AddState(string stateName, string tag, params StateMachineBehaviour[] behaviours)
+        {
+            states[StringToHash(stateName)] = new KeyValuePair<int, StateMachineBehaviour[]>(tag != null ? StringToHash(tag) : 0, behaviours);
+        }
+        void Send(AnimatorStateInfo info, Action<StateMachineBehaviour> message)
+        {
+            if (!states.TryGetValue(info.nameHash, out var s)) return;
+            foreach (var b in s.Value)
+                try { message(b); } catch (Exception e) { Engine.Report(e); }
+        }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
         public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
         public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }

@@ -77,7 +77,7 @@ namespace Game.Framework.Systems
         private static AvailableTournamentModel availableTournament = new AvailableTournamentModel();
         private static AvailableArenaModel availableArenaModel = new AvailableArenaModel();
         private static List<AvailableTournamentModel> allAvailableTournaments = new List<AvailableTournamentModel>();
-        private static List<AccountModel> enemyTournamentUserProfiles = new List<AccountModel>();
+        private static List<TournamentUserProfile> enemyTournamentUserProfiles = new List<TournamentUserProfile>();
 
         private static TournamentUserProfile currentUser;
         private static AccountModel currentAccountModel;
@@ -124,7 +124,7 @@ namespace Game.Framework.Systems
         {
             if (availableArenaModel == null || availableArenaModel.ArenaSettingsProfile == null)
             {
-                return UnityEngine.Object.Instantiate(EntityProfilesDb.GetProfile(TestTournamentId) as ArenaSettingsProfile);
+                return UnityEngine.Object.Instantiate(EntityProfilesDb.GetProfile(TestArenaId) as ArenaSettingsProfile);
             }
 
             return UnityEngine.Object.Instantiate(availableArenaModel.ArenaSettingsProfile);
@@ -267,7 +267,25 @@ namespace Game.Framework.Systems
             }
         }
 
-        public static void SetEnemyTournamentUser(List<AccountModel> accountModels)
+        public static void SetAvailableTournament(AvailableTournamentModel model)
+        {
+            SetAvailableTournament(new PlayFabListTournamentsModel { Tournaments = new List<AvailableTournamentModel> { model } });
+        }
+
+        public static void CheckActualTournament()
+        {
+            if (IsNeedLoadActualTournament())
+            {
+                availableTournament = allAvailableTournaments.Find(tournament => AvailableTournamentTimeLeft(tournament) > 0) ?? availableTournament;
+            }
+        }
+
+        public static void GetCurrentTournamentEnemy(Action<List<TournamentUserProfile>> onLoaded)
+        {
+            onLoaded(new List<TournamentUserProfile>(enemyTournamentUserProfiles));
+        }
+
+        public static void SetEnemyTournamentUser(List<TournamentUserProfile> accountModels)
         {
             if (accountModels != null)
             {
@@ -555,6 +573,11 @@ namespace Game.Framework.Systems
 
         private static void CheckDataInOldSystem()
         {
+        }
+
+        public static string GetStringSave()
+        {
+            return CompressString(JsonUtility.ToJson(GetCurrentTournamentUser()));
         }
 
         public static string GetAccountSave()

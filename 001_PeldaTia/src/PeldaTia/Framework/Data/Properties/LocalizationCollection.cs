@@ -33,6 +33,10 @@ namespace PeldaTia.Framework.Data.Properties
         public void InitComponent()
         {
             localizations = new List<LocalizationProperty>(6);
+            for (int i = 0; i < 6; i++)
+            {
+                localizations.Add(new LocalizationProperty());
+            }
 
             localizations[0].First = Cultures.Ru;
             localizations[0].Second = "Empty Ru text";

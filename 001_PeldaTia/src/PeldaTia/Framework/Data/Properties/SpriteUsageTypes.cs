@@ -16,6 +16,8 @@ namespace PeldaTia.Framework.Data.Properties
         SwordHeader = 7,
         SwordBox = 8,
         SwordOpenBox = 9,
+        Icon = Default,
+        IconFull = LeagueIcon,
         None = 1000
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using PeldaTia.Framework.Data.Interfaces;
 using UnityEngine;
 
 namespace PeldaTia.Framework.Data.Models.Items

@@ -1,5 +1,4 @@
 using System;
-using PeldaTia.Framework.Data.Interfaces;
 using PeldaTia.Framework.Data.Properties;
 using UnityEngine;
 

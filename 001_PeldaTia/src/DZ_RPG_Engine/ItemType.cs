@@ -1,0 +1,7 @@
+namespace DZ_RPG_Engine
+{
+    public enum ItemType
+    {
+        oneHand, twoHand, shield, armor
+    }
+}

@@ -1,0 +1,7 @@
+namespace PeldaTia.Framework.Data.Profiles.Items
+{
+    [System.Serializable]
+    public class TutorialProfile : EntityProfileBase
+    {
+    }
+}

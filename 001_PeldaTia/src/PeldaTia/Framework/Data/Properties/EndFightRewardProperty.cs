@@ -1,0 +1,9 @@
+using System;
+
+namespace PeldaTia.Framework.Data.Properties
+{
+    [Serializable]
+    public class EndFightRewardProperty
+    {
+    }
+}
