@@ -50,7 +50,7 @@ public class GameDataCloudSaverAdapter : ICloudSaverAdapter
             { "ArenaGloryLeaderboard", gameData.CurrentArenaGlory }
         };
         if (PlayerDataManager.IsDataLoaded) {
-            stats.Add("TournamentLeaderboard", PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CountPoint);
+            stats.Add("TournamentLeaderboard", PlayerDataManager.GetCurrentTournamentUser().CountPoint);
         }
         return stats;
     }

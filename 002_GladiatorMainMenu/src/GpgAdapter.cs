@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public enum ConnectingState { NotConnected, Connecting, Connected };
+public enum ConnectingState { NotConnected, Connecting, Connected, disconnected = NotConnected, connecting = Connecting, connected = Connected };
 
 public class GpgAdapter : MonoBehaviour
 {

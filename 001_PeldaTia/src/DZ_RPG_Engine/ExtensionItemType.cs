@@ -2,7 +2,7 @@ namespace DZ_RPG_Engine
 {
     public static class ExtensionItemType
     {
-        public static ItemType ConvertToItemType(RPGGameObject rpgGameObject)
+        public static ItemType ConvertToItemType(this RPGGameObject rpgGameObject)
         {
             if (rpgGameObject is Weapon weapon)
             {

@@ -1,3 +1,4 @@
+using PeldaTia;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

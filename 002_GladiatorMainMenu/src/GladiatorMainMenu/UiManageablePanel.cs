@@ -1,3 +1,4 @@
+using PeldaTia;
 using UnityEngine;
 
 namespace GladiatorMainMenu

@@ -65,7 +65,7 @@ namespace LoadTimeTracker
             }
         }
 
-        private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        private void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode)
         {
             _accurateLoadingTime = (float)(DateTime.Now - _accurateStartLoadingTime).TotalSeconds;
             FixAccurateLoadTime(_accurateLoadingTime);

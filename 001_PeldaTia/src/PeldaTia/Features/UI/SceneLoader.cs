@@ -142,11 +142,11 @@ namespace PeldaTia.Features.UI
             SceneManager.sceneUnloaded += OnSceneUnloaded;
         }
 
-        private void OnSceneUnloaded(Scene arg0)
+        private void OnSceneUnloaded(UnityEngine.SceneManagement.Scene arg0)
         {
         }
 
-        private void OnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+        private void OnSceneLoaded(UnityEngine.SceneManagement.Scene arg0, LoadSceneMode arg1)
         {
             SceneManager.SetActiveScene(arg0);
         }

@@ -1,0 +1,8 @@
+public enum CloudSaveType
+{
+    DontCloudSave,
+    AppleGameCenter,
+    AndroidDeviceId,
+    GooglePlayGames,
+    TestEditorId
+}

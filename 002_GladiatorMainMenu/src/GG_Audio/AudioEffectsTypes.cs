@@ -1,0 +1,10 @@
+namespace GG_Audio
+{
+    public enum AudioEffectsTypes
+    {
+        goldChanged,
+        breakChain,
+        equipArmor,
+        equipWeapon
+    }
+}

@@ -1,0 +1,7 @@
+public enum GdprState
+{
+    NotChecked = 0,
+    NotEuCountry,
+    Accepted,
+    Rejected
+}

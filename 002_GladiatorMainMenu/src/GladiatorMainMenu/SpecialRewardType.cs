@@ -1,0 +1,11 @@
+namespace GladiatorMainMenu
+{
+    public enum SpecialRewardType
+    {
+        StarterPackLow,
+        StarterPackMedium,
+        ChampionOfNeapol,
+        ChampionOfRome,
+        GreatGladiatorOfEmperor
+    }
+}

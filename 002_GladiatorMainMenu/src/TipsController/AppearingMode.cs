@@ -1,0 +1,8 @@
+namespace TipsController
+{
+    public enum AppearingMode
+    {
+        atOnce,
+        smoothly
+    }
+}
