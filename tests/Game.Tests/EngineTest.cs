@@ -18,6 +18,25 @@ namespace Game.Tests
             Engine.Reset();
             Application.persistentDataPath = DataPath;
             ResetPlayerData();
+            ResetGame();
+        }
+
+        // What a new start of the program has: no singletons, no subscribers, no cached saves.
+        protected static void ResetGame()
+        {
+            const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (var type in typeof(GameData).Assembly.GetTypes())
+                foreach (var f in type.GetFields(all))
+                    if (!f.IsInitOnly && !f.IsLiteral && (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) && !type.ContainsGenericParameters)
+                        f.SetValue(null, null);
+            typeof(GameData).GetField("_instance", all).SetValue(null, null);
+            typeof(SceneSwitcher).GetField("_sceneToSwitchTo", all).SetValue(null, global::Scene.BattleAlfa);
+            typeof(CurrentGoldShower).GetField("_currentGold", all).SetValue(null, -1);
+            typeof(GladiatorMainMenu.MainMenuManager).GetField("_windowPrefubsStack", all).SetValue(null, new System.Collections.Generic.Stack<RectTransform>());
+            var fresh = Activator.CreateInstance(typeof(CloudSaver), true);
+            foreach (var f in typeof(CloudSaver).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                f.SetValue(CloudSaver.Instance, f.GetValue(fresh));
+            typeof(CloudSaver).GetProperty("PlayFabId").SetValue(null, null);
         }
 
         // A fresh start of the program for the data layer's static state.

@@ -50,6 +50,20 @@ namespace UnityEngine
             finally { Resume(mark); }
             return result;
         }
+        // Makes an asset of what build creates, as a prefab in the project: not in any scene, never updated;
+        // Instantiate makes the live copies.
+        public static T Prefab<T>(Func<T> build) where T : Object
+        {
+            suspended++;
+            int mark = serial;
+            try { return build(); }
+            finally
+            {
+                suspended--;
+                objects.RemoveAll(o => o.serial >= mark);
+            }
+        }
+
         internal static int Suspend() { suspended++; return serial; }
         internal static void Resume(int mark)
         {

@@ -1,0 +1,283 @@
+using System;
+using System.IO;
+using System.Linq;
+using Game.Framework.Systems;
+using GladiatorMainMenu;
+using LoadTimeTracker;
+using PlayFab;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BootTests : EngineTest
+    {
+        static void Click(string path) { GameObject.Find(path).GetComponent<Button>().onClick.Invoke(); }
+
+        static void StartGame()
+        {
+            Host.Scenes.Register();
+            SceneManager.LoadScene(0);
+            Engine.Step();
+        }
+
+        static void ReturningPlayer()
+        {
+            GameData.GetGameData().TutorialProgress = 1;
+            GameData.GetGameData().Save();
+            GameData.Unload();
+        }
+
+        [Fact]
+        public void LoaderWaitsForCloudAndGdprThenOpensTheMainMenu()
+        {
+            ReturningPlayer();
+            StartGame();
+            Engine.Seconds(3);
+            Assert.Equal("BattleAlfa", SceneManager.GetActiveScene().name);
+            Assert.True(GameObject.Find("CloudSaver").GetComponent<CloudSaverInitializer>().FinishedLoading);
+            Assert.True(GameObject.Find("LoaderCanvas/Gdpr/GdprPanel").activeSelf);
+
+            Click("LoaderCanvas/Gdpr/GdprPanel/Accept");
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 300));
+            Assert.Equal((int)GdprState.Accepted, PlayerPrefs.GetInt("GdprState"));
+            Assert.NotNull(MainMenuManager.Inst.ActiveWindow);
+
+            SceneSwitcher.SwitchScene(Scene.MainMenu);
+            Engine.Frames(2);
+            Assert.Equal("BattleAlfa", SceneManager.GetActiveScene().name);
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 300));
+        }
+
+        [Fact]
+        public void NewPlayerGoesToTheTutorialArena()
+        {
+            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+            SceneManager.Register((int)Scene.TutorialArena, "TutorialArena", () => new GameObject("arena"));
+            StartGame();
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "TutorialArena", 600));
+        }
+
+        [Fact]
+        public void GdprWithdrawRejectsAndReloads()
+        {
+            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+            var withdraw = Make<GdprWithdraw>();
+            withdraw.HideIfNotGdpr = new GameObject[0];
+            Host.Scenes.Register();
+            withdraw.Withdraw();
+            Assert.Equal((int)GdprState.Rejected, PlayerPrefs.GetInt("GdprState"));
+            Engine.Step();
+            Assert.Equal("BattleAlfa", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void WindowStackBackButtonsAndExitConfirmation()
+        {
+            Host.Scenes.Register();
+            SceneManager.LoadScene((int)Scene.MainMenu);
+            Engine.Frames(2);
+            var manager = MainMenuManager.Inst;
+            Assert.Equal("MainWindow(Clone)", manager.ActiveWindow.name);
+            Assert.True(GameObject.Find("MainMenuCanvas/Header/SettingsButton").activeSelf);
+
+            Click("MainMenuCanvas/Windows/MainWindow(Clone)/LeaderboardButton");
+            Engine.Frames(2);
+            Assert.Equal("Leaderboard(Clone)", manager.ActiveWindow.name);
+            Assert.Equal("Leaderboard", GameObject.Find("MainMenuCanvas/Header/Title").GetComponent<Text>().text);
+            Assert.True(GameObject.Find("MainMenuCanvas/Header/MenuButton").activeSelf);
+            Assert.Null(GameObject.Find("MainMenuCanvas/Header/SettingsButton"));
+
+            Click("MainMenuCanvas/Header/MenuButton");
+            Engine.Frames(2);
+            Assert.Equal("MainWindow(Clone)", manager.ActiveWindow.name);
+
+            Input.Press(KeyCode.Escape);
+            Engine.Step();
+            Assert.Equal(XLocalization.Get("confirmExitTitle"), GameObject.Find("MessagesManager(Clone)/Dialog/Title").GetComponent<Text>().text);
+            Click("MessagesManager(Clone)/Dialog/Cancel");
+            Assert.False(Engine.QuitRequested);
+            Input.Press(KeyCode.Escape);
+            Engine.Step();
+            Click("MessagesManager(Clone)/Dialog/Ok");
+            Assert.True(Engine.QuitRequested);
+        }
+
+        [Fact]
+        public void LocalSaveStarterPackAndDatedGold()
+        {
+            var data = GameData.GetGameData();
+            Assert.Single(data.GetPurchasedItems());
+            data.CurrentGold = 40;
+            data.Save();
+            GameData.Unload();
+            Assert.Equal(40, GameData.GetGameData().CurrentGold);
+
+            GameData.GetGameData().AddComplitedNonConsameblePurchase("com.lornemex.gg.start.pack.low");
+            Assert.Equal(3540, GameData.GetGameData().CurrentGold);
+            Assert.Equal(15, GameData.GetGameData().RewardsByDates.Count);
+            Assert.NotNull(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
+
+            GameData.GetGameData().RewardsByDates[0] = new GameData.GoldRewardByDate(500, DateTime.Now.AddDays(-1), "x");
+            Make<InAppsGoldChecker>();
+            Engine.Step();
+            Assert.Equal(4040, GameData.GetGameData().CurrentGold);
+            Assert.Equal("500", GameObject.Find("MessagesManager(Clone)/Reward/Text").GetComponent<Text>().text);
+
+            GameData.Clear();
+            Assert.Equal(0, GameData.GetGameData().CurrentGold);
+            GameData.RemoveSaveFile();
+            Assert.Empty(Directory.GetFiles(DataPath, "gladiatorSave*"));
+        }
+
+        [Fact]
+        public void BrokenLocalSaveIsReplacedWithANewGame()
+        {
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "gladiatorSaveFile_ver03.bin"), "not a save");
+            Assert.Equal(0, GameData.GetGameData().CurrentGold);
+            Assert.True(GameObject.Find("MessagesManager(Clone)/Dialog").activeSelf);
+        }
+
+        static void Connect()
+        {
+            PlayFabStandIn.SetTitleData("ActiveTournament", "{\"startDateTime\":\"" + DateTime.UtcNow.AddHours(-1).ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",\"durationHours\":24,\"tournamentIndex\":1,\"leaderBoardIndex\":1,\"tournamentId\":8}");
+            var saver = Make<CloudSaverInitializer>();
+            Make<CloudSaverUpdater>();
+            saver.StartSaverInitializer(CloudSaveType.AndroidDeviceId);
+            Assert.True(Engine.RunUntil(() => saver.FinishedLoading, 300));
+        }
+
+        [Fact]
+        public void CloudSaveLoadsOnTheNextRun()
+        {
+            PlayFabStandIn.FilePath = Path.Combine(DataPath, "..", Path.GetFileName(DataPath) + "-server.json");
+            try
+            {
+                Connect();
+                Assert.True(CloudSaver.Instance.IsConnectedToPlayfab);
+                Engine.Seconds(CloudSaver.SaveTimeout);
+                GameData.GetGameData().CurrentGold = 777;
+                GameData.GetGameData().CurrentArenaGlory = 12;
+                GameData.GetGameData().Save();
+                Engine.Seconds(2);
+
+                Engine.Reset();
+                Application.persistentDataPath = DataPath + "-second-device";
+                ResetPlayerData();
+                ResetGame();
+                Connect();
+                Assert.Equal(777, GameData.GetGameData().CurrentGold);
+                Assert.Equal(12, GameData.GetGameData().CurrentArenaGlory);
+            }
+            finally
+            {
+                PlayFabStandIn.FilePath = null;
+            }
+        }
+
+        [Fact]
+        public void OfflineStartFinishesLoadingWithoutCloud()
+        {
+            PlayFabStandIn.Reachable = false;
+            Connect();
+            Assert.False(CloudSaver.Instance.IsConnectedToPlayfab);
+        }
+
+        [Fact]
+        public void ServerClockTimersAndRivals()
+        {
+            PlayFabStandIn.SetTitleData("ActiveTournament", "{\"startDateTime\":\"" + DateTime.UtcNow.AddHours(-1).ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",\"durationHours\":24,\"tournamentIndex\":1,\"leaderBoardIndex\":1,\"tournamentId\":8}");
+            var login = new GameObject("PlayFabLogin").AddComponent<PlayFabLogin>();
+            login.CurrentCloudSaverInitializer = Make<CloudSaverInitializer>();
+            Assert.True(Engine.RunUntil(() => PlayerDataManager.IsDataLoaded, 300));
+            Assert.InRange((PlayerDataManager.ServerTime - DateTime.UtcNow).TotalMinutes, -1, 1);
+            Assert.True(PlayerDataManager.IsTournamentAvailable());
+            PlayerDataManager.RemoveTournamentEnergyUser(0);
+            PlayerDataManager.GetCurrentAccount().SetAmountCurrency(PeldaTia.Currency.BattlePass, 3);
+            PlayerDataManager.GetCurrentAccount().LastUpdateEnergy = DateTime.UtcNow.AddMinutes(-65);
+            Engine.Seconds(1.5f);
+            Assert.Equal(5, PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass));
+        }
+
+        [Fact]
+        public void LeaderboardListsPlayersAndRenames()
+        {
+            Connect();
+            Host.Scenes.Register();
+            SceneManager.LoadScene((int)Scene.MainMenu);
+            Engine.Frames(2);
+            Click("MainMenuCanvas/Windows/MainWindow(Clone)/LeaderboardButton");
+            Assert.True(Engine.RunUntil(() => GameObject.Find("MainMenuCanvas/Windows/Leaderboard(Clone)/List/Entry(Clone)") != null, 300));
+
+            Click("MainMenuCanvas/Windows/Leaderboard(Clone)/Rename1");
+            var window = "MainMenuCanvas/Windows/Leaderboard(Clone)/RenamePanel/";
+            GameObject.Find(window + "Input").GetComponent<InputField>().text = "x";
+            Click(window + "Confirm");
+            Engine.Frames(3);
+            Assert.Equal(Color.red, GameObject.Find(window + "Error").GetComponent<Text>().color);
+            GameObject.Find(window + "Input").GetComponent<InputField>().text = "Spartacus";
+            Click(window + "Confirm");
+            Engine.Frames(5);
+            Assert.Equal("Spartacus", CloudSaver.DisplayName);
+        }
+
+        [Fact]
+        public void MessagesDialogsAndReward()
+        {
+            bool? answer = null;
+            bool ok = false;
+            MessagesManager.ShowMessage("hello");
+            Assert.Equal("hello", GameObject.Find("MessagesManager(Clone)/PrimarySpot/Message/Content").GetComponent<Text>().text);
+            MessagesManager.HideMessage(0.5f);
+            Engine.Seconds(0.6f);
+            Assert.Null(GameObject.Find("MessagesManager(Clone)/PrimarySpot/Message"));
+
+            MessagesManager.ShowDialog("t", "c");
+            Assert.Equal(XLocalization.Get("purchaseOkeyButton"), GameObject.Find("MessagesManager(Clone)/Dialog/Close/Ok/Text").GetComponent<Text>().text);
+            MessagesManager.ShowDialog("t", "c", "ok", () => ok = true);
+            Click("MessagesManager(Clone)/Dialog/Close/Ok");
+            Assert.True(ok);
+            Assert.Null(GameObject.Find("MessagesManager(Clone)/Dialog"));
+            MessagesManager.ShowDialog("t", "c", "yes", "no", a => answer = a);
+            Click("MessagesManager(Clone)/Dialog/Cancel");
+            Assert.False(answer);
+
+            MessagesManager.ShowReward(null, "100", true);
+            Assert.True(CurrentGoldShower.Frozen);
+            Assert.True(GameObject.Find("MessagesManager(Clone)/Reward/AdText").activeSelf);
+        }
+
+        [Fact]
+        public void RemindersAreHandedToTheDeviceOnPause()
+        {
+            NotifyController.SetNotificationStatic(NotificationType.adsInApp, 120);
+            NotifyController.SetNotificationStatic(NotificationType.starterPackInApp, 60);
+            NotifyController.CancelNotificationStatic(NotificationType.starterPackInApp);
+            Assert.Null(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
+            Engine.Step();
+            LocalNotification.Notifications.Clear();
+            Engine.SendApplicationPause(true);
+            var sent = LocalNotification.Notifications.Single();
+            Assert.Equal((int)NotificationType.adsInApp, sent.Id);
+            Assert.Equal(XLocalization.Get("notify@ads@title"), sent.Title);
+        }
+
+        [Fact]
+        public void TipsShowAndLoadTimeIsTracked()
+        {
+            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+            PlayerPrefs.SetFloat("AverageAccurateLoadTime", 12f);
+            ReturningPlayer();
+            StartGame();
+            Engine.Seconds(0.2f);
+            Assert.Contains(GameObject.Find("LoaderCanvas/Tips/TipText").GetComponent<Text>().text, Enumerable.Range(1, 5).Select(i => XLocalization.Get("loadingTip_" + i)));
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 600));
+            Engine.Step();
+            Assert.NotEqual(12f, SceneLoadTimeTracker.Instance.AverageAccurateLoadTime);
+            Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, e => e.Key.StartsWith("loadingScene1Is"));
+        }
+    }
+}
