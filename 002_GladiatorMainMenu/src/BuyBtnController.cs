@@ -51,7 +51,7 @@ public class BuyBtnController : MonoBehaviour
 
 		if (ShopItemDescription.Inst.ShopBtn.ShopItem.TournamentShop == 1)
 		{
-			PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrencyTournament -= ShopItemDescription.Inst.ShopBtn.ShopItem.Price;
+			PlayerDataManager.RemoveCurrency(PeldaTia.Currency.MedalRed, ShopItemDescription.Inst.ShopBtn.ShopItem.Price);
 			PlayerDataManager.SaveProgress();
 		}
 		else

@@ -100,7 +100,7 @@ public class ShopShowObjByStatus : MonoBehaviour
         }
         else
         {
-            if (ShopItemDescription.Inst.ShopBtn.ShopItem.Price > PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrencyTournament)
+            if (ShopItemDescription.Inst.ShopBtn.ShopItem.Price > PlayerDataManager.GetCurrency(PeldaTia.Currency.MedalRed))
             {
                foreach (var newObj in tournamentDif)
                     newObj.SetActive(true);
