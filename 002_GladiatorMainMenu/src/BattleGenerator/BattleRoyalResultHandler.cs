@@ -15,17 +15,17 @@ namespace BattleGenerator
             
             if(result.IsPlayerAlive) points += 2;
 
-            PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrencyTournament += points;
-            int oldPoints = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CountPoint;
+            PlayerDataManager.AddCurrency(PeldaTia.Currency.MedalRed, points);
+            int oldPoints = PlayerDataManager.GetCurrentTournamentUser().CountPoint;
 
-            PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CountPoint += points;
+            PlayerDataManager.GetCurrentTournamentUser().CountPoint += points;
             int newPoints = oldPoints + points;
 
             int prevBonuses = BonusesForPoints(oldPoints);
             int newBonuses = BonusesForPoints(newPoints);
 
             int acessBonuses = newBonuses - prevBonuses;
-            PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CountTakeBonusPack += acessBonuses;
+            PlayerDataManager.GetCurrentTournamentUser().CountTakeBonusPack += acessBonuses;
 
             PlayerDataManager.SaveProgress();
         }

@@ -57,13 +57,13 @@ namespace GladiatorMainMenu
             {
                 MessagesManager.ShowDialog(XLocalization.Get("Tournament@nextturnament@head"), XLocalization.Get("Tournament@nextturnament"), XLocalization.Get("purchaseOkeyButton"), BackButtonOnClick);
             }
-            else if (PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CountTakeBonusPack > 0)
+            else if (PlayerDataManager.GetCurrentTournamentUser().CountTakeBonusPack > 0)
             {
-                if(PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.LastBonusPackProfiles.Count < 3)
+                if(PlayerDataManager.GetCurrentTournamentUser().LastBonusPackProfiles.Count < 3)
                 {
-                    PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.ClearLastBonusPack();
+                    PlayerDataManager.GetCurrentTournamentUser().ClearLastBonusPack();
                     List<TournamentBonusProfile> profiles = PlayerDataManager.GenerateTournamentBonus(3);
-                    PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.SetLastBonusPack(profiles);
+                    PlayerDataManager.GetCurrentTournamentUser().SetLastBonusPack(profiles);
                     PlayerDataManager.SaveProgress();
                 }
                 ShowChooseBonusPanel();
@@ -110,25 +110,25 @@ namespace GladiatorMainMenu
 
         private void UpdateCharacteristics()
         {
-            float baseStrength = PlayerDataManager.GetProfileMainPlayer().CharacterModel.Strength;
-            baseStrength += PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Strength);
+            float baseStrength = PlayerDataManager.GetMainCharacterProfile().CharacterModel.Strength;
+            baseStrength += PlayerDataManager.GetCurrentTournamentUser().GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Strength);
             strengthText.text = ((int)baseStrength).ToString();
 
-            float baseHealth = PlayerDataManager.GetProfileMainPlayer().CharacterModel.Health;
-            baseHealth += PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Health);
+            float baseHealth = PlayerDataManager.GetMainCharacterProfile().CharacterModel.Health;
+            baseHealth += PlayerDataManager.GetCurrentTournamentUser().GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Health);
             healthText.text = ((int)baseHealth).ToString();
 
-            float baseEndurance = PlayerDataManager.GetProfileMainPlayer().CharacterModel.Endurance;
-            baseEndurance += PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Endurance);
+            float baseEndurance = PlayerDataManager.GetMainCharacterProfile().CharacterModel.Endurance;
+            baseEndurance += PlayerDataManager.GetCurrentTournamentUser().GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Endurance);
             enduranceText.text = ((int)baseEndurance).ToString();
 
             float baseDefence = 0;
-            baseDefence += PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Defence);
+            baseDefence += PlayerDataManager.GetCurrentTournamentUser().GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Defence);
             defenceText.text = ((int)baseDefence).ToString();
         }
         private void UpdateBonusDownCountText()
         {
-            int downCount = PointsLeftForBonus(PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CountPoint);
+            int downCount = PointsLeftForBonus(PlayerDataManager.GetCurrentTournamentUser().CountPoint);
             bonusDounCountText.text = XLocalization.Get("Tournament@forkill15").Replace("{[downcount]}", downCount.ToString());
         }
         int PointsLeftForBonus(int currentPoints)
@@ -159,7 +159,7 @@ namespace GladiatorMainMenu
         {
             if (loadingEnemies || disableStartButton)
                 return;
-            if (PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrentEnergy < 1)
+            if (PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass) < 1)
             {
                 ShowMoreTicketsPanel();
                 return;
@@ -185,7 +185,9 @@ namespace GladiatorMainMenu
         {
             List<DZ_RPG_Engine.HumanCharacter> humanCharacters = new List<DZ_RPG_Engine.HumanCharacter>();
 
-            players.Insert(0, PlayerDataManager.GetCurrentTournamentUser());
+            var user = ScriptableObject.CreateInstance<TournamentUserProfile>();
+            user.TournamentUserModel = JsonUtility.FromJson<PeldaTia.Framework.Data.Models.Items.TournamentUserModel>(JsonUtility.ToJson(PlayerDataManager.GetCurrentTournamentUser()));
+            players.Insert(0, user);
 
             for (int i = 0; i < players.Count; i++)
             {

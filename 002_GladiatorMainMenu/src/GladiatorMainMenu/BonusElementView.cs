@@ -166,7 +166,7 @@ namespace GladiatorMainMenu
 			}
 
 			// The stored amount is cast to int, so any fractional part is dropped before display.
-			int amount = (int)PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.GetBonusAmount (profile.TournamentBonusModel.TargetType, profile.TournamentBonusModel.StatType);
+			int amount = (int)PlayerDataManager.GetCurrentTournamentUser().GetBonusAmount (profile.TournamentBonusModel.TargetType, profile.TournamentBonusModel.StatType);
 
 			amountText.text = amount.ToString();
 

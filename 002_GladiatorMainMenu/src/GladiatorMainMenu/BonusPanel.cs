@@ -43,7 +43,7 @@ namespace GladiatorMainMenu
 
 		private List<TournamentBonusProfile> BonusData
 		{
-			get{ return PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.LastBonusPackProfiles; }
+			get{ return PlayerDataManager.GetCurrentTournamentUser().LastBonusPackProfiles; }
 		}
 
 		/// <summary>
@@ -203,7 +203,7 @@ namespace GladiatorMainMenu
 			// decrements CountTakeBonusPack.
 			if (BonusData.Count > 2)
 			{
-				PlayerDataManager.GetCurrentTournamentUser ().TournamentUserModel.CountTakeBonusPack--;
+				PlayerDataManager.GetCurrentTournamentUser ().CountTakeBonusPack--;
 			}
 
 			int dificitGold = 0;
@@ -238,8 +238,8 @@ namespace GladiatorMainMenu
 
 			// The bonus is added before it is removed from the pack, and progress is saved before
 			// the views are rebuilt from the shorter pack.
-			PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.AddTournamentBonus(selected.Profile);
-			PlayerDataManager.GetCurrentTournamentUser ().TournamentUserModel.RemoveBonusFromLastPack (selected.Profile);
+			PlayerDataManager.GetCurrentTournamentUser().AddTournamentBonus(selected.Profile);
+			PlayerDataManager.GetCurrentTournamentUser ().RemoveBonusFromLastPack (selected.Profile);
 			PlayerDataManager.SaveProgress ();
 
 			InitBonusElements ();

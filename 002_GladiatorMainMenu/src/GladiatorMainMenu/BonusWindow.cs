@@ -31,7 +31,7 @@ namespace GladiatorMainMenu
 
 			foreach(var bonus in bonusProfiles)
 			{
-				int amount = (int)PlayerDataManager.GetCurrentTournamentUser ().TournamentUserModel.GetBonusAmount (bonus.TournamentBonusModel.TargetType, bonus.TournamentBonusModel.StatType);
+				int amount = (int)PlayerDataManager.GetCurrentTournamentUser ().GetBonusAmount (bonus.TournamentBonusModel.TargetType, bonus.TournamentBonusModel.StatType);
 
 				// The amount is truncated to int first, so a total such as 0.5 becomes 0 and gets
 				// no card.

@@ -86,17 +86,17 @@ namespace GladiatorMainMenu
         }
         private void UpdateCommandButtonsAvailability()
         {
-            bool enoughFreeSpaceForTicket = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrentEnergy < PlayerDataManager.GetProfileTournament().TournamentSettingsModel.EnergyMax;
+            bool enoughFreeSpaceForTicket = PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass) < PlayerDataManager.MaxBattlePass;
             buyTicketButton.interactable = enoughFreeSpaceForTicket;
         }
         private void UpdateToArenaButton()
         {
-            toArenaButton.interactable = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrentEnergy < PlayerDataManager.GetProfileTournament().TournamentSettingsModel.EnergyMax;
-            toArenaSupportButton.interactable = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrentEnergy < PlayerDataManager.GetProfileTournament().TournamentSettingsModel.EnergyMax;
+            toArenaButton.interactable = PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass) < PlayerDataManager.MaxBattlePass;
+            toArenaSupportButton.interactable = PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass) < PlayerDataManager.MaxBattlePass;
         }
         private void UpdateHideOnFullEnergyObjects()
         {
-            bool active = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrentEnergy < PlayerDataManager.GetProfileTournament().TournamentSettingsModel.EnergyMax;
+            bool active = PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass) < PlayerDataManager.MaxBattlePass;
             foreach (RectTransform rt in hideOnFullEnergy)
                 rt.gameObject.SetActive(active);
         }

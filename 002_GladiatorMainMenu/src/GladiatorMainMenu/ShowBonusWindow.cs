@@ -16,7 +16,7 @@ namespace GladiatorMainMenu
 
         void Show()
         {
-            if (PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.BonusProfiles.Count > 0)
+            if (PlayerDataManager.GetCurrentTournamentUser().BonusProfiles.Count > 0)
                 MainMenuManager.Inst.ShowWindow(_windowPrefub);
             else
                 MessagesManager.ShowDialog(" ", XLocalization.Get("Tournament@nocards"));

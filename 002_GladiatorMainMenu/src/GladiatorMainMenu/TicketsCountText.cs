@@ -15,8 +15,8 @@ namespace GladiatorMainMenu
         }
         void Update()
         {
-            int currentTicketCount = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrentEnergy;
-            int maxTicketCount = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.EnergyMax;
+            int currentTicketCount = PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass);
+            int maxTicketCount = PlayerDataManager.MaxBattlePass;
             text.text = string.Format("{0}/{1}", currentTicketCount, maxTicketCount);
         }
     }

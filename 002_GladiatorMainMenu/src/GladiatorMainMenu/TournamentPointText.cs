@@ -15,7 +15,7 @@ namespace GladiatorMainMenu
         void Update()
         {
             if(PlayerDataManager.IsDataLoaded)
-                text.text = PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrencyTournament.ToString();
+                text.text = PlayerDataManager.GetCurrency(PeldaTia.Currency.MedalRed).ToString();
             else
                 text.text = "0";
         }
