@@ -1,0 +1,9 @@
+namespace BattleGenerator
+{
+    public enum BattleStartParamsType
+    {
+        DeathMatch,
+        BattleRoyal,
+        CommandMatch
+    }
+}
