@@ -5,6 +5,7 @@
  * and saves both the tournament progress and the game data.
  */
 using Game.Framework.Systems;
+using PeldaTia;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,7 +39,7 @@ public class BuyTournamentCurrency : MonoBehaviour
 							if (!accept)
 								return;
 
-							PlayerDataManager.GetCurrentTournamentUser().TournamentUserModel.CurrencyTournament += countTournamentCurrency;
+							PlayerDataManager.AddCurrency(Currency.MedalRed, countTournamentCurrency);
 							GameData.GetGameData().CurrentGold -= priceGold;
 							PlayerDataManager.SaveProgress();
 							GameData.GetGameData().Save();

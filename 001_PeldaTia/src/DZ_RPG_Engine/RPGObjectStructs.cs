@@ -212,6 +212,7 @@ namespace DZ_RPG_Engine
 		public float ArmorPower => _armorPower;
 	}
 
+	[Serializable]
 	public class InfoAboutObject
 	{
 		private int _appearance;
@@ -225,11 +226,13 @@ namespace DZ_RPG_Engine
 		private float _confidenseLevel = 1;
 	}
 
+	[Serializable]
 	public class InfoAboutObjectInfo : InfoAboutObject
 	{
 		private InfoAboutObject _info;
 	}
 
+	[Serializable]
 	public class InfoAboutObjectName : InfoAboutObject
 	{
 		private string _name = "unnamed";

@@ -1,0 +1,8 @@
+namespace GGBoosters
+{
+    public enum BoosterButtonType
+    {
+        Arena,
+        Tournament
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using GladiatorMainMenu;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game.Tests
+{
+    // Main-menu tests: a fresh GameData and fresh statics of the menu classes, the message box built as the
+    // menu scene holds it, and UI objects wired as their prefabs are.
+    public abstract class MenuTest : EngineTest
+    {
+        protected MenuTest(params Type[] withStatics)
+        {
+            foreach (var type in new[] { typeof(GameData), typeof(InAppsManager), typeof(MainMenuManager), typeof(InAppsGoldChecker) }.Concat(withStatics))
+            {
+                foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
+                    f.SetValue(null, f.FieldType.IsValueType || typeof(ICollection).IsAssignableFrom(f.FieldType) ? Activator.CreateInstance(f.FieldType) : null);
+            }
+            BuildMessages();
+        }
+
+        protected static MessagesManager BuildMessages()
+        {
+            return Engine.Build(() =>
+            {
+                var messages = Wired<MessagesManager>();
+                var reward = Wired<InAppsCompletePanel>(messages.transform);
+                Set(messages, "_panelShowReward", reward);
+                foreach (var hidden in new[] { "_message", "_dialog", "InAppsCompletePanel" }) messages.transform.Find(hidden).gameObject.SetActive(false);
+                return messages;
+            });
+        }
+
+        protected static Text Dialog(string part)
+        {
+            return (Text)typeof(MessagesManager).GetField(part, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(UnityEngine.Object.FindObjectOfType<MessagesManager>());
+        }
+
+        protected static bool DialogShown()
+        {
+            var messages = UnityEngine.Object.FindObjectOfType<MessagesManager>();
+            return messages.transform.Find("_dialog").gameObject.activeSelf;
+        }
+
+        protected static void Answer(bool ok)
+        {
+            var messages = UnityEngine.Object.FindObjectOfType<MessagesManager>();
+            messages.transform.Find(ok ? "_dialogOKButton" : "_dialogCancelButton").GetComponent<Button>().onClick.Invoke();
+        }
+
+        protected static void PressOk()
+        {
+            UnityEngine.Object.FindObjectOfType<MessagesManager>().transform.Find("okButton").GetComponent<Button>().onClick.Invoke();
+        }
+
+        // A component whose empty serialized UI fields each get a child object of their type.
+        protected static T Wired<T>(Transform parent = null) where T : Component
+        {
+            var c = Make<T>();
+            if (parent != null) c.transform.SetParent(parent);
+            Wire(c, c.transform);
+            return c;
+        }
+
+        protected static void Wire(Component c, Transform under)
+        {
+            for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool ui = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly == typeof(Text).Assembly;
+                    if (!ui || f.GetValue(c) as UnityEngine.Object != null) continue;
+                    var go = f.FieldType == typeof(GameObject) ? new GameObject(f.Name) : new GameObject(f.Name, f.FieldType);
+                    go.transform.SetParent(under);
+                    if (f.FieldType == typeof(Button)) new GameObject("label", typeof(Text)).transform.SetParent(go.transform);
+                    f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)go.GetComponent(f.FieldType));
+                }
+        }
+
+        // An inactive holder: what lies under it stands for prefab assets.
+        protected static Transform Prefabs()
+        {
+            var holder = new GameObject("prefabs");
+            holder.SetActive(false);
+            return holder.transform;
+        }
+    }
+}
