@@ -79,6 +79,39 @@ namespace Game.Tests
                 }
         }
 
+        // The main menu as its scene holds it, showing its default window.
+        protected static MainMenuManager BuildMainMenu()
+        {
+            var menu = Engine.Build(() =>
+            {
+                var m = Make<MainMenuManager>();
+                Set(m, "_defaultWindow", Window(Prefabs(), "MainMenu", PeldaTia.UiManageablePanelType.MainMenu));
+                Wire(m, m.transform);
+                m.transform.Find("_backButton").gameObject.AddComponent<Button>();
+                m.transform.Find("_menuButton").gameObject.AddComponent<Button>();
+                return m;
+            });
+            Engine.Step();
+            return menu;
+        }
+
+        // A window prefab of the main menu.
+        protected static RectTransform Window(Transform prefabs, string name, PeldaTia.UiManageablePanelType type, Type panel = null)
+        {
+            return Engine.Build(() =>
+            {
+                var window = (RectTransform)new GameObject(name, typeof(RectTransform), panel ?? typeof(UiManageablePanel)).transform;
+                Set(window.GetComponent<UiManageablePanel>(), "panelType", type);
+                window.SetParent(prefabs);
+                return window;
+            });
+        }
+
+        protected static PeldaTia.UiManageablePanelType ActiveWindow()
+        {
+            return MainMenuManager.Inst.ActiveWindow.GetComponent<UiManageablePanel>().PanelType;
+        }
+
         // An inactive holder: what lies under it stands for prefab assets.
         protected static Transform Prefabs()
         {

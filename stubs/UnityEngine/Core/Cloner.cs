@@ -123,7 +123,8 @@ namespace UnityEngine
             }
             var type = v.GetType();
             if (type.IsPrimitive || type.IsEnum || depth > 10 || !type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == EngineAssembly) return v;
-            var copy = type.IsValueType ? v : Activator.CreateInstance(type, true);
+            var copy = type.IsValueType ? v : type.GetConstructor(Declared, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             foreach (var f in JsonUtility.SerializedFields(type)) f.SetValue(copy, CopyValue(f.GetValue(v), map, depth + 1));
             return copy;
         }
