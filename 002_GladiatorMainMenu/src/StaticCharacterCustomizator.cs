@@ -2,7 +2,7 @@ using DZ_RPG_Engine;
 using UnityEngine;
 using TPC_Controller.DZInteractiveObject;
 using AdapterRPGtoTPC;
-using RPGMovementController.Controller;
+using ClothArmor = DZ_RPG_Engine.ClothArmor;
 
 public class StaticCharacterCustomizator
 {
@@ -16,7 +16,7 @@ public class StaticCharacterCustomizator
 
         if (_human != null && _human.ObjTransform != null)
         {
-            _human.ObjTransform.GetComponent<HumanAdapter>().HumanRPGObject = GameData.GetGameData().MainCharacter;
+            _human.ObjTransform.GetComponent<HumanAdapter>().HumanRpgObject = GameData.GetGameData().MainCharacter;
         }
         else
         {
@@ -56,18 +56,18 @@ public class StaticCharacterCustomizator
                 if (item as HoldInteraction != null)
                 {
                     var ho = item as HoldInteraction;
-                    var clothPast = RPGGOTransformsManager.GetRPGGO(ho.SubmessiveObject.ObjTransform) as ClothArmor;
+                    var clothPast = RPGGOTransformsManager.GetRPGGO(ho.SubmissiveObject.ObjTransform) as ClothArmor;
                     if (clothPast != null)
                     {
                         if (clothPast.Appearance == cloth.Appearance)
                         {
-                            RPGGOTransformsManager.Add(ho.SubmessiveObject.ObjTransform, cloth);
+                            RPGGOTransformsManager.Add(ho.SubmissiveObject.ObjTransform, cloth);
                             return true;
                         }
                     }
                 }
             }
-            DestroyBlockedClosedObject(TakingTypes.Body);
+            DestroyBlockedClosedObject(TakingTypes.onBody);
             GameData.GetGameData().MainCharacter.ClosedOnHuman.TryCarryObject(CarringType.Body, cloth);
             Reload();
             return true;
@@ -84,25 +84,25 @@ public class StaticCharacterCustomizator
                 if (takeType == interVRL.TakingType)
                 {
                     item.Break();
-                    GameObject.Destroy(item.SubmessiveObject.ObjTransform.gameObject);
+                    GameObject.Destroy(item.SubmissiveObject.ObjTransform.gameObject);
                 }
                 else
                 {
-                    if (takeType == TakingTypes.OneHandTaking)
+                    if (takeType == TakingTypes.inLeftHand)
                     {
-                        if (interVRL.TakingType == TakingTypes.TwoHandTaking || interVRL.TakingType == TakingTypes.OneOrTwoHandTaking)
+                        if (interVRL.TakingType == TakingTypes.inRightHand || interVRL.TakingType == TakingTypes.inBothHands)
                         {
                             item.Break();
-                            GameObject.Destroy(item.SubmessiveObject.ObjTransform.gameObject);
+                            GameObject.Destroy(item.SubmissiveObject.ObjTransform.gameObject);
                             continue;
                         }
                     }
-                    if (interVRL.TakingType == TakingTypes.OneHandTaking)
+                    if (interVRL.TakingType == TakingTypes.inLeftHand)
                     {
-                        if (takeType == TakingTypes.TwoHandTaking || takeType == TakingTypes.OneOrTwoHandTaking)
+                        if (takeType == TakingTypes.inRightHand || takeType == TakingTypes.inBothHands)
                         {
                             item.Break();
-                            GameObject.Destroy(item.SubmessiveObject.ObjTransform.gameObject);
+                            GameObject.Destroy(item.SubmissiveObject.ObjTransform.gameObject);
                             continue;
                         }
                     }
@@ -152,7 +152,7 @@ public class StaticCharacterCustomizator
         GameData.Unload();
         if(_human!=null && _human.ObjTransform != null && _human.ObjTransform.GetComponent<HumanAdapter>() != null)
         {
-            _human.ObjTransform.GetComponent<HumanAdapter>().HumanRPGObject = GameData.GetGameData().MainCharacter;
+            _human.ObjTransform.GetComponent<HumanAdapter>().HumanRpgObject = GameData.GetGameData().MainCharacter;
         }
     }
 
@@ -252,14 +252,14 @@ public class StaticCharacterCustomizator
         }
         else
         {
-            TakingTypes takingType = TakingTypes.TwoHandTaking;
+            TakingTypes takingType = TakingTypes.inRightHand;
             switch (weapon.Weapon_Type)
             {
                 case WeaponType.BothHand:
-                    takingType = TakingTypes.OneOrTwoHandTaking;
+                    takingType = TakingTypes.inBothHands;
                     break;
                 case WeaponType.Shield:
-                    takingType = TakingTypes.OneHandTaking;
+                    takingType = TakingTypes.inLeftHand;
                     break;
                 default:
                     break;

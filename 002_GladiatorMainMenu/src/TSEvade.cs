@@ -28,12 +28,12 @@ public class TSEvade : TutorialStep
         foreach (var intObj in InteractiveObject.GetAll())
         {
             Human hum = intObj as Human;
-            if (hum != null && !hum.ObjTransform.GetComponent<HumanAdapter>().HumanRPGObject.ControlledByPlayer)
+            if (hum != null && !hum.ObjTransform.GetComponent<HumanAdapter>().HumanRpgObject.ControlledByPlayer)
             {
                 _enemy = hum;
-                _enemyCharacter = hum.ObjTransform.GetComponent<HumanAdapter>().HumanRPGObject;
+                _enemyCharacter = hum.ObjTransform.GetComponent<HumanAdapter>().HumanRpgObject;
             }
-            if (hum != null && hum.ObjTransform.GetComponent<HumanAdapter>().HumanRPGObject.ControlledByPlayer)
+            if (hum != null && hum.ObjTransform.GetComponent<HumanAdapter>().HumanRpgObject.ControlledByPlayer)
             {
                 _player = hum;
             }

@@ -1,6 +1,7 @@
 // Stand-in for RootMotion Final IK (RootMotion.FinalIK): the interaction system and its objects and targets.
 // It records which effector interacts with which object and pins that effector's weights to 1 while it does;
-// no pose is computed. Effectors are any enum or int, keyed by their integer value (see FullBodyBipedIK.cs).
+// no pose is computed, so the reach is instant: the object's messages go out as the interaction starts.
+// Effectors are any enum or int, keyed by their integer value (see FullBodyBipedIK.cs).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,6 +26,8 @@ namespace RootMotion.FinalIK
             if (!interrupt && interactions.TryGetValue(key, out var busy) && busy != null) return false;
             interactions[key] = interactionObject;
             SetWeights(effector, 1f);
+            foreach (var message in interactionObject.messages)
+                if (message.recipient != null) message.recipient.SendMessage(message.function, null, SendMessageOptions.DontRequireReceiver);
             return true;
         }
 
@@ -56,6 +59,15 @@ namespace RootMotion.FinalIK
         // Parent of the InteractionTargets; this transform unless set.
         public Transform targetsRoot;
         public Transform positionOffsetSpace;
+        // Function names sent to their recipients when an interaction with this object starts (set in the asset).
+        public Message[] messages = new Message[0];
+
+        [Serializable]
+        public class Message
+        {
+            public string function;
+            public GameObject recipient;
+        }
 
         void Awake()
         {

@@ -20,6 +20,7 @@ namespace TPC_Controller
             _abilityActiveData = new AbilitysActivatorsData();
             transformTpc = transform;
 
+            rigidbodyTpc = transformTpc.gameObject.AddComponent<Rigidbody>();
             if (type == PeldaTia.UnitType.Human)
             {
                 tpcInteractiveObject = new DZInteractiveObject.Human(this, transformTpc);
@@ -32,7 +33,6 @@ namespace TPC_Controller
 
             animator = transformTpc.GetComponent<Animator>();
             moveAxis = new MoveInterface(animator);
-            rigidbodyTpc = transformTpc.gameObject.AddComponent<Rigidbody>();
             rigidbodyTpc.useGravity = false;
             rigidbodyTpc.mass = 70;
             rigidbodyTpc.constraints = RigidbodyConstraints.FreezeRotation;

@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine): Resources. Assets live under a Resources folder beside the
 // program: a ScriptableObject is a JSON file of its fields; a prefab is a JSON tree of objects
 // ({"name", "active", "tag", "layer", "components": [{"type", fields...}], "children": [...]}), where a
-// reference is {"$ref": "path/from/the/root"} inside the tree or {"$asset": "resource path"} to another
-// asset; art (sprites, textures, sounds, meshes) is a blank placeholder of the asked type.
+// reference is {"$ref": "path/from/the/root"} inside the tree, {"$asset": "resource path"} to another
+// asset, or both for an object inside another prefab; art (sprites, textures, sounds, meshes) is a blank placeholder of the asked type.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -148,6 +148,12 @@ namespace UnityEngine
             if (token.Type == JTokenType.Null) return null;
             if (typeof(Object).IsAssignableFrom(type))
             {
+                if (token is JObject sub && sub["$asset"] != null && sub["$ref"] != null)
+                {
+                    var inAsset = (Load((string)sub["$asset"], typeof(GameObject)) as GameObject)?.transform.Find((string)sub["$ref"]);
+                    if (inAsset == null) return null;
+                    return type == typeof(GameObject) ? inAsset.gameObject : type == typeof(Transform) ? (object)inAsset : inAsset.GetComponent(type);
+                }
                 if (token is JObject o && o["$ref"] != null)
                 {
                     var t = root.Find((string)o["$ref"]) ?? throw new InvalidOperationException("No object at " + o["$ref"]);

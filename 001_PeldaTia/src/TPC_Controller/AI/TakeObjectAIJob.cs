@@ -72,7 +72,7 @@ namespace TPC_Controller.AI
 					Break();
 				}
 			}
-			Interaction[] possibleInteractions = base.aiController.Tpc.GetPossibleInteractions(objectForTake);
+			Interaction[] possibleInteractions = base.aiController.Tpc.GetPossibleInteractions(objectForTake).ToArray();
 			foreach (Interaction interaction in possibleInteractions)
 			{
 				if (interaction is TakeInteraction takeInteraction && takeInteraction.SubmissiveObject == objectForTake && takeInteraction.TakingType == takeType)

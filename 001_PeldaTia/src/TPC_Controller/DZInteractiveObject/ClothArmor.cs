@@ -1,7 +1,5 @@
 using RootMotion.FinalIK;
 using PeldaTia.Framework.Data;
-using PeldaTia.Framework.Game.CharacterAutumn;
-using PeldaTia.Framework.Game.CharacterAutumn.Appearance;
 using PeldaTia.Framework.Data.Profiles;
 using PeldaTia.Framework.Data.Profiles.Items;
 using UnityEngine;

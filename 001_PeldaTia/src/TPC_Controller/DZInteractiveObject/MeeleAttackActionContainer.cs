@@ -1,5 +1,4 @@
 using RootMotion.FinalIK;
-using PeldaTia.Framework.Game.CharacterAutumn.Attack.Strategies;
 using UnityEngine;
 
 namespace TPC_Controller.DZInteractiveObject

@@ -1,0 +1,9 @@
+namespace TPC_Controller
+{
+    /// <summary>
+    /// What the player's controller hands to its input handlers.
+    /// </summary>
+    public class UserControllerData
+    {
+    }
+}
