@@ -26,8 +26,8 @@ namespace RootMotion.FinalIK
             if (!interrupt && interactions.TryGetValue(key, out var busy) && busy != null) return false;
             interactions[key] = interactionObject;
             SetWeights(effector, 1f);
-            foreach (var message in interactionObject.messages)
-                if (message.recipient != null) message.recipient.SendMessage(message.function, null, SendMessageOptions.DontRequireReceiver);
+            for (int i = 0; i < interactionObject.messageFunctions.Length; i++)
+                interactionObject.messageRecipients[i].SendMessage(interactionObject.messageFunctions[i], null, SendMessageOptions.DontRequireReceiver);
             return true;
         }
 
@@ -59,15 +59,10 @@ namespace RootMotion.FinalIK
         // Parent of the InteractionTargets; this transform unless set.
         public Transform targetsRoot;
         public Transform positionOffsetSpace;
-        // Function names sent to their recipients when an interaction with this object starts (set in the asset).
-        public Message[] messages = new Message[0];
-
-        [Serializable]
-        public class Message
-        {
-            public string function;
-            public GameObject recipient;
-        }
+        // Messages (function names, each to the recipient at the same index) sent when an interaction with this
+        // object starts; set in the asset.
+        public string[] messageFunctions = new string[0];
+        public GameObject[] messageRecipients = new GameObject[0];
 
         void Awake()
         {

@@ -64,5 +64,157 @@ namespace Game.Tests
             Assert.NotNull(human.ObjTransform.GetComponent<HelmetController>().CurrentHelmet);
             Assert.NotNull(human.ObjTransform.GetComponent<AIController>());
         }
+
+        [Fact]
+        public void Fight_TwoFractionsFightUntilOneDies_AndKillIsReported()
+        {
+            HumanCharacter killer = null, killed = null;
+            HumanAdapter.OnKillingHum += (source, hum) => { killer = source; killed = hum; };
+            var a = Fighter(new Vector3(0, 0, 0), 1, 6);
+            var b = Fighter(new Vector3(0, 0, 3), 2, 6);
+            b.Orientation = Quaternion.Euler(0, 180, 0);
+            SpawnerRPGObjects.Spawn(a);
+            SpawnerRPGObjects.Spawn(b);
+            Assert.True(Engine.RunUntil(() => killed != null, 6000), "a=" + a.CurrentHealth + " b=" + b.CurrentHealth);
+            Assert.Empty(Engine.Exceptions);
+            Assert.True(killed.CurrentHealth <= 0);
+            Assert.True(killer.CurrentHealth > 0);
+            Assert.NotSame(killer, killed);
+        }
+
+        [Fact]
+        public void Spawn_BeastFromProfileAndWeaponAtSpawnPoint()
+        {
+            var beast = SpawnerRPGObjects.Spawn(new HumanCharacter(261) { FractionMask = 2 });
+            Assert.IsType<Beast>(beast);
+            Assert.NotNull(beast.ObjTransform.Find("body").GetComponent<SkinnedMeshRenderer>().sharedMesh);
+            Assert.NotNull(beast.ObjTransform.GetComponent<AIController>());
+
+            var point = Make<WeaponSpawnPoint>();
+            point.transform.position = new Vector3(5, 0, 5);
+            Set(point, "_type", WeaponType.shield);
+            Set(point, "_numMax", 9);
+            point.Spawn();
+            var shield = InteractiveObject.GetAll().OfType<MeleeWeapon>().Single();
+            Assert.Equal(new Vector3(5, 0, 5), shield.ObjTransform.position);
+            Assert.Equal(90f, shield.BlockAngle);
+            Assert.Equal(WeaponType.shield, ((Weapon)RPGGOTransformsManager.GetRPGGO(shield.ObjTransform)).Weapon_Type);
+
+            Object.Destroy(shield.ObjTransform.gameObject);
+            Engine.Step();
+            Assert.Null(RPGGOTransformsManager.GetRPGGO(shield.ObjTransform));
+            Assert.DoesNotContain(shield, InteractiveObject.GetAll());
+        }
+
+        [Fact]
+        public void Undress_TakesClothAndHelmetOffAndEndsArmorBlock()
+        {
+            var data = Fighter(Vector3.zero, 1);
+            data.ClosedOnHuman.TryCarryObject(CarringType.onBody, RPGObjectsAsset.Instance.GetCloth(0));
+            var human = SpawnerRPGObjects.Spawn(data);
+            var cloth = Held<TPC_Controller.DZInteractiveObject.ClothArmor>(human, TakingTypes.onBody);
+            Assert.Contains(human.ActiveInteractions, i => i is BlockInteraction && i.SubmissiveObject == cloth);
+
+            human.ActiveInteractions.OfType<HoldInteraction>().First(h => h.SubmissiveObject == cloth).Break();
+            Engine.Step();
+            Assert.False(human.ObjTransform.Find("cloth").GetComponent<SkinnedMeshRenderer>().enabled);
+            Assert.Null(human.ObjTransform.GetComponent<HelmetController>().CurrentHelmet);
+            Assert.DoesNotContain(human.ActiveInteractions, i => i is BlockInteraction);
+            Assert.DoesNotContain(data.ClosedOnHuman.AllCarringObjects, c => c.UsedClosingType == CarringType.onBody);
+        }
+
+        [Fact]
+        public void Npc_WithoutWeapon_WalksToSwordAndTakesIt()
+        {
+            var data = new HumanCharacter(Vector3.zero, Quaternion.identity, 0, 10) { FractionMask = 1, AILevelMask = 0 };
+            var npc = SpawnerRPGObjects.Spawn(data);
+            var sword = RPGObjectsAsset.Instance.GetWeapon(0, WeaponType.oneHand);
+            sword.Position = new Vector3(1, 0, 3);
+            SpawnerRPGObjects.Spawn(sword);
+
+            Assert.True(Engine.RunUntil(() => Held<MeleeWeapon>(npc, TakingTypes.inRightHand) != null, 1500));
+            Assert.Empty(Engine.Exceptions);
+            Assert.True(Vector3.Distance(npc.ObjTransform.position, Vector3.zero) > 1f);
+            Assert.Same(data, sword.CarredBy);
+            Assert.Contains(data.ClosedOnHuman.AllCarringObjects, c => c.CarredRPGGameObject == sword && c.UsedClosingType == CarringType.inRightHand);
+            Engine.Step();
+            Assert.Equal(TPCActionAttack.AttackTypes.toRigth, ((TPCActionAttack)((IMover)npc).Actions.Attacks.AnyAttack).AttackType);
+        }
+
+        [Fact]
+        public void Damage_ReachesHealth_NotWhileUndead_AndDeathDownsTheCharacter()
+        {
+            HumanCharacter killed = null;
+            HumanAdapter.OnKillingHum += (source, hum) => killed = hum;
+            var attackerData = Fighter(Vector3.zero, 1);
+            var victimData = Fighter(new Vector3(0, 0, 1), 2, 3);
+            var attacker = SpawnerRPGObjects.Spawn(attackerData);
+            var victim = SpawnerRPGObjects.Spawn(victimData);
+            var hit = new DamageParameters(attacker, 2f, Vector3.forward, Vector3.zero);
+
+            TPCGlobalEventSystem.OnDamage(hit, victim);
+            Assert.Equal(1f, victimData.CurrentHealth);
+            victim.ObjTransform.GetComponent<HumanAdapter>().UndeadDelay = 0.5f;
+            TPCGlobalEventSystem.OnDamage(hit, victim);
+            Assert.Equal(1f, victimData.CurrentHealth);
+            Engine.Seconds(0.6f);
+            TPCGlobalEventSystem.OnDamage(hit, victim);
+
+            Assert.Same(victimData, killed);
+            var data = ((ITpcDataContainer)victim).Data;
+            Assert.Equal(DataTPC.RagdollState.dead, data.CurrentRagdollState);
+            Assert.False(data.AbilityActiveData.IsAlive);
+            Engine.Frames(3);
+            Assert.Null(((IMover)victim).Actions.Moving.Move);
+            Assert.Null(((IMover)victim).Actions.Attacks.AnyAttack);
+
+            victimData.CurrentHealth = victimData.MaxHealth;
+            ((IMover)victim).Actions.Moving.RagdollToStand.StartAction();
+            Engine.Frames(3);
+            Assert.True(data.AbilityActiveData.IsAlive);
+            Assert.NotNull(((IMover)victim).Actions.Moving.Move);
+        }
+
+        [Fact]
+        public void Character_RefillsEnduranceInBurstsOverTime()
+        {
+            var data = Fighter(Vector3.zero, 1);
+            SpawnerRPGObjects.Spawn(data);
+            data.CurrentEndurence = 2;
+            Engine.Seconds(13f);
+            Assert.Equal(data.MaxEndurence, data.CurrentEndurence);
+        }
+
+        [Fact]
+        public void PlayerHud_FollowsHealthStaminaAndTheNearestEnemy()
+        {
+            var player = Fighter(Vector3.zero, 1, 10, true);
+            var enemy = Fighter(new Vector3(0, 0, 2), 2, 8);
+            SpawnerRPGObjects.Spawn(player);
+            var enemyObj = SpawnerRPGObjects.Spawn(enemy);
+            enemyObj.ObjTransform.GetComponent<AICharacterAdapter>().enabled = false;
+            var health = Make<UnityEngine.UI.Image>("health").gameObject.AddComponent<HealthBar>();
+            var target = Make<UnityEngine.UI.Image>("target").gameObject.AddComponent<TargetHealthBar>();
+            var frame = Make<UnityEngine.UI.Image>("frame");
+            Set(target, "_imagesHideble", new[] { frame });
+            var stamina = Make<StaminaBar>();
+            stamina.ImageNormal = Make<UnityEngine.UI.Image>();
+            stamina.ImagePrediction = Make<UnityEngine.UI.Image>();
+
+            player.CurrentHealth = 4;
+            enemy.CurrentHealth = 2;
+            player.CurrentEndurence = 5;
+            Engine.Frames(60);
+            Assert.Equal(0.4f, health.GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
+            Assert.Equal(0.5f, stamina.ImageNormal.fillAmount, 3);
+            Assert.Same(enemyObj.ObjTransform, TPCStaticActionListner.TPCTransform.GetComponent<UserController>().LookTarget);
+            Assert.Equal(0.25f, target.GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
+            Assert.True(frame.enabled);
+
+            enemy.CurrentHealth = 0;
+            Engine.Frames(3);
+            Assert.Null(TPCStaticActionListner.TPCTransform.GetComponent<UserController>().LookTarget);
+            Assert.False(frame.enabled);
+        }
     }
 }

@@ -129,7 +129,7 @@ namespace UnityEngine
         {
             foreach (var prop in fields.Properties())
             {
-                if (prop.Name == "type" || prop.Name == "$type" || (prop.Name == "name" && target is ScriptableObject)) continue;
+                if ((prop.Name == "type" && target is Component) || prop.Name == "$type" || (prop.Name == "name" && target is ScriptableObject)) continue;
                 FieldInfo f = null; PropertyInfo p = null;
                 for (var t = target.GetType(); t != null && f == null && p == null; t = t.BaseType)
                 {
