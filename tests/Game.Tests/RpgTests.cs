@@ -216,5 +216,57 @@ namespace Game.Tests
             Assert.Null(TPCStaticActionListner.TPCTransform.GetComponent<UserController>().LookTarget);
             Assert.False(frame.enabled);
         }
+
+        [Fact]
+        public void SpawnPoints_PlaceTheirFractionsAndWeapons()
+        {
+            var point = Engine.Build(() =>
+            {
+                var p = Make<SpawnPoint>();
+                Set(p, "_fraction", 2);
+                p.transform.position = new Vector3(20, 0, 0);
+                var weapons = Make<WeaponCreatorPoint>();
+                Set(weapons, "_type", WeaponType.twoHand);
+                Set(weapons, "_numMax", 1);
+                weapons.transform.position = new Vector3(-20, 0, 0);
+                return p;
+            });
+            Engine.Step();
+            var humans = InteractiveObject.GetAll().OfType<Human>().ToArray();
+            Assert.Equal(2, humans.Length);
+            Assert.All(humans, h => Assert.Equal(2, ((HumanCharacter)RPGGOTransformsManager.GetRPGGO(h.ObjTransform)).FractionMask));
+            Assert.All(humans, h => Assert.True(Vector3.Distance(point.transform.position, h.ObjTransform.position) < 5f));
+            var twoHand = InteractiveObject.GetAll().OfType<MeleeWeapon>().Single(w => w.ObjTransform.position == new Vector3(-20, 0, 0));
+            Assert.Equal(WeaponType.twoHand, ((Weapon)RPGGOTransformsManager.GetRPGGO(twoHand.ObjTransform)).Weapon_Type);
+        }
+
+        [Fact]
+        public void MenuCharacter_TurnsBackToTheFrontWhenLeftAlone()
+        {
+            var player = SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1, 10, true));
+            Make<MainCharacterRotater>();
+            Engine.Step();
+            player.ObjTransform.rotation = Quaternion.Euler(0, 90, 0);
+            Engine.Seconds(2f);
+            Assert.True(Quaternion.Angle(Quaternion.identity, player.ObjTransform.rotation) < 1f);
+        }
+
+        [Fact]
+        public void AutoCam_FollowsItsTarget()
+        {
+            var target = new GameObject("target").transform;
+            target.position = new Vector3(10, 0, 0);
+            var cam = Engine.Build(() =>
+            {
+                var c = Make<UnityStandardAssets.Cameras.AutoCamWithTargetGetter>();
+                Set(c, "m_Target", target);
+                return c;
+            });
+            Engine.Seconds(0.5f);
+            Assert.Same(target, cam.Target);
+            Assert.InRange(cam.transform.position.x, 3f, 9.9f);
+            Engine.Seconds(3f);
+            Assert.True(Vector3.Distance(target.position, cam.transform.position) < 0.1f);
+        }
     }
 }
