@@ -1,6 +1,7 @@
 // Stand-in for RootMotion Final IK (RootMotion.FinalIK): the interaction system and its objects and targets.
 // It records which effector interacts with which object and pins that effector's weights to 1 while it does;
-// no pose is computed. Effectors are any enum or int, keyed by their integer value (see FullBodyBipedIK.cs).
+// no pose is computed, so the reach is instant: the object's messages go out as the interaction starts.
+// Effectors are any enum or int, keyed by their integer value (see FullBodyBipedIK.cs).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -25,6 +26,8 @@ namespace RootMotion.FinalIK
             if (!interrupt && interactions.TryGetValue(key, out var busy) && busy != null) return false;
             interactions[key] = interactionObject;
             SetWeights(effector, 1f);
+            for (int i = 0; i < interactionObject.messageFunctions.Length; i++)
+                interactionObject.messageRecipients[i].SendMessage(interactionObject.messageFunctions[i], null, SendMessageOptions.DontRequireReceiver);
             return true;
         }
 
@@ -56,6 +59,10 @@ namespace RootMotion.FinalIK
         // Parent of the InteractionTargets; this transform unless set.
         public Transform targetsRoot;
         public Transform positionOffsetSpace;
+        // Messages (function names, each to the recipient at the same index) sent when an interaction with this
+        // object starts; set in the asset.
+        public string[] messageFunctions = new string[0];
+        public GameObject[] messageRecipients = new GameObject[0];
 
         void Awake()
         {
