@@ -13,7 +13,7 @@ public class CurrentGloryShower : MonoBehaviour
         txt = GetComponent<Text>();
         txt.text = _currentGold.ToString();
 
-        _targetGold = GameData.GetGameData().CurrentProgress;
+        _targetGold = GameData.GetGameData().CurrentArenaGlory;
 
         GameData.OnArenaGloryChanged += SetGold;
     }

@@ -5,8 +5,6 @@ using Game.Framework.Systems;
 using DZ_RPG_Engine;
 using UnityEngine;
 using UnityEngine.UI;
-using GameProgress;
-using Rewards;
 using PrilaVo.AdvertisingManager;
 
 public class DeathmatchCard : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BattleGenerator;
-using Soundwave;
 using DZ_RPG_Engine;
 using Game.Framework;
 using UnityEngine;

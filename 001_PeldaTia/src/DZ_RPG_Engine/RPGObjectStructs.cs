@@ -16,6 +16,7 @@ namespace DZ_RPG_Engine
 	/// Attitude is a struct, so a copy read from a dictionary must be stored back after its fields
 	/// change.
 	/// </summary>
+	[Serializable]
 	public struct Attitude
 	{
 		private float _fear;
@@ -212,6 +213,7 @@ namespace DZ_RPG_Engine
 		public float ArmorPower => _armorPower;
 	}
 
+	[Serializable]
 	public class InfoAboutObject
 	{
 		private int _appearance;
@@ -225,11 +227,13 @@ namespace DZ_RPG_Engine
 		private float _confidenseLevel = 1;
 	}
 
+	[Serializable]
 	public class InfoAboutObjectInfo : InfoAboutObject
 	{
 		private InfoAboutObject _info;
 	}
 
+	[Serializable]
 	public class InfoAboutObjectName : InfoAboutObject
 	{
 		private string _name = "unnamed";

@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DZ_RPG_Engine;
-using GameProgress;
 
 namespace BattleGenerator
 {

@@ -1,0 +1,39 @@
+/*
+ * An example class of the Unity UI Extensions package (FancyScrollView examples): Example03Scene names it,
+ * the repo lacks it.
+ *
+ * Scroll-direction example view: follows its ScrollPositionController, takes a new list of cell data on
+ * demand, and on a pressed cell selects it and scrolls it to the middle.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityEngine.UI.Extensions.Examples
+{
+    public class Example03ScrollView : FancyScrollView<Example03CellDto, Example03ScrollViewContext>
+    {
+        [SerializeField] ScrollPositionController scrollPositionController = default;
+        [SerializeField] float scrollToDuration = 0.4f;
+
+        void Awake()
+        {
+            base.Awake();
+            scrollPositionController.OnUpdatePosition.AddListener(UpdatePosition);
+            SetContext(new Example03ScrollViewContext { OnPressedCell = OnPressedCell });
+        }
+
+        public void UpdateData(List<Example03CellDto> data)
+        {
+            cellData = data;
+            scrollPositionController.SetDataCount(cellData.Count);
+            UpdateContents();
+        }
+
+        void OnPressedCell(Example03ScrollViewCell cell)
+        {
+            context.SelectedIndex = cell.DataIndex;
+            scrollPositionController.ScrollTo(cell.DataIndex, scrollToDuration);
+            UpdateContents();
+        }
+    }
+}
