@@ -6,7 +6,6 @@ using DZ_RPG_Engine;
 using UnityEngine;
 using UnityEngine.UI;
 using GameProgress;
-using Rewards;
 using PrilaVo.AdvertisingManager;
 
 public class DeathmatchCard : MonoBehaviour

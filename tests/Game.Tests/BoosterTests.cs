@@ -1,0 +1,102 @@
+using GGBoosters;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Job 33: boosters bought for gold or for an ad in the boosters window.
+    public class BoosterTests : MenuTest
+    {
+        Transform _window;
+
+        public override void Dispose()
+        {
+            AdsManager.VideoReady = true;
+            base.Dispose();
+        }
+
+        // The boosters window as its prefab holds it: an attack and a block booster with their prices, the ad button.
+        void BuildWindow(int gold)
+        {
+            GameData.GetGameData().CurrentGold = gold;
+            GameData.GetGameData().Save();
+            _window = Engine.Build(() =>
+            {
+                var window = new GameObject("CanvasBoosters").transform;
+                var store = new GameObject("Store");
+                store.transform.SetParent(Prefabs());
+                foreach (var type in new[] { BoostersTypes.attack, BoostersTypes.block })
+                {
+                    var booster = Make<BoosterBtn>(type.ToString());
+                    booster.transform.SetParent(window);
+                    Set(booster, "_bType", type);
+                    Set(booster, "_inapsStore", store);
+                    Wire(booster, booster.transform);
+                    new GameObject("Price", typeof(Text), typeof(BoosterPriceText)).transform.SetParent(booster.transform);
+                }
+                Make<BoosterForAdsBtn>("ForAds").transform.SetParent(window);
+                return window;
+            });
+            Engine.Step();
+        }
+
+        void Click(string booster) { ((IPointerClickHandler)_window.Find(booster).GetComponent<MonoBehaviour>()).OnPointerClick(new PointerEventData(null)); }
+        bool Shown(string path) { return _window.Find(path).gameObject.activeSelf; }
+
+        [Fact]
+        public void Booster_BoughtForGoldOnce()
+        {
+            BuildWindow(15);
+            Assert.Equal("10", _window.Find("attack/Price").GetComponent<Text>().text);
+
+            Click("attack");
+            Click("attack");
+
+            Assert.Equal(5, GameData.GetGameData().CurrentGold);
+            Assert.True(Shown("attack/_completedGroup"));
+            Assert.Equal(1, PlayerPrefs.GetInt("BoostersTypeattack"));
+            Assert.True(Shown("block/_needGoldGroup"));
+        }
+
+        [Fact]
+        public void Booster_WithTooLittleGoldOpensTheStoreForTheDeficit()
+        {
+            BuildWindow(4);
+            Click("block");
+
+            Assert.NotNull(GameObject.Find("Store(Clone)"));
+            Assert.Equal(6, InAppsManager.difficitGold);
+            Assert.True(InAppsManager.showDificitGoldMessage);
+            Assert.Equal(4, GameData.GetGameData().CurrentGold);
+            Assert.Equal(0, PlayerPrefs.GetInt("BoostersTypeblock"));
+        }
+
+        [Fact]
+        public void Boosters_BothBoughtForAnAdThroughTheAdsService()
+        {
+            BuildWindow(0);
+            Click("ForAds");
+            Engine.Frames(3);
+
+            Assert.True(Shown("attack/_completedGroup"));
+            Assert.True(Shown("block/_completedGroup"));
+            Assert.False(Shown("ForAds"));
+        }
+
+        [Fact]
+        public void Boosters_NotGivenWhenNoAdIsReady()
+        {
+            BuildWindow(0);
+            AdsManager.VideoReady = false;
+            Click("ForAds");
+            Engine.Frames(3);
+
+            Assert.Equal(XLocalization.Get("in-apps-ad-not-found"), Dialog("_dialogTitle").text);
+            Assert.True(Shown("ForAds"));
+            Assert.True(Shown("attack/_needGoldGroup"));
+        }
+    }
+}
