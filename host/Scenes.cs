@@ -77,12 +77,14 @@ namespace Host
             var container = Ui("Windows", canvas.transform);
 
             var leaderboard = Engine.Prefab(BuildLeaderboardWindow);
+            var arena = Engine.Prefab(BuildArenaWindow);
             var mainWindow = Engine.Prefab(() =>
             {
                 var window = Ui("MainWindow", null, typeof(UiManageablePanel));
                 Set(window.GetComponent<UiManageablePanel>(), "panelType", PeldaTia.UiManageablePanelType.MainMenu);
                 var show = Button("LeaderboardButton", window.transform).gameObject.AddComponent<ShowMenuWindowBtn>();
                 Set(show, "_windowPrefub", leaderboard.transform);
+                Set(Button("ArenaButton", window.transform).gameObject.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", arena.transform);
                 return window;
             });
 
@@ -97,6 +99,38 @@ namespace Host
 
             var checker = new GameObject("InAppsGoldChecker").AddComponent<InAppsGoldChecker>();
             Set(checker, "_forDaylyReward", new Sprite { name = "gold" });
+            MainMenuManager.OnSwitchActiveWindow -= InitArenaCards;
+            MainMenuManager.OnSwitchActiveWindow += InitArenaCards;
+        }
+
+        // The arena lobby hands each card its arena as the window opens.
+        static void InitArenaCards()
+        {
+            var cards = MainMenuManager.Inst.ActiveWindow.GetComponentsInChildren<DeathmatchCard>();
+            for (int i = 0; i < cards.Length; i++)
+                cards[i].Init(DMAsset.Instance.ArenaConfigurations[i]);
+        }
+
+        static GameObject BuildArenaWindow()
+        {
+            var window = Ui("Arena", null, typeof(UiManageablePanel));
+            Set(window.GetComponent<UiManageablePanel>(), "panelType", PeldaTia.UiManageablePanelType.Arena);
+            for (int i = 0; i < DMAsset.Instance.ArenaConfigurations.Count; i++)
+            {
+                var card = Ui("Card" + i, window.transform, typeof(DeathmatchCard)).GetComponent<DeathmatchCard>();
+                foreach (var text in new[] { "_arenaTitleText", "_gloryText", "_winGloryText", "_loseGloryText", "_betText", "_rewardText", "_hintText", "arenaEnergyChanceDropText" })
+                    Set(card, text, Ui(text, card.transform, typeof(Text)).GetComponent<Text>());
+                Set(card, "_startDmButton", Button("Start", card.transform));
+                Set(card, "_buyButton", Button("Buy", card.transform));
+                Set(card, "_arenaImage", Ui("Image", card.transform, typeof(Image)).GetComponent<Image>());
+                Set(card, "_lockArenaImage", Ui("Lock", card.transform, typeof(Image)).GetComponent<Image>());
+                var chains = Ui("Chains", card.transform);
+                Ui("Chain", chains.transform, typeof(Image), typeof(Rigidbody2D));
+                Set(card, "_lockAnimContainer", chains);
+                Set(card, "line", Ui("Line", card.transform).transform);
+                Set(card, "arenaEnergyDropPanel", Ui("EnergyDrop", card.transform).transform);
+            }
+            return window;
         }
 
         static GameObject BuildLeaderboardWindow()

@@ -5,6 +5,7 @@ using Game.Framework.Systems;
 using DZ_RPG_Engine;
 using UnityEngine;
 using UnityEngine.UI;
+using GameProgress;
 using PrilaVo.AdvertisingManager;
 
 public class DeathmatchCard : MonoBehaviour
@@ -80,7 +81,7 @@ public class DeathmatchCard : MonoBehaviour
         if (GameData.GetGameData().CurrentArenaGlory < _config.NeedGlory)
         {
             _startDmButton.GetComponent<Image>().color = new Color(0.75f, 0.75f, 0.75f, 0.75f);
-            _startDmButton.GetComponentInChildren<Text>().color = new Color(0.75f, 0.75f, 0.75f, 0.75f);
+            _startDmButton.GetComponentInChildren<Text>(true).color = new Color(0.75f, 0.75f, 0.75f, 0.75f);
         }
 
         if (GameData.GetGameData().CurrentGold < _config.Bet)

@@ -4,6 +4,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DZ_RPG_Engine;
+using GameProgress;
 
 namespace BattleGenerator
 {
