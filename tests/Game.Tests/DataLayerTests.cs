@@ -185,6 +185,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CarryingSlotsFollowWhatTheObjectAllows()
+        {
+            var human = new DZ_RPG_Engine.HumanCharacter(Vector3.zero, Quaternion.identity);
+            var carried = human.ClosedOnHuman;
+            Assert.Equal(new[] { DZ_RPG_Engine.CarringType.onBody }, carried.GetPosibleCarrings(new DZ_RPG_Engine.ClothArmor(Vector3.zero, Quaternion.identity)));
+            carried.TryCarryObject(DZ_RPG_Engine.CarringType.RightHand, DZ_RPG_Engine.RPGObjectsAsset.Instance.GetWeapon(0, DZ_RPG_Engine.WeaponType.Sword));
+            Assert.Equal(new[] { DZ_RPG_Engine.CarringType.inLeftHand }, carried.GetPosibleCarrings(DZ_RPG_Engine.RPGObjectsAsset.Instance.GetWeapon(1, DZ_RPG_Engine.WeaponType.Spear)));
+            Assert.Empty(carried.GetPosibleCarrings(DZ_RPG_Engine.RPGObjectsAsset.Instance.GetWeapon(0, DZ_RPG_Engine.WeaponType.BothHand)));
+        }
+
+        [Fact]
         public void ProfileDatabaseLookups()
         {
             Assert.IsType<CharacterProfile>(EntityProfilesDb.GetProfile(2));

@@ -107,6 +107,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EveryWeaponKindSpawnsWithItsGrip()
+        {
+            foreach (WeaponType kind in new[] { WeaponType.Sword, WeaponType.Spear, WeaponType.Bow, WeaponType.Shield, WeaponType.BothHand, WeaponType.Fist })
+            {
+                var weapon = (MeleeWeapon)SpawnerRPGObjects.Spawn(RPGObjectsAsset.Instance.GetWeapon(0, kind));
+                Assert.Equal(kind == WeaponType.Shield ? 90f : 40f, weapon.BlockAngle);
+                Assert.Same(weapon.ObjTransform, RPGGOTransformsManager.GetTransform(RPGGOTransformsManager.GetRPGGO(weapon.ObjTransform)));
+            }
+        }
+
+        [Fact]
         public void Undress_TakesClothAndHelmetOffAndEndsArmorBlock()
         {
             var data = Fighter(Vector3.zero, 1);

@@ -249,6 +249,9 @@ namespace AdapterRPGtoTPC
             switch (weaponData.Weapon_Type)
             {
                 case WeaponType.oneHand:
+                case WeaponType.Spear:
+                case WeaponType.Bow:
+                case WeaponType.Fist:
                     if (weaponData.ProfileId < 1)
                     {
                         weaponObj = TPCComponentsAsset.Instance.OneHandMeeleWeapons[weaponData.Appearance];
