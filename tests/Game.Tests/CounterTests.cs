@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 37: the gold and glory counters, the version label and the FPS canvas.
+    // Job 37: the gold and glory counters, the new game's gold, the version label and the FPS canvas.
     public class CounterTests : EngineTest
     {
         public CounterTests()
@@ -47,6 +47,21 @@ namespace Game.Tests
             Engine.Seconds(3);
             Assert.Equal(new[] { string.Format("{0:N0}", 2500), string.Format("{0:N0}", 2500) }, new[] { gold[0].text, gold[1].text });
             Assert.Equal("55", glory.text);
+        }
+
+        [Fact]
+        public void ANewGameIsGivenItsStartingGoldOnce()
+        {
+            int gold = GameData.GetGameData().CurrentGold;
+            Make<NewGameGold>();
+            Engine.Step();
+            GameData.Unload();
+            Assert.Equal(gold + 110, GameData.GetGameData().CurrentGold);
+            Assert.Null(Object.FindObjectOfType<NewGameGold>());
+
+            Make<NewGameGold>();
+            Engine.Step();
+            Assert.Equal(gold + 110, GameData.GetGameData().CurrentGold);
         }
 
         [Fact]

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Job 39 (menu part): swipes and the swipe joystick, slow motion and the FPS watcher, the UI Extensions examples.
+    // Job 39 (menu part): swipes and the swipe joystick, the arena scroll, slow motion and the FPS watcher, the UI Extensions examples.
     public class MenuHelpersTests : EngineTest
     {
         static void Swipe(Vector2 from, Vector2 to)
@@ -47,6 +47,72 @@ namespace Game.Tests
             Assert.True(line.GetPosition(1).y > line.GetPosition(0).y);
             Debug.LogWritten -= logged;
             Assert.Equal(new[] { "Swipe in Direction: Left", "Swipe in Direction: Up" }, log);
+        }
+
+        // The arena lobby's scroll: its cards under the helper, the arrows beside them.
+        static DMScrollViewHelper ArenaScroll(out ScrollRect scroll, out Button prev, out Button next)
+        {
+            ScrollRect s = null;
+            Button p = null, n = null;
+            var helper = Engine.Build(() =>
+            {
+                var h = new GameObject("Content", typeof(RectTransform)).AddComponent<DMScrollViewHelper>();
+                for (int i = 0; i < 3; i++) new GameObject("Card" + i, typeof(RectTransform)).transform.SetParent(h.transform);
+                (s, p, n) = (Make<ScrollRect>(), Make<Button>("Prev"), Make<Button>("Next"));
+                Set(h, "_scrollRect", s);
+                Set(h, "_scrollSpeed", 0.3f);
+                Set(h, "prevButton", p);
+                Set(h, "nextButton", n);
+                return h;
+            });
+            (scroll, prev, next) = (s, p, n);
+            return helper;
+        }
+
+        static float[] Scales(Component helper)
+        {
+            return Enumerable.Range(0, helper.transform.childCount).Select(i => helper.transform.GetChild(i).localScale.x).ToArray();
+        }
+
+        [Fact]
+        public void ArenaScrollOpensAtTheLastArenaAndStepsBySwipesAndArrows()
+        {
+            DMSettings.LastArenaIndex = 1;
+            Make<SwipeDetector>();
+            var helper = ArenaScroll(out var scroll, out var prev, out var next);
+            Engine.Step();
+            Assert.Equal(0.5f, scroll.horizontalNormalizedPosition);
+            Assert.Equal(new[] { 0.75f, 1f, 0.75f }, Scales(helper));
+
+            Swipe(new Vector2(300, 200), new Vector2(100, 210));
+            Engine.Seconds(0.5f);
+            Assert.Equal((1f, false), (scroll.horizontalNormalizedPosition, next.gameObject.activeSelf));
+            Assert.Equal(new[] { 0.75f, 0.75f, 1f }, Scales(helper));
+
+            prev.onClick.Invoke();
+            Engine.Seconds(0.5f);
+            Assert.Equal((0.5f, true), (scroll.horizontalNormalizedPosition, next.gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void ArenaScrollIgnoresInputWhileMovingAndStopsAtTheEnds()
+        {
+            DMSettings.LastArenaIndex = 0;
+            var helper = ArenaScroll(out var scroll, out var prev, out var next);
+            Engine.Step();
+            Assert.False(prev.gameObject.activeSelf);
+
+            next.onClick.Invoke();
+            next.onClick.Invoke();
+            Engine.Seconds(0.5f);
+            Assert.Equal(0.5f, scroll.horizontalNormalizedPosition);
+
+            for (int i = 0; i < 2; i++)
+            {
+                helper.Next();
+                Engine.Seconds(0.5f);
+            }
+            Assert.Equal((1f, new Vector3(1, 1, 1)), (scroll.horizontalNormalizedPosition, helper.transform.GetChild(2).localScale));
         }
 
         [Fact]

@@ -2,12 +2,13 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
 {
-    // Job 36: sound and quality settings, the graphic optimizator and the screen that never sleeps.
+    // Job 36: the settings window, sound and quality settings, the graphic optimizator and the screen that never sleeps.
     public class SettingsTests : EngineTest
     {
         public SettingsTests()
@@ -37,6 +38,43 @@ namespace Game.Tests
             dropdown.onValueChanged.AddListener(quality.ChangeValue);
             Engine.Step();
             return setter;
+        }
+
+        static GladiatorMenuSetting SettingsWindow(AudioMixerGroup music, AudioMixerGroup effects)
+        {
+            return Engine.Build(() =>
+            {
+                var s = Make<GladiatorMenuSetting>();
+                (s.MusicMixer, s.EffectMixer) = (music, effects);
+                (s.SensitivitySlider, s.CameraAngleSlider) = (Make<Slider>(), Make<Slider>());
+                (s.MusicToggle, s.EffectsToggle) = (Make<Image>().gameObject.AddComponent<Toggle>(), Make<Image>().gameObject.AddComponent<Toggle>());
+                return s;
+            });
+        }
+
+        [Fact]
+        public void SettingsWindowSavesAndAppliesItsSlidersAndToggles()
+        {
+            PlayerPrefs.SetFloat(AudioSetterOnStart._effectSaveString, 0);
+            AudioMixerGroup music = Group(), effects = Group();
+            var offseter = Make<TPC_Controller.CameraAutoOffseter>();
+            var turner = Make<TPC_Controller.CameraTurner>();
+            var settings = SettingsWindow(music, effects);
+            Engine.Step();
+            Assert.Equal((1f, false, true, true, false), (settings.SensitivitySlider.value, settings.MusicToggle.isOn, settings.MusicToggle.GetComponent<Image>().enabled, settings.EffectsToggle.isOn, settings.EffectsToggle.GetComponent<Image>().enabled));
+
+            settings.MusicToggle.OnPointerClick(new PointerEventData(null));
+            settings.SensitivitySlider.value = 0.4f;
+            settings.CameraAngleSlider.value = 0.5f;
+            music.audioMixer.GetFloat("musicVolume", out float musicVolume);
+            effects.audioMixer.GetFloat("effectVolume", out float effectVolume);
+            Assert.Equal((-80f, -80f, false), (musicVolume, effectVolume, settings.MusicToggle.GetComponent<Image>().enabled));
+            Assert.Equal((0f, 0.4f, 0.5f), (PlayerPrefs.GetFloat(AudioSetterOnStart._musicSaveString), PlayerPrefs.GetFloat("_sensitivity"), PlayerPrefs.GetFloat("_cameraAngle")));
+            Assert.Equal((0.4f, new Vector3(0, 1.5f, -4)), (turner.Sensitivity, offseter.transform.localPosition));
+
+            var nextBattle = Make<TPC_Controller.CameraTurner>();
+            Engine.Step();
+            Assert.Equal(0.4f, nextBattle.Sensitivity);
         }
 
         [Fact]
