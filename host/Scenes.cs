@@ -1,10 +1,13 @@
 // The engine's part for the start: the root objects of the loader scene and of the main-menu scene, with the
 // serialized references their components use, registered under their build indexes.
 using System;
+using System.Linq;
 using GladiatorMainMenu;
 using LoadTimeTracker;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -77,12 +80,17 @@ namespace Host
             var container = Ui("Windows", canvas.transform);
 
             var leaderboard = Engine.Prefab(BuildLeaderboardWindow);
+            var store = Engine.Prefab(BuildStore);
+            var armory = Engine.Prefab(() => BuildArmoryWindow(store.transform));
             var mainWindow = Engine.Prefab(() =>
             {
-                var window = Ui("MainWindow", null, typeof(UiManageablePanel));
+                var window = Ui("MainWindow", null, typeof(UiManageablePanel), typeof(SetCameraMenuMode));
                 Set(window.GetComponent<UiManageablePanel>(), "panelType", PeldaTia.UiManageablePanelType.MainMenu);
                 var show = Button("LeaderboardButton", window.transform).gameObject.AddComponent<ShowMenuWindowBtn>();
                 Set(show, "_windowPrefub", leaderboard.transform);
+                var armoryButton = Button("ArmoryButton", window.transform).gameObject;
+                Set(armoryButton.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", armory.transform);
+                armoryButton.AddComponent<Mask>().gameObject.AddComponent<ButtonFlasher>().gameObject.AddComponent<StoreFlashActivator>();
                 return window;
             });
 
@@ -97,6 +105,138 @@ namespace Host
 
             var checker = new GameObject("InAppsGoldChecker").AddComponent<InAppsGoldChecker>();
             Set(checker, "_forDaylyReward", new Sprite { name = "gold" });
+
+            new GameObject("EventSystem", typeof(EventSystem));
+            var camera = new GameObject("MenuCamera", typeof(Camera), typeof(ArmoryMenuCameraController)).GetComponent<ArmoryMenuCameraController>();
+            var points = new GameObject("CameraPoints").transform;
+            foreach (var point in new[] { "_startPoint", "_armorPoint", "_oneHandWeaponPoint", "_twoHandWeaponPoint", "_shieldPoint", "_charStatPoint" })
+            {
+                var t = new GameObject(point).transform;
+                t.SetParent(points);
+                Set(camera, point, t);
+            }
+            new GameObject("MenuCharacterPoint", typeof(MainCharacterSpawner));
+            new GameObject("NewGameGold", typeof(NewGameGold));
+            new GameObject("MenuCharacterRotater", typeof(MainCharacterRotater));
+        }
+
+        static T Part<T>(string name, Transform parent) where T : Component
+        {
+            return Ui(name, parent, typeof(T)).GetComponent<T>();
+        }
+
+        // The in-app store as the armory opens it for a gold deficit: the manager with its products and deficit panel.
+        static GameObject BuildStore()
+        {
+            var canvas = Ui("CanvasInApps", null, typeof(Canvas));
+            var store = Part<InAppsManager>("InApps", canvas.transform);
+            Set(store, "_goldForPurchaseRewards", new[] { 1000, 5000, 10000 }.Select(g => new InAppsManager.GoldForPurchaseReward { productID = "gold" + g, goldReward = g }).ToArray());
+            var deficit = Ui("DeficitGoldPanel", store.transform);
+            deficit.SetActive(false);
+            Set(store, "_dificitGoldBuyPanel", deficit);
+            return canvas;
+        }
+
+        // The armory: shop and inventory tabs, tournament currency, stat upgrades, and the bars of the menu character's parameters.
+        static GameObject BuildArmoryWindow(Transform store)
+        {
+            var window = Ui("Armory", null, typeof(UiManageablePanel), typeof(MainCharacteraramsDelta));
+            foreach (ShowerCharParamDelta.CharParamTypes type in Enum.GetValues(typeof(ShowerCharParamDelta.CharParamTypes)))
+            {
+                var bar = Part<ShowerCharParamDelta>(type.ToString(), window.transform);
+                Set(bar, "_paramType", type);
+                Set(bar, "_saved", Part<Image>("Saved", bar.transform));
+                Set(bar, "_current", Part<Image>("Current", bar.transform));
+            }
+            var items = Engine.Prefab(() => BuildItemsTab(store));
+            var tabs = Part<ShopV2TabPanel>("Tabs", window.transform);
+            Set(tabs, "_windowPanel", Ui("TabWindow", window.transform).transform);
+            Set(tabs, "_windowsPrefubs", new[] { items, Engine.Prefab(BuildCurrencyTab), items, items, items, Engine.Prefab(() => BuildParamsTab(store)) }.Select(t => (RectTransform)t.transform).ToArray());
+            for (int i = 0; i < 6; i++)
+                Ui("Tab" + i, tabs.transform, typeof(Image), typeof(ShopV2TabBtn)).GetComponent<ShopV2TabBtn>().Index = i;
+            return window;
+        }
+
+        // An item tab (inventory, tournament, weapon or armour shop by its index): the list of item tiles and the selected item's panel.
+        static GameObject BuildItemsTab(Transform store)
+        {
+            var tab = Ui("ItemsTab", null);
+            var list = Part<ShopV2ItemLoader>("ItemList", tab.transform);
+            Set(list, "_prefubForShop", Engine.Prefab(() =>
+            {
+                var tile = Ui("ItemTile", null, typeof(Image), typeof(BtnPurchaceItem)).GetComponent<BtnPurchaceItem>();
+                Set(tile, "_iconImage", Part<Image>("Icon", tile.transform));
+                Set(tile, "_name", Part<Text>("Name", tile.transform));
+                Set(tile, "_selection", Ui("Selection", tile.transform));
+                Set(tile, "_avalibleLiga", Ui("AvalibleLiga", tile.transform, typeof(Image), typeof(ShopItemLigaShower)).GetComponent<ShopItemLigaShower>());
+                Set(tile, "_unavalibleLiga", Ui("UnavalibleLiga", tile.transform, typeof(Image), typeof(ShopItemLigaShower)).GetComponent<ShopItemLigaShower>());
+                return tile;
+            }));
+
+            var panel = Ui("Description", tab.transform, typeof(ShopItemDescription), typeof(ShopShowObjByStatus), typeof(Image), typeof(BuyBtnController), typeof(InventoryController));
+            var buy = Button("BuyButton", panel.transform);
+            var buyGold = Button("BuyGoldButton", panel.transform);
+            var equip = Button("EquipButton", panel.transform);
+            var price = Ui("Price", panel.transform, typeof(Text), typeof(SelectedItemPrice));
+            var equipped = Ui("Equipped", panel.transform);
+            var blocked = Ui("RequiredLiga", panel.transform, typeof(Image), typeof(SelectedItemLiga));
+            Set(panel.GetComponent<BuyBtnController>(), "_buyBtn", buy);
+            Set(panel.GetComponent<BuyBtnController>(), "_buyGoldBtn", buyGold);
+            Set(panel.GetComponent<BuyBtnController>(), "_prefubInapForDificitGold", store);
+            Set(panel.GetComponent<InventoryController>(), "_equipBtn", equip);
+            var status = panel.GetComponent<ShopShowObjByStatus>();
+            Set(status, "_showGoldEnouth", new[] { buy.gameObject, price });
+            Set(status, "_showGoldDificit", new[] { buyGold.gameObject, price });
+            Set(status, "_showBlocked", new[] { blocked });
+            Set(status, "_canEquepe", new[] { equip.gameObject });
+            Set(status, "_equeped", new[] { equipped });
+            Set(status, "tournament", new[] { buy.gameObject, price });
+            Set(status, "tournamentDif", new[] { buyGold.gameObject, price });
+            return tab;
+        }
+
+        static GameObject BuildCurrencyTab()
+        {
+            var tab = Ui("TournamentCurrencyTab", null);
+            var buy = Part<BuyTournamentCurrency>("BuyTournamentCurrency", tab.transform);
+            Set(buy, "button", Button("Buy", buy.transform));
+            Set(buy, "priceText", Part<Text>("Price", buy.transform));
+            Set(buy, "tournamentCurrencyText", Part<Text>("Count", buy.transform));
+            Set(buy, "countTournamentCurrency", 10);
+            Set(buy, "priceGold", 1000);
+            return tab;
+        }
+
+        // The stat upgrade: a row per parameter, the card that sums the gold with confirm and cancel, the gold-deficit panel.
+        static GameObject BuildParamsTab(Transform store)
+        {
+            var tab = Ui("CharacterParams", null);
+            var card = Part<CharacterParamsCard>("Card", tab.transform);
+            Set(card, "_totalCard", Ui("Total", card.transform));
+            Set(card, "_totalText", Part<Text>("TotalGold", card.transform));
+            foreach (var counter in new[] { "_healthCounterText", "_strengthCounterText", "_enduranceCounterText" })
+                Set(card, counter, Part<Text>(counter, card.transform));
+            UnityEventTools.AddPersistentListener(Button("Confirm", card.transform).onClick, card.ConfirmPurchaseStat);
+            UnityEventTools.AddPersistentListener(Button("Cancel", card.transform).onClick, card.CancelPurchaseStat);
+            foreach (var type in new[] { "Health", "Strength", "Endurance" })
+            {
+                var row = Ui(type, tab.transform, typeof(Image), typeof(Button), typeof(CharacterParamsSetting)).GetComponent<CharacterParamsSetting>();
+                UnityEventTools.AddPersistentListener(row.GetComponent<Button>().onClick, row.Click);
+                Set(row, "_type", Enum.Parse(row.GetType().GetField("_type", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).FieldType, type));
+                foreach (var text in new[] { "_value", "_price", "_atMaxText" })
+                    Set(row, text, Part<Text>(text, row.transform));
+                foreach (var go in new[] { "_buttonPlus", "_coinIcon", "_valueBack" })
+                    Set(row, go, Ui(go, row.transform));
+                Set(row, "_buttonMoney", Part<Image>("_buttonMoney", row.transform));
+            }
+            var inApp = Part<CharacterParamsInAppPanel>("InAppPanel", tab.transform);
+            var panel = Ui("Panel", inApp.transform);
+            Set(inApp, "_inAppPanel", panel);
+            Set(inApp, "_amountText", Part<Text>("Amount", panel.transform));
+            var open = Button("BuyGold", panel.transform).gameObject.AddComponent<OpenInAppsPanelButton>();
+            open.Prefub = store;
+            open.ShowDeficit = true;
+            return tab;
         }
 
         static GameObject BuildLeaderboardWindow()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using DZ_RPG_Engine;
 using TPC_Controller;
 using TPC_Controller.AI;
@@ -80,6 +81,16 @@ namespace AdapterRPGtoTPC
             ITaker taker = _tpc as ITaker;
             if (taker == null)
                 return;
+            // What stood for another RPG object's things (the menu character after a reload of the save) goes.
+            foreach (Interaction interaction in _tpc.ActiveInteractions.ToArray())
+            {
+                RPGGameObject held = GetHeldRPGGO(interaction);
+                if (held != null && held.CarredBy != _humanRpgObject)
+                {
+                    interaction.Break();
+                    Destroy(interaction.SubmissiveObject.ObjTransform.gameObject);
+                }
+            }
             foreach (CarredObject carred in _humanRpgObject.ClosedOnHuman.AllCarringObjects.ToArray())
             {
                 if (IsHeld(carred.CarredRPGGameObject))

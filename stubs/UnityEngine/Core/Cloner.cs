@@ -111,7 +111,7 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var mapped) ? mapped : o;
                 case string _: return v;
-                case UnityEventBase _: return Activator.CreateInstance(v.GetType(), true);
+                case UnityEventBase e: return e.CopyFor(o => map.TryGetValue(o, out var m) ? m : o);
                 case Array a:
                     var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvent, written for this project's scripts.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -16,14 +17,23 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] List<Delegate> listeners;
+        // Calls bound in the inspector: saved with the scene or prefab, so a copy calls them on its own copies of the targets.
+        [NonSerialized] internal List<Delegate> persistent = new List<Delegate>();
 
         protected void AddCall(Delegate call) { if (call != null) (listeners ??= new List<Delegate>()).Add(call); }
         protected void RemoveCall(Delegate call) { listeners?.RemoveAll(d => d.Equals(call)); }
-        protected Delegate[] Snapshot() { return listeners == null ? Array.Empty<Delegate>() : listeners.ToArray(); }
+        protected Delegate[] Snapshot() { return listeners == null ? persistent.ToArray() : persistent.Concat(listeners).ToArray(); }
 
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int index) { return string.Empty; }
-        public Object GetPersistentTarget(int index) { return null; }
+        internal UnityEventBase CopyFor(Func<Object, Object> map)
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            foreach (var d in persistent) copy.persistent.Add(Delegate.CreateDelegate(d.GetType(), map((Object)d.Target), d.Method));
+            return copy;
+        }
+
+        public int GetPersistentEventCount() { return persistent.Count; }
+        public string GetPersistentMethodName(int index) { return persistent[index].Method.Name; }
+        public Object GetPersistentTarget(int index) { return (Object)persistent[index].Target; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { }
         public void RemoveAllListeners() { listeners?.Clear(); }
         public override string ToString() { return base.ToString() + " " + GetType().FullName; }
