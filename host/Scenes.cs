@@ -161,6 +161,7 @@ namespace Host
         static GameObject BuildItemsTab(Transform store)
         {
             var tab = Ui("ItemsTab", null);
+            var ligas = Enumerable.Range(1, 4).Select(i => new Sprite { name = "liga" + i }).ToArray();
             var list = Part<ShopV2ItemLoader>("ItemList", tab.transform);
             Set(list, "_prefubForShop", Engine.Prefab(() =>
             {
@@ -168,8 +169,12 @@ namespace Host
                 Set(tile, "_iconImage", Part<Image>("Icon", tile.transform));
                 Set(tile, "_name", Part<Text>("Name", tile.transform));
                 Set(tile, "_selection", Ui("Selection", tile.transform));
-                Set(tile, "_avalibleLiga", Ui("AvalibleLiga", tile.transform, typeof(Image), typeof(ShopItemLigaShower)).GetComponent<ShopItemLigaShower>());
-                Set(tile, "_unavalibleLiga", Ui("UnavalibleLiga", tile.transform, typeof(Image), typeof(ShopItemLigaShower)).GetComponent<ShopItemLigaShower>());
+                foreach (var liga in new[] { "_avalibleLiga", "_unavalibleLiga" })
+                {
+                    var shower = Ui(liga, tile.transform, typeof(Image), typeof(ShopItemLigaShower)).GetComponent<ShopItemLigaShower>();
+                    Set(shower, "_ligasSprites", ligas);
+                    Set(tile, liga, shower);
+                }
                 return tile;
             }));
 
@@ -180,6 +185,7 @@ namespace Host
             var price = Ui("Price", panel.transform, typeof(Text), typeof(SelectedItemPrice));
             var equipped = Ui("Equipped", panel.transform);
             var blocked = Ui("RequiredLiga", panel.transform, typeof(Image), typeof(SelectedItemLiga));
+            Set(blocked.GetComponent<SelectedItemLiga>(), "_ligasSprites", ligas);
             Set(panel.GetComponent<BuyBtnController>(), "_buyBtn", buy);
             Set(panel.GetComponent<BuyBtnController>(), "_buyGoldBtn", buyGold);
             Set(panel.GetComponent<BuyBtnController>(), "_prefubInapForDificitGold", store);

@@ -129,7 +129,7 @@ namespace Game.Tests
         {
             OpenArmory(4);
             Select("item@armor@3");
-            Assert.True(Part("Description/RequiredLiga").activeSelf);
+            Assert.Equal("liga2", Part("Description/RequiredLiga").GetComponent<Image>().sprite.name);
             Assert.False(Part("Description/BuyButton").activeSelf);
 
             Select("item@armor@1");
@@ -139,6 +139,7 @@ namespace Game.Tests
             Assert.Equal(90, InAppsManager.difficitGold);
             Assert.True(InAppsManager.Instance.transform.Find("DeficitGoldPanel").gameObject.activeSelf);
             Assert.Equal(110, Gold);
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
