@@ -77,6 +77,7 @@ namespace Game.Tests
 
         static Transform OpenArenaLobby(int gold, int glory)
         {
+            PlayerPrefs.SetInt("NewGameCheck", 1);
             GameData.GetGameData().CurrentGold = gold;
             GameData.GetGameData().CurrentArenaGlory = glory;
             GameData.GetGameData().Save();

@@ -108,6 +108,7 @@ namespace Game.Tests
             GameData.GetGameData().CurrentGold = gold;
             GameData.GetGameData().Save();
             Host.Scenes.Register();
+            PlayerPrefs.SetInt("NewGameCheck", 1);
             UnityEngine.SceneManagement.SceneManager.LoadScene((int)Scene.MainMenu);
             Engine.Frames(2);
             DMSettings.SelectedArenaIndex = 1;
