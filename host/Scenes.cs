@@ -1,6 +1,11 @@
-// The engine's part for the start: the root objects of the loader scene and of the main-menu scene, with the
-// serialized references their components use, registered under their build indexes.
+// The engine's part for the start: the root objects of the loader scene, the main-menu scene, the tutorial arena and
+// the battle arenas, with the serialized references their components use, registered under their build indexes.
 using System;
+using BattleGenerator;
+using BattleGenerator.Tutorial;
+using DZ_RPG_Engine;
+using DZTimeScale;
+using GGBoosters;
 using GladiatorMainMenu;
 using LoadTimeTracker;
 using UnityEngine;
@@ -16,6 +21,10 @@ namespace Host
         {
             SceneManager.Register((int)Scene.BattleAlfa, Scene.BattleAlfa.ToString(), BuildLoader);
             SceneManager.Register((int)Scene.MainMenu, Scene.MainMenu.ToString(), BuildMainMenu);
+            SceneManager.Register((int)Scene.TutorialArena, Scene.TutorialArena.ToString(), BuildTutorialArena);
+            // StaticBattleGenerator loads the arena of SceneID 1..4 (battle royale: 4) after the tutorial arena.
+            for (int sceneID = 1; sceneID <= 4; sceneID++)
+                SceneManager.Register((int)Scene.TutorialArena + sceneID, "Arena" + sceneID, BuildArena);
         }
 
         static GameObject Ui(string name, Transform parent, params Type[] components)
@@ -161,6 +170,162 @@ namespace Host
             Set(list, "renameRequestButton1", Button("Rename1", window.transform));
             Set(list, "renameRequestButton2", Button("Rename2", window.transform));
             return window;
+        }
+
+        static Transform Point(string name, Transform parent, Vector3 position)
+        {
+            var point = new GameObject(name).transform;
+            point.SetParent(parent);
+            point.position = position;
+            point.rotation = Quaternion.LookRotation(-position.normalized);
+            return point;
+        }
+
+        // Each spawn system looks at the battle's type and only the one of its kind spawns.
+        public static void BuildArena()
+        {
+            var canvas = Ui("BattleCanvas", null, typeof(Canvas));
+            var end = canvas.AddComponent<GameEndController>();
+            var attack = Button("AttackButton", canvas.transform);
+            var joystick = Ui("MoveJoystick", canvas.transform, typeof(MobileSwipeJoystick));
+            Ui("Stick", joystick.transform, typeof(Image));
+            var pause = Button("PauseButton", canvas.transform, end.TogglePause);
+            Set(end, "_hideOnEnd", new[] { attack.gameObject, joystick, pause.gameObject });
+            Set(end, "_vctrPanelPrefub", EndPanel("VictoryPanel"));
+            Set(end, "_deadPanelPrefub", EndPanel("DefeatPanel"));
+            Set(end, "endBattleRoyalPanel", EndPanel("BattleRoyalEndPanel"));
+            Set(end, "_pausePanelPrefub", PausePanel("PausePanel"));
+            Set(end, "pauseBattleRoyal", PausePanel("BattleRoyalPausePanel"));
+            end.RateAppDialogPrefab = Engine.Prefab(() => Ui("RateAppDialog", null));
+            new GameObject("FpsWatcher", typeof(FpsWatcher));
+            new GameObject("Boosters", typeof(BoostersControllerOnSingleBtl));
+            new GameObject("Cage", typeof(cageOpening)).transform.position = new Vector3(0, 0, 20);
+
+            var revive = ReviveDialog();
+            var deathMatch = new GameObject("DeathMatchSpawn").AddComponent<DeathMathSpawnSystem>();
+            deathMatch.ReviveDialogPrefab = revive;
+            for (int i = 0; i < 6; i++)
+                Point("Point" + i, deathMatch.transform, Quaternion.Euler(0, 60 * i, 0) * new Vector3(0, 0, 15));
+            var commandMatch = new GameObject("CommandMatchSpawn").AddComponent<CommandMathSpawnSystem>();
+            commandMatch.ReviveDialogPrefab = revive;
+            for (int team = 0; team < 2; team++)
+            {
+                var side = new GameObject("Team" + (team + 1)).transform;
+                side.SetParent(commandMatch.transform);
+                for (int i = 0; i < 3; i++)
+                    Point("Point" + i, side, new Vector3(3 * i - 3, 0, team == 0 ? -6 : 6));
+            }
+            var royal = new GameObject("BattleRoyalSpawn").AddComponent<BattleRoyalSpawnSystem>();
+            var points = new GameObject("SpawnPoints").transform;
+            points.SetParent(royal.transform);
+            for (int i = 0; i < 8; i++)
+                Point("Point" + i, points, Quaternion.Euler(0, 45 * i, 0) * new Vector3(0, 0, 12));
+            var weapons = new GameObject("WeaponPoints").transform;
+            weapons.SetParent(royal.transform);
+            foreach (var type in new[] { WeaponType.oneHand, WeaponType.shield })
+            {
+                var weapon = Point(type + "Point", weapons, new Vector3(type == WeaponType.shield ? 2 : -2, 0, 2)).gameObject.AddComponent<WeaponSpawnPoint>();
+                Set(weapon, "_type", type);
+                Set(weapon, "_numMax", 9);
+            }
+            Set(royal, "spawnPoints", points);
+            Set(royal, "weaponSpawnPoints", weapons);
+        }
+
+        // Victory, defeat and battle-royale end panels: their button goes back to the main menu.
+        static Transform EndPanel(string name)
+        {
+            return Engine.Prefab(() =>
+            {
+                var panel = Ui(name, null, typeof(Image));
+                Button("ToMenu", panel.transform).gameObject.AddComponent<ReloadLevelBtn>();
+                return panel.transform;
+            });
+        }
+
+        // The pause panel: leaving a story battle goes to the menu at once, leaving an arena asks first.
+        static Transform PausePanel(string name)
+        {
+            return Engine.Prefab(() =>
+            {
+                var panel = Ui(name, null, typeof(Image));
+                var toMenu = Ui("ToMenu", panel.transform, typeof(Image), typeof(GamePauseMenuBtn));
+                var confirm = Ui("LeaveConfirm", panel.transform);
+                Button("Leave", confirm.transform).gameObject.AddComponent<ReloadLevelBtn>();
+                confirm.SetActive(false);
+                Set(toMenu.GetComponent<GamePauseMenuBtn>(), "_hideElements", new[] { toMenu });
+                Set(toMenu.GetComponent<GamePauseMenuBtn>(), "_showElements", new[] { confirm });
+                return panel.transform;
+            });
+        }
+
+        // The dialog sits under a root that it destroys when it closes.
+        static GameObject ReviveDialog()
+        {
+            var store = Engine.Prefab(() => new GameObject("InAppsStore"));
+            return Engine.Prefab(() =>
+            {
+                var root = Ui("ReviveCanvas", null, typeof(Canvas));
+                var dialog = Ui("ReviveDialog", root.transform, typeof(Image), typeof(ReviveCharacterDialog)).GetComponent<ReviveCharacterDialog>();
+                dialog.InAppManagerPrefab = store;
+                dialog.GoldCostText = Ui("GoldCost", dialog.transform, typeof(Text)).GetComponent<Text>();
+                Button("ForGold", dialog.transform, dialog.ForGold);
+                dialog.ForAdsButton = Button("ForAd", dialog.transform, dialog.ForAd);
+                Button("Reject", dialog.transform, dialog.OnRejected);
+                return root;
+            });
+        }
+
+        // The first launch's battle: the player, one enemy and the two tutorial steps with the HUD they show.
+        public static void BuildTutorialArena()
+        {
+            var canvas = Ui("BattleCanvas", null, typeof(Canvas));
+            var attack = Button("AttackButton", canvas.transform);
+            var joystick = Ui("MoveJoystick", canvas.transform, typeof(MobileSwipeJoystick));
+            Ui("Stick", joystick.transform, typeof(Image));
+            attack.gameObject.SetActive(false);
+            joystick.SetActive(false);
+            new GameObject("PlayerSpawnPoint", typeof(PlayerSpawnPoint));
+            var enemy = new GameObject("EnemySpawnPoint").AddComponent<SpawnPoint>();
+            enemy.transform.position = new Vector3(0, 0, 4);
+            enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
+            Set(enemy, "_fraction", 2);
+            Set(enemy, "_count", 1);
+            var sword = new GameObject("EnemyWeaponPoint").AddComponent<AdapterRPGtoTPC.WeaponCreatorPoint>();
+            sword.transform.position = enemy.transform.position;
+            Set(sword, "_type", WeaponType.oneHand);
+            Set(sword, "_numMax", 9);
+
+            var tutorial = new GameObject("Tutorial").AddComponent<TutorialInitializer>();
+            tutorial.MoveJoystick = joystick;
+            tutorial.AttackButton = attack;
+            var simpleAttack = Step<TSSimpleAttack>(tutorial.transform);
+            Set(simpleAttack, "_buttonClickHintPrefab", Engine.Prefab(() =>
+            {
+                var hint = Ui("ButtonClickHint", null, typeof(ButtonClickHint)).GetComponent<ButtonClickHint>();
+                Set(hint, "_animator", Ui("Finger", hint.transform, typeof(Animator)).GetComponent<Animator>());
+                var circle = Ui("Circle", hint.transform, typeof(Image));
+                circle.SetActive(false);
+                Set(hint, "_circle", circle);
+                return hint;
+            }));
+            var evade = Step<TSEvade>(tutorial.transform);
+            Set(evade, "_joystickSwipeHintPrefab", Engine.Prefab(() =>
+            {
+                var hint = Ui("JoystickSwipeHint", null, typeof(JoystickSwipeHint)).GetComponent<JoystickSwipeHint>();
+                Ui("Finger", hint.transform, typeof(Animator));
+                return hint;
+            }));
+            Set(tutorial, "_steps", new TutorialStep[] { simpleAttack, evade });
+        }
+
+        // A step slows the game down with its own time-scale limit, switched off until the step needs it.
+        static T Step<T>(Transform parent) where T : TutorialStep
+        {
+            var step = new GameObject(typeof(T).Name, typeof(T), typeof(TimeScaleLimitContainer));
+            step.transform.SetParent(parent);
+            step.GetComponent<TimeScaleLimitContainer>().enabled = false;
+            return step.GetComponent<T>();
         }
 
         // Sets a serialized field as the scene file does.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -37,6 +38,15 @@ namespace Game.Tests
             foreach (var f in typeof(CloudSaver).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 f.SetValue(CloudSaver.Instance, f.GetValue(fresh));
             typeof(CloudSaver).GetProperty("PlayFabId").SetValue(null, null);
+            // The interactive-object world, the RPG object registry and the time-scale wishes.
+            var io = typeof(TPC_Controller.DZInteractiveObject.InteractiveObject);
+            ((IDictionary)io.GetField("_allIntrObjs", all).GetValue(null)).Clear();
+            var init = io.Assembly.GetType("TPC_Controller.DZInteractiveObject.Initializer");
+            init.GetField("_initCompleted", all).SetValue(null, false);
+            ((IList)init.GetField("_allObjects", all).GetValue(null)).Clear();
+            ((IDictionary)typeof(AdapterRPGtoTPC.RPGGOTransformsManager).GetField("_rpgObjects", all).GetValue(null)).Clear();
+            ((IList)typeof(DZTimeScale.TimeScaleManager).GetField("_limits", all).GetValue(null)).Clear();
+            TPC_Controller.TPCStaticActionListner.TPCHuman = null;
         }
 
         // A fresh start of the program for the data layer's static state.

@@ -1,6 +1,4 @@
-using System.Collections;
 using System.Linq;
-using System.Reflection;
 using AdapterRPGtoTPC;
 using DZ_RPG_Engine;
 using TPC_Controller;
@@ -14,25 +12,6 @@ namespace Game.Tests
     // Jobs 19-25: RPG objects in the scene, the character controller, interactions, damage, AI, player HUD.
     public class RpgTests : EngineTest
     {
-        const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-        public RpgTests()
-        {
-            // A fresh start of the program for the statics of the interactive-object world and the adapters.
-            var io = typeof(InteractiveObject);
-            io.GetField("OnInteractiveObjectCreated").SetValue(null, null);
-            io.GetField("OnInteractiveObjectDestroyed").SetValue(null, null);
-            ((IDictionary)io.GetField("_allIntrObjs", Statics).GetValue(null)).Clear();
-            var init = io.Assembly.GetType("TPC_Controller.DZInteractiveObject.Initializer");
-            init.GetField("_initCompleted", Statics).SetValue(null, false);
-            init.GetField("_updater", Statics).SetValue(null, null);
-            ((IList)init.GetField("_allObjects", Statics).GetValue(null)).Clear();
-            ((IDictionary)typeof(RPGGOTransformsManager).GetField("_rpgObjects", Statics).GetValue(null)).Clear();
-            typeof(HumanAdapter).GetField("OnKillingHum", Statics).SetValue(null, null);
-            TPCGlobalEventSystem.OnDamage = null;
-            TPCStaticActionListner.TPCHuman = null;
-        }
-
         static HumanCharacter Fighter(Vector3 position, int fraction, float health = 10, bool player = false)
         {
             var human = new HumanCharacter(position, Quaternion.identity, 1, health) { FractionMask = fraction, ControlledByPlayer = player, AILevelMask = 0 };

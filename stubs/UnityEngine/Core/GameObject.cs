@@ -102,11 +102,12 @@ namespace UnityEngine
             Collect(this, type, includeInactive, list);
             return list.ToArray();
         }
+        // The object it is called on is always searched; below it, an object switched off itself is skipped.
         static void Collect(GameObject go, Type type, bool includeInactive, List<Component> list)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
             list.AddRange(go.GetComponents(type));
-            foreach (Transform child in go.transform) Collect(child.gameObject, type, includeInactive, list);
+            foreach (Transform child in go.transform)
+                if (includeInactive || child.gameObject.activeSelf) Collect(child.gameObject, type, includeInactive, list);
         }
 
         public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }

@@ -1,0 +1,49 @@
+using System.Linq;
+using AdapterRPGtoTPC;
+using DZ_RPG_Engine;
+using TPC_Controller.DZInteractiveObject;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Job 45: the battle tutorial of the first launch, its attack and evade steps.
+    public class TutorialTests : EngineTest
+    {
+        [Fact]
+        public void Tutorial_AttackThenEvade_CompletesBothStepsAndGoesOnToTheMainMenu()
+        {
+            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+            Host.Scenes.Register();
+            SceneManager.LoadScene((int)Scene.TutorialArena);
+            Engine.Step();
+            var tutorial = Object.FindObjectOfType<TutorialInitializer>();
+
+            Assert.True(Engine.RunUntil(() => tutorial.AttackButton.gameObject.activeSelf, 200));
+            Assert.Equal(0.3f, Time.timeScale);
+            Assert.NotNull(GameObject.Find("BattleCanvas/ButtonClickHint(Clone)"));
+            // While the player reads the hint the enemy picks up the sword that lies beside it.
+            var enemy = InteractiveObject.GetAll().OfType<Human>().Single(h => !((HumanCharacter)RPGGOTransformsManager.GetRPGGO(h.ObjTransform)).ControlledByPlayer);
+            Assert.True(Engine.RunUntil(() => enemy.Actions.Attacks.AnyAttack != null, 3000));
+            tutorial.AttackButton.onClick.Invoke();
+            Assert.False(tutorial.AttackButton.gameObject.activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+
+            Assert.True(Engine.RunUntil(() => tutorial.MoveJoystick.activeSelf, 1000), string.Join("\n", Engine.Exceptions));
+            Engine.Step();
+            Assert.Equal(0.3f, Time.timeScale);
+            var joystick = tutorial.MoveJoystick.GetComponent<MobileSwipeJoystick>();
+            joystick.OnPointerDown(new PointerEventData(null) { pressPosition = Vector2.zero });
+            joystick.OnDrag(new PointerEventData(null) { position = new Vector2(-80, 0) });
+            Engine.Step();
+            Assert.False(tutorial.MoveJoystick.activeSelf);
+            Assert.Null(GameObject.Find("BattleCanvas/JoystickSwipeHint(Clone)"));
+
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 1000));
+            Assert.Equal(1, GameData.GetGameData().TutorialProgress);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}
