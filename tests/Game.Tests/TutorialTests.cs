@@ -15,6 +15,8 @@ namespace Game.Tests
         [Fact]
         public void Tutorial_AttackThenEvade_CompletesBothStepsAndGoesOnToTheMainMenu()
         {
+            // Where the enemy stands is random; with some layouts its walk to the sword takes longer than the test waits.
+            Random.InitState(1);
             PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
             Host.Scenes.Register();
             SceneManager.LoadScene((int)Scene.TutorialArena);

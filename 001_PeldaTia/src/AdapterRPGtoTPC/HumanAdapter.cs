@@ -11,7 +11,7 @@ namespace AdapterRPGtoTPC
     /// Joins a spawned character (on its TPC object) to its RPG object: registers it, gives it the
     /// player's or the AI's controller, dresses and arms it with what the RPG object carries, keeps
     /// what it takes or drops in the RPG object, applies the damage it takes (none while UndeadDelay
-    /// runs after a revive) and its regeneration, and raises OnKillingHum(killer, killed) on a death.
+    /// runs after a revive) and its regeneration, and raises OnKillingHum(killer, killed) on a death; a destroyed character leaves the interactive-object world.
     /// </summary>
     public class HumanAdapter : MonoBehaviour
     {
@@ -65,6 +65,7 @@ namespace AdapterRPGtoTPC
             _tpc.OnRemoveActiveInteraction -= OnRemoveInteraction;
             TPCGlobalEventSystem.OnDamage -= OnDamage;
             RPGGOTransformsManager.Remove(transform);
+            _tpc.Destroy();
         }
 
         private void Update()
