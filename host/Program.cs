@@ -12,6 +12,39 @@ namespace Host
 {
     public static class Program
     {
+        static float hintShownAt = -1f;
+
+        // What a new player does on the way to the main menu: accepts the GDPR dialog, then follows the tutorial's
+        // hints (attack when the attack button shows, after reading the hint; swipe the joystick when it shows).
+        static void PlayAsThePlayer()
+        {
+            var gdpr = GameObject.Find("LoaderCanvas/Gdpr/GdprPanel/Accept");
+            if (gdpr != null)
+            {
+                Console.WriteLine("[host] the player accepts the GDPR dialog");
+                gdpr.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            }
+            var tutorial = UnityEngine.Object.FindObjectOfType<TutorialInitializer>();
+            if (tutorial == null) return;
+            bool attack = tutorial.AttackButton.gameObject.activeSelf;
+            if (!attack && !tutorial.MoveJoystick.activeSelf) return;
+            if (hintShownAt < 0f) hintShownAt = Time.unscaledTime;
+            if (Time.unscaledTime - hintShownAt < 5f) return;
+            hintShownAt = -1f;
+            if (attack)
+            {
+                Console.WriteLine("[host] the player presses attack");
+                tutorial.AttackButton.onClick.Invoke();
+            }
+            else
+            {
+                Console.WriteLine("[host] the player swipes the joystick");
+                var joystick = tutorial.MoveJoystick.GetComponent<MobileSwipeJoystick>();
+                joystick.OnPointerDown(new UnityEngine.EventSystems.PointerEventData(null) { pressPosition = Vector2.zero });
+                joystick.OnDrag(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(-80, 0) });
+            }
+        }
+
         public static int Main(string[] args)
         {
             Application.persistentDataPath = args.Length > 0 ? args[0] : Path.Combine(Environment.CurrentDirectory, "save");
@@ -19,6 +52,7 @@ namespace Host
             var titleData = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "title-data.json")));
             foreach (var pair in titleData) PlayFabStandIn.SetTitleData(pair.Key, pair.Value);
 
+            UnityEngine.Random.InitState(1);
             Scenes.Register();
             SceneManager.LoadScene(0);
             string scene = null;
@@ -26,12 +60,7 @@ namespace Host
             while (Time.unscaledTime < end && !Engine.QuitRequested)
             {
                 Engine.Step();
-                var gdpr = GameObject.Find("LoaderCanvas/Gdpr/GdprPanel/Accept");
-                if (gdpr != null)
-                {
-                    Console.WriteLine("[host] the player accepts the GDPR dialog");
-                    gdpr.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-                }
+                PlayAsThePlayer();
                 if (SceneManager.GetActiveScene().name != scene)
                 {
                     scene = SceneManager.GetActiveScene().name;
