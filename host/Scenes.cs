@@ -92,6 +92,7 @@ namespace Host
             var arena = Engine.Prefab(BuildArenaWindow);
             var store = Engine.Prefab(BuildStore);
             var armory = Engine.Prefab(() => BuildArmoryWindow(store.transform));
+            var royale = Engine.Prefab(() => BuildBattleRoyaleWindow(arena.transform, store.transform));
             var mainWindow = Engine.Prefab(() =>
             {
                 var window = Ui("MainWindow", null, typeof(UiManageablePanel), typeof(SetCameraMenuMode));
@@ -102,6 +103,13 @@ namespace Host
                 var armoryButton = Button("ArmoryButton", window.transform).gameObject;
                 Set(armoryButton.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", armory.transform);
                 armoryButton.AddComponent<Mask>().gameObject.AddComponent<ButtonFlasher>().gameObject.AddComponent<StoreFlashActivator>();
+                // With neither mode open the button goes to the main window, where the story is.
+                var tournament = Button("TournamentButton", window.transform).gameObject.AddComponent<LockModeButtonToBattleRoyale>();
+                Set(tournament, "primaryWindowPrefab", royale.transform);
+                Set(tournament, "noTournamentWindowPrefab", arena.transform);
+                Set(tournament, "imageToLock", tournament.GetComponent<Image>());
+                Set(tournament, "lockSprite", new Sprite { name = "lock" });
+                Set(tournament, "unlockSprite", new Sprite { name = "tournament" });
                 return window;
             });
 
@@ -161,6 +169,100 @@ namespace Host
                 Set(card, "arenaEnergyDropPanel", Ui("EnergyDrop", card.transform).transform);
             }
             return window;
+        }
+
+        // The tournament lobby: the player's stats with the bonuses, tickets with their timer, points, the time left,
+        // the bonus cards and the panel that sells a ticket when none is left.
+        static GameObject BuildBattleRoyaleWindow(Transform arena, Transform store)
+        {
+            var window = Ui("BattleRoyale", null, typeof(BattleRoyaleWindow)).GetComponent<BattleRoyaleWindow>();
+            Set(window, "panelType", PeldaTia.UiManageablePanelType.BattlePanel);
+            Set(window, "moreTicketsButton", Button("MoreTickets", window.transform));
+            Set(window, "toBattleButton", Button("ToBattle", window.transform));
+            Set(window, "arenaIcon", Part<Image>("ArenaIcon", window.transform));
+            foreach (var text in new[] { "strengthText", "healthText", "enduranceText", "defenceText", "descriptionText", "bonusDounCountText" })
+                Set(window, text, Part<Text>(text, window.transform));
+            Set(window, "bigBlackLoaderPanel", Ui("Loader", window.transform).transform);
+            Ui("TicketsCount", window.transform, typeof(Text), typeof(TicketsCountText));
+            Ui("TicketTimer", window.transform, typeof(Text), typeof(TicketTimerText));
+            Ui("TicketSlider", window.transform, typeof(Image), typeof(TicketSlider));
+            Ui("TournamentPoints", window.transform, typeof(Text), typeof(TournamentPointText));
+            Ui("TournamentTimer", window.transform, typeof(Text), typeof(DurationTournamentTimerText));
+            var bonuses = Engine.Prefab(BuildBonusWindow);
+            Set(Button("ShowBonuses", window.transform).gameObject.AddComponent<ShowBonusWindow>(), "_windowPrefub", bonuses.transform);
+            Set(window, "chooseBonusPanelPrefab", Engine.Prefab(() => BuildBonusPanel(store)).transform);
+
+            var tickets = Part<NotEnoughTicketsPanel>("NotEnoughTickets", window.transform);
+            Set(tickets, "ticketCost", 500);
+            Set(tickets, "ticketCostTexts", new[] { Part<Text>("Cost", tickets.transform) });
+            Set(tickets, "buyGoldButton", Button("BuyGold", tickets.transform));
+            Set(tickets, "buyTicketButton", Button("BuyTicket", tickets.transform));
+            foreach (var toArena in new[] { "toArenaButton", "toArenaSupportButton" })
+            {
+                var button = Button(toArena, tickets.transform);
+                Set(button.gameObject.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", arena);
+                Set(tickets, toArena, button);
+            }
+            Set(tickets, "hideOnFullEnergy", new[] { (RectTransform)Ui("NextTicket", tickets.transform, typeof(Text), typeof(TicketTimerText)).transform });
+            Set(tickets, "prefabDeficitGold", store);
+            tickets.gameObject.SetActive(false);
+            Set(window, "moreTicketsPanel", tickets.transform);
+            return window.gameObject;
+        }
+
+        // A pack of three cards to pick from; the second and third picks cost gold.
+        static GameObject BuildBonusPanel(Transform store)
+        {
+            var panel = Ui("ChooseBonus", null, typeof(BonusPanel)).GetComponent<BonusPanel>();
+            Set(panel, "selectionFramePrefab", Engine.Prefab(() => Ui("SelectionFrame", null, typeof(Image))).transform);
+            Set(panel, "dificitGoldPanelPrefab", store);
+            var cards = new System.Collections.Generic.List<BonusElementView>();
+            for (int i = 0; i < 3; i++)
+            {
+                cards.Add(BonusCard("Card" + i, panel.transform));
+                cards[i].transform.position = new Vector3(300 * (i - 1), 0, 0);
+            }
+            Set(panel, "bonusElements", cards);
+            Set(panel, "backButton", Button("Back", panel.transform));
+            Set(panel, "takeBonusButton", Button("Take", panel.transform));
+            Set(panel, "bonusGoldPanels", new[] { "Price4000", "Price2000" }.Select(p => (RectTransform)Ui(p, panel.transform).transform).ToArray());
+            return panel.gameObject;
+        }
+
+        static BonusElementView BonusCard(string name, Transform parent)
+        {
+            var card = Ui(name, parent, typeof(Image), typeof(BonusElementView)).GetComponent<BonusElementView>();
+            Set(card, "bonusCardImage", card.GetComponent<Image>());
+            Set(card, "bonusCardText", Part<Text>("Description", card.transform));
+            Set(card, "selectButton", Button("Select", card.transform));
+            Set(card, "selfBonusColor", Color.green);
+            Set(card, "enemyBonusColor", Color.red);
+            Set(card, "amountBackImage", Part<Image>("AmountBack", card.transform));
+            Set(card, "amountText", Part<Text>("Amount", card.transform));
+            Set(card, "selfBonusAmountBack", new Sprite { name = "self" });
+            Set(card, "enemyBonusAmountBack", new Sprite { name = "enemy" });
+            return card;
+        }
+
+        // The bonuses taken: a card each under buffs or debuffs, and a summary label per stat and target.
+        static GameObject BuildBonusWindow()
+        {
+            var window = Ui("Bonuses", null, typeof(BonusWindow)).GetComponent<BonusWindow>();
+            Set(window, "bonusElementPrefab", Engine.Prefab(() => BonusCard("BonusCard", null)));
+            Set(window, "buffBonusesContainer", Ui("Buffs", window.transform).transform);
+            Set(window, "debuffBonusesContainer", Ui("Debuffs", window.transform).transform);
+            var views = new System.Collections.Generic.List<BonusStatChangeView>();
+            foreach (var target in new[] { PeldaTia.TargetType.Me, PeldaTia.TargetType.Enemy })
+                foreach (var stat in new[] { PeldaTia.StatType.Strength, PeldaTia.StatType.Health, PeldaTia.StatType.Defense, PeldaTia.StatType.Endurance })
+                {
+                    var view = Part<BonusStatChangeView>(target + "" + stat, window.transform);
+                    Set(view, "statType", stat);
+                    Set(view, "targetType", target);
+                    Set(view, "amountText", Part<Text>("Amount", view.transform));
+                    views.Add(view);
+                }
+            Set(window, "bonusStatChangeViews", views);
+            return window.gameObject;
         }
 
         static T Part<T>(string name, Transform parent) where T : Component
