@@ -55,6 +55,7 @@ namespace Game.Tests
             var myStrength = bonuses.First(b => b.TournamentBonusModel.TargetType == PeldaTia.TargetType.User && b.TournamentBonusModel.StatType == PeldaTia.StatType.Strength);
             var rival = JsonUtility.FromJson<TournamentUserModel>(PlayerDataManager.DecompressString(PlayerDataManager.GetStringSave()));
             rival.AddTournamentBonus(myStrength);
+            rival.AddTournamentBonus(bonuses.First(b => b.TournamentBonusModel.TargetType == PeldaTia.TargetType.User && b.TournamentBonusModel.StatType == PeldaTia.StatType.Health));
             var profile = ScriptableObject.CreateInstance<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile>();
             profile.TournamentUserModel = rival;
             PlayerDataManager.SetEnemyTournamentUser(new System.Collections.Generic.List<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile> { profile });
@@ -71,6 +72,8 @@ namespace Game.Tests
             Assert.Equal(2, battle.Warriors.Length);
             Assert.True(battle.Warriors[0].ControlledByPlayer);
             Assert.Equal(battle.Warriors[0].MaxSterngth + myStrength.TournamentBonusModel.Amount, battle.Warriors[1].MaxSterngth);
+            Assert.True(battle.Warriors[1].MaxHealth > battle.Warriors[0].MaxHealth);
+            Assert.Equal(battle.Warriors[0].MaxPassiveBlock, battle.Warriors[1].MaxPassiveBlock);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Arena4", 600));
         }
 

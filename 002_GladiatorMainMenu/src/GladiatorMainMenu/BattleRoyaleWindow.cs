@@ -196,7 +196,7 @@ namespace GladiatorMainMenu
                 float bonusStrength = tournamentUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Strength);
                 float bonusHealth = tournamentUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Health);
                 float bonusEndurace = tournamentUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Endurance);
-                float bonusPassiveBlock = tournamentUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Health); 
+                float bonusPassiveBlock = tournamentUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.User, PeldaTia.StatType.Defence);
 
                 foreach (TournamentUserProfile tUserProfile in players)
                 {
@@ -205,7 +205,7 @@ namespace GladiatorMainMenu
                         bonusStrength += tUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.Enemy, PeldaTia.StatType.Strength);
                         bonusHealth += tUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.Enemy, PeldaTia.StatType.Health);
                         bonusEndurace += tUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.Enemy, PeldaTia.StatType.Endurance);
-                        bonusPassiveBlock += tUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.Enemy, PeldaTia.StatType.Health);
+                        bonusPassiveBlock += tUserProfile.TournamentUserModel.GetBonusAmount(PeldaTia.TargetType.Enemy, PeldaTia.StatType.Defence);
                     }
                 }
 
