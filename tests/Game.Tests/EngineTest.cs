@@ -18,6 +18,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             Application.persistentDataPath = DataPath;
+            UnityEngine.Random.InitState(7);
             ResetPlayerData();
             ResetGame();
         }
