@@ -434,7 +434,7 @@ namespace Host
         {
             var canvas = Ui("BattleCanvas", null, typeof(Canvas));
             var end = canvas.AddComponent<GameEndController>();
-            var attack = Button("AttackButton", canvas.transform);
+            var attack = Button("AttackButton", canvas.transform, () => UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetButtonDown(TPC_Controller.UserController.AttackButtonName));
             var joystick = Ui("MoveJoystick", canvas.transform, typeof(MobileSwipeJoystick));
             Ui("Stick", joystick.transform, typeof(Image));
             var pause = Button("PauseButton", canvas.transform, end.TogglePause);

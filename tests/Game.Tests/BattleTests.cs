@@ -78,6 +78,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AttackButton_StartsThePlayersAttackWithTheHeldWeapon()
+        {
+            var player = Fighter(100, true);
+            Fight(new BattleSPDeathMatch(1, new BattleResultHandler(10, 0, 1, 0), new[] { player, Fighter(100) }));
+            Assert.True(Engine.RunUntil(() => Spawned(player)?.Actions.Attacks.AnyAttack != null, 300));
+            Engine.Step();
+            Assert.DoesNotContain(Spawned(player).ActiveInteractions, i => i is AttackInteraction);
+
+            GameObject.Find("BattleCanvas/AttackButton").GetComponent<Button>().onClick.Invoke();
+            Engine.Step();
+            Assert.Contains(Spawned(player).ActiveInteractions, i => i is AttackInteraction);
+        }
+
+        [Fact]
         public void SpawnSystems_EachSpawnsItsBattlesFightersInTheFrameLoop_BoughtBoostersOnThePlayer()
         {
             BoostersControllerOnSingleBtl.BlockMultiplier = 1.2f;
