@@ -32,6 +32,8 @@ namespace Game.Tests
                     if (!f.IsInitOnly && !f.IsLiteral && (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) && !type.ContainsGenericParameters)
                         f.SetValue(null, null);
             typeof(GameData).GetField("_instance", all).SetValue(null, null);
+            foreach (var f in typeof(UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager).GetFields(all))
+                ((System.Collections.IDictionary)f.GetValue(null)).Clear();
             typeof(SceneSwitcher).GetField("_sceneToSwitchTo", all).SetValue(null, global::Scene.BattleAlfa);
             typeof(CurrentGoldShower).GetField("_currentGold", all).SetValue(null, -1);
             typeof(GladiatorMainMenu.MainMenuManager).GetField("_windowPrefubsStack", all).SetValue(null, new System.Collections.Generic.Stack<RectTransform>());
