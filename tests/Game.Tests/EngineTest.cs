@@ -77,12 +77,7 @@ namespace Game.Tests
         // Sets a serialized field as the inspector does, private ones of base classes included.
         protected static void Set(object target, string field, object value)
         {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
+            Host.Scenes.Set(target, field, value);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace UnityEngine
                 if (copy is ScriptableObject so) ScriptableObject.Enable(so);
                 return copy;
             }
-            int mark = Engine.Suspend();
+            Engine.Suspend();
             GameObject clone;
             var pairs = new Dictionary<Object, Object>();
             try
@@ -43,7 +43,7 @@ namespace UnityEngine
                 if (parent != null) t.SetParent(parent, worldPositionStays);
                 if (parent != null && !worldPositionStays) { t.localPosition = go.transform.localPosition; t.localRotation = go.transform.localRotation; }
             }
-            finally { Engine.Resume(mark); }
+            finally { Engine.Resume(); }
             return original is GameObject ? clone : pairs[original];
         }
 

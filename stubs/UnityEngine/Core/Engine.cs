@@ -44,10 +44,10 @@ namespace UnityEngine
         // Builds objects as a scene or prefab does: components get their fields first, then Awake/OnEnable.
         public static T Build<T>(Func<T> build)
         {
-            int mark = Suspend();
+            Suspend();
             T result;
             try { result = build(); }
-            finally { Resume(mark); }
+            finally { Resume(); }
             return result;
         }
         // Makes an asset of what build creates, as a prefab in the project: not in any scene, never updated;
@@ -64,8 +64,8 @@ namespace UnityEngine
             }
         }
 
-        internal static int Suspend() { suspended++; return serial; }
-        internal static void Resume(int mark)
+        internal static void Suspend() { suspended++; }
+        internal static void Resume()
         {
             if (--suspended > 0) return;
             foreach (var go in objects.ToList())

@@ -95,7 +95,7 @@ namespace UnityEngine
         // Prefabs: built under suspension, never registered in a scene; Instantiate makes the live copies.
         static GameObject BuildPrefab(JObject root, string name)
         {
-            int mark = Engine.Suspend();
+            Engine.Suspend();
             try
             {
                 var pending = new List<KeyValuePair<Component, JObject>>();
@@ -103,7 +103,7 @@ namespace UnityEngine
                 foreach (var p in pending) Populate(p.Key, p.Value, go.transform);
                 return go;
             }
-            finally { Engine.Resume(mark); }
+            finally { Engine.Resume(); }
         }
         static GameObject BuildNode(JObject node, string defaultName, List<KeyValuePair<Component, JObject>> pending)
         {
