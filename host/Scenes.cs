@@ -88,34 +88,9 @@ namespace Host
             var settings = Button("SettingsButton", header.transform);
             var container = Ui("Windows", canvas.transform);
 
-            var leaderboard = Engine.Prefab(BuildLeaderboardWindow);
-            var arena = Engine.Prefab(BuildArenaWindow);
-            var store = Engine.Prefab(BuildStore);
-            var armory = Engine.Prefab(() => BuildArmoryWindow(store.transform));
-            var royale = Engine.Prefab(() => BuildBattleRoyaleWindow(arena.transform, store.transform));
-            var mainWindow = Engine.Prefab(() =>
-            {
-                var window = Ui("MainWindow", null, typeof(UiManageablePanel), typeof(SetCameraMenuMode));
-                Set(window.GetComponent<UiManageablePanel>(), "panelType", PeldaTia.UiManageablePanelType.MainMenu);
-                var show = Button("LeaderboardButton", window.transform).gameObject.AddComponent<ShowMenuWindowBtn>();
-                Set(show, "_windowPrefub", leaderboard.transform);
-                Set(Button("ArenaButton", window.transform).gameObject.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", arena.transform);
-                var armoryButton = Button("ArmoryButton", window.transform).gameObject;
-                Set(armoryButton.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", armory.transform);
-                armoryButton.AddComponent<Mask>().gameObject.AddComponent<ButtonFlasher>().gameObject.AddComponent<StoreFlashActivator>();
-                // With neither mode open the button goes to the main window, where the story is.
-                var tournament = Button("TournamentButton", window.transform).gameObject.AddComponent<LockModeButtonToBattleRoyale>();
-                Set(tournament, "primaryWindowPrefab", royale.transform);
-                Set(tournament, "noTournamentWindowPrefab", arena.transform);
-                Set(tournament, "imageToLock", tournament.GetComponent<Image>());
-                Set(tournament, "lockSprite", new Sprite { name = "lock" });
-                Set(tournament, "unlockSprite", new Sprite { name = "tournament" });
-                return window;
-            });
-
             var manager = canvas.AddComponent<MainMenuManager>();
             Set(manager, "header", header.transform);
-            Set(manager, "_defaultWindow", mainWindow.transform);
+            Set(manager, "_defaultWindow", (mainWindow ??= BuildMenuWindows()).transform);
             Set(manager, "_containerForWindow", container.transform);
             Set(manager, "_backButton", back.gameObject);
             Set(manager, "_menuButton", menu.gameObject);
@@ -141,6 +116,38 @@ namespace Host
             new GameObject("MenuCharacterRotater", typeof(MainCharacterRotater));
         }
 
+        // The main menu's window prefabs: assets, built once and shared by every load of the scene.
+        static GameObject mainWindow;
+        static GameObject BuildMenuWindows()
+        {
+            var leaderboard = Engine.Prefab(BuildLeaderboardWindow);
+            var store = Resources.Load<GameObject>("InApps/CanvasInApps");
+            var arena = Engine.Prefab(() => BuildArenaWindow(store.transform));
+            var armory = Engine.Prefab(() => BuildArmoryWindow(store.transform));
+            var royale = Engine.Prefab(() => BuildBattleRoyaleWindow(arena.transform, store.transform));
+            return Engine.Prefab(() =>
+            {
+                var window = Ui("MainWindow", null, typeof(UiManageablePanel), typeof(SetCameraMenuMode));
+                Set(window.GetComponent<UiManageablePanel>(), "panelType", PeldaTia.UiManageablePanelType.MainMenu);
+                var show = Button("LeaderboardButton", window.transform).gameObject.AddComponent<ShowMenuWindowBtn>();
+                Set(show, "_windowPrefub", leaderboard.transform);
+                Set(Button("ArenaButton", window.transform).gameObject.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", arena.transform);
+                var armoryButton = Button("ArmoryButton", window.transform).gameObject;
+                Set(armoryButton.AddComponent<ShowMenuWindowBtn>(), "_windowPrefub", armory.transform);
+                var flasher = armoryButton.AddComponent<Mask>().gameObject.AddComponent<ButtonFlasher>();
+                Set(flasher, "_flashSpritePrefab", Engine.Prefab(() => Ui("Flash", null, typeof(Image))));
+                flasher.gameObject.AddComponent<StoreFlashActivator>();
+                // With neither mode open the button goes to the main window, where the story is.
+                var tournament = Button("TournamentButton", window.transform).gameObject.AddComponent<LockModeButtonToBattleRoyale>();
+                Set(tournament, "primaryWindowPrefab", royale.transform);
+                Set(tournament, "noTournamentWindowPrefab", arena.transform);
+                Set(tournament, "imageToLock", tournament.GetComponent<Image>());
+                Set(tournament, "lockSprite", new Sprite { name = "lock" });
+                Set(tournament, "unlockSprite", new Sprite { name = "tournament" });
+                return window;
+            });
+        }
+
         // The arena lobby hands each card its arena as the window opens.
         static void InitArenaCards()
         {
@@ -149,7 +156,7 @@ namespace Host
                 cards[i].Init(DMAsset.Instance.ArenaConfigurations[i]);
         }
 
-        static GameObject BuildArenaWindow()
+        static GameObject BuildArenaWindow(Transform store)
         {
             var window = Ui("Arena", null, typeof(UiManageablePanel));
             Set(window.GetComponent<UiManageablePanel>(), "panelType", PeldaTia.UiManageablePanelType.Arena);
@@ -159,7 +166,10 @@ namespace Host
                 foreach (var text in new[] { "_arenaTitleText", "_gloryText", "_winGloryText", "_loseGloryText", "_betText", "_rewardText", "_hintText", "arenaEnergyChanceDropText" })
                     Set(card, text, Ui(text, card.transform, typeof(Text)).GetComponent<Text>());
                 Set(card, "_startDmButton", Button("Start", card.transform));
-                Set(card, "_buyButton", Button("Buy", card.transform));
+                var buy = Button("Buy", card.transform).gameObject.AddComponent<OpenInAppsPanelButton>();
+                buy.Prefub = store;
+                buy.ShowDeficit = true;
+                Set(card, "_buyButton", buy.GetComponent<Button>());
                 Set(card, "_arenaImage", Ui("Image", card.transform, typeof(Image)).GetComponent<Image>());
                 Set(card, "_lockArenaImage", Ui("Lock", card.transform, typeof(Image)).GetComponent<Image>());
                 var chains = Ui("Chains", card.transform);
@@ -270,18 +280,6 @@ namespace Host
             return Ui(name, parent, typeof(T)).GetComponent<T>();
         }
 
-        // The in-app store as the armory opens it for a gold deficit: the manager with its products and deficit panel.
-        static GameObject BuildStore()
-        {
-            var canvas = Ui("CanvasInApps", null, typeof(Canvas));
-            var store = Part<InAppsManager>("InApps", canvas.transform);
-            Set(store, "_goldForPurchaseRewards", new[] { 1000, 5000, 10000 }.Select(g => new InAppsManager.GoldForPurchaseReward { productID = "gold" + g, goldReward = g }).ToArray());
-            var deficit = Ui("DeficitGoldPanel", store.transform);
-            deficit.SetActive(false);
-            Set(store, "_dificitGoldBuyPanel", deficit);
-            return canvas;
-        }
-
         // The armory: shop and inventory tabs, tournament currency, stat upgrades, and the bars of the menu character's parameters.
         static GameObject BuildArmoryWindow(Transform store)
         {
@@ -296,7 +294,7 @@ namespace Host
             var items = Engine.Prefab(() => BuildItemsTab(store));
             var tabs = Part<ShopV2TabPanel>("Tabs", window.transform);
             Set(tabs, "_windowPanel", Ui("TabWindow", window.transform).transform);
-            Set(tabs, "_windowsPrefubs", new[] { items, Engine.Prefab(BuildCurrencyTab), items, items, items, Engine.Prefab(() => BuildParamsTab(store)) }.Select(t => (RectTransform)t.transform).ToArray());
+            Set(tabs, "_windowsPrefubs", new[] { items, Engine.Prefab(() => BuildCurrencyTab(store)), items, items, items, Engine.Prefab(() => BuildParamsTab(store)) }.Select(t => (RectTransform)t.transform).ToArray());
             for (int i = 0; i < 6; i++)
                 Ui("Tab" + i, tabs.transform, typeof(Image), typeof(ShopV2TabBtn)).GetComponent<ShopV2TabBtn>().Index = i;
             return window;
@@ -346,10 +344,14 @@ namespace Host
             return tab;
         }
 
-        static GameObject BuildCurrencyTab()
+        // The tournament currency beside the store's gold packs, which stay open in the tab.
+        static GameObject BuildCurrencyTab(Transform store)
         {
             var tab = Ui("TournamentCurrencyTab", null);
+            var inApps = UnityEngine.Object.Instantiate(store, tab.transform).GetComponentInChildren<InAppsManager>(true);
+            Set(inApps, "_dontDestroyOnClose", true);
             var buy = Part<BuyTournamentCurrency>("BuyTournamentCurrency", tab.transform);
+            Set(buy, "inAppsManager", inApps);
             Set(buy, "button", Button("Buy", buy.transform));
             Set(buy, "priceText", Part<Text>("Price", buy.transform));
             Set(buy, "tournamentCurrencyText", Part<Text>("Count", buy.transform));
@@ -510,16 +512,17 @@ namespace Host
         // The dialog sits under a root that it destroys when it closes.
         static GameObject ReviveDialog()
         {
-            var store = Engine.Prefab(() => new GameObject("InAppsStore"));
+            var store = Resources.Load<GameObject>("InApps/CanvasInApps");
             return Engine.Prefab(() =>
             {
                 var root = Ui("ReviveCanvas", null, typeof(Canvas));
                 var dialog = Ui("ReviveDialog", root.transform, typeof(Image), typeof(ReviveCharacterDialog)).GetComponent<ReviveCharacterDialog>();
                 dialog.InAppManagerPrefab = store;
                 dialog.GoldCostText = Ui("GoldCost", dialog.transform, typeof(Text)).GetComponent<Text>();
-                Button("ForGold", dialog.transform, dialog.ForGold);
-                dialog.ForAdsButton = Button("ForAd", dialog.transform, dialog.ForAd);
-                Button("Reject", dialog.transform, dialog.OnRejected);
+                UnityEventTools.AddPersistentListener(Button("ForGold", dialog.transform).onClick, dialog.ForGold);
+                dialog.ForAdsButton = Button("ForAd", dialog.transform);
+                UnityEventTools.AddPersistentListener(dialog.ForAdsButton.onClick, dialog.ForAd);
+                UnityEventTools.AddPersistentListener(Button("Reject", dialog.transform).onClick, dialog.OnRejected);
                 return root;
             });
         }

@@ -101,7 +101,7 @@ namespace Game.Tests
             Engine.Frames(2);
             Assert.Equal(50, GameData.GetGameData().CurrentGold);
             Assert.Equal(50, DMSettings.CurrentBet);
-            GladiatorMainMenu.MainMenuManager.Inst.ActiveWindow.GetComponent<GGBoosters.BoostersWindow>().GoToFightInvoke();
+            GladiatorMainMenu.MainMenuManager.Inst.ActiveWindow.Find("Fight").GetComponent<Button>().onClick.Invoke();
 
             var battle = Assert.IsType<BattleSPDeathMatch>(StaticBattleGenerator.CurrentBattleParams);
             Assert.Equal(2, battle.SceneID);
@@ -117,9 +117,12 @@ namespace Game.Tests
             var lobby = OpenArenaLobby(10, 20);
             Assert.True(Shown(lobby, "Card0/Buy"));
             Assert.Equal("Buy the entry", Text(lobby, "Card0/_hintText"));
+            UnityEngine.EventSystems.ExecuteEvents.Execute(lobby.Find("Card0/Buy").gameObject, new UnityEngine.EventSystems.PointerEventData(null), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            Engine.Step();
+            Assert.True(InAppsManager.Instance.transform.Find("DeficitGoldPanel").gameObject.activeSelf);
             Assert.True(Shown(lobby, "Card2/Lock"));
             Assert.False(Shown(lobby, "Card2/Start"));
-            Assert.Equal("Not enough glory", Text(lobby, "Card2/_hintText"));
+            Assert.Equal("Not enough glory: 40 more needed", Text(lobby, "Card2/_hintText"));
 
             Engine.Seconds(0.5f);
             Assert.False(Shown(lobby, "Card1/Lock"));

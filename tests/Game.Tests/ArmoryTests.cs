@@ -103,6 +103,7 @@ namespace Game.Tests
             Assert.DoesNotContain("item@armor@0", Tiles());
 
             Select("item@sword@0");
+            Assert.Equal("Sword 1", ShopItemDescription.Inst.ShopBtn.transform.Find("Name").GetComponent<Text>().text);
             Assert.Equal(new[] { "oneHand 0" }, Dressed());
             Assert.Equal("100", Part("Description/Price").GetComponent<Text>().text);
             Part("Description/BuyButton").GetComponent<Button>().onClick.Invoke();
@@ -162,6 +163,8 @@ namespace Game.Tests
             Part("Description/BuyGoldButton").GetComponent<Button>().onClick.Invoke();
             Engine.Step();
             Assert.Equal("TournamentCurrencyTab(Clone)", TabWindow.name);
+            Part("BuyTournamentCurrency/Buy").GetComponent<Button>().onClick.Invoke();
+            Assert.True(Part("CanvasInApps(Clone)/InApps/DeficitGoldPanel").activeSelf);
         }
 
         [Fact]

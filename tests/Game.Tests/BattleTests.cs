@@ -169,6 +169,8 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 600));
         }
 
+        static void Press(ReviveCharacterDialog dialog, string button) { dialog.transform.Find(button).GetComponent<Button>().onClick.Invoke(); }
+
         [Fact]
         public void LostStoryBattle_OffersTheReviveForGoldAndThenForAnAd()
         {
@@ -184,15 +186,16 @@ namespace Game.Tests
             var dialog = Object.FindObjectOfType<ReviveCharacterDialog>();
             Assert.Equal("50", dialog.GoldCostText.text);
             Assert.True(dialog.ForAdsButton.gameObject.activeSelf);
-            dialog.ForGold();
+            Press(dialog, "ForGold");
             Assert.Equal(50, GameData.GetGameData().CurrentGold);
             Assert.Equal(100, ReviveCharacterDialog.GoldCost);
             Assert.Equal(player.MaxHealth, player.CurrentHealth);
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<ReviveCharacterDialog>() == null, 100));
+            var body = TPC_Controller.TPCStaticActionListner.TPCHuman.ObjTransform.Find("body").GetComponent<Renderer>();
+            Assert.True(Engine.RunUntil(() => !body.enabled, 50));
 
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<ReviveCharacterDialog>() != null, 6000));
-            dialog = Object.FindObjectOfType<ReviveCharacterDialog>();
-            dialog.ForAd();
+            Press(Object.FindObjectOfType<ReviveCharacterDialog>(), "ForAd");
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<ReviveCharacterDialog>() == null, 100));
             Assert.Equal(player.MaxHealth, player.CurrentHealth);
             Assert.False(ReviveCharacterDialog.AdAvailible);
@@ -208,7 +211,7 @@ namespace Game.Tests
             Engine.Step();
             Assert.False(Object.FindObjectOfType<ReviveCharacterDialog>().ForAdsButton.gameObject.activeSelf);
 
-            Object.FindObjectOfType<ReviveCharacterDialog>().OnRejected();
+            Press(Object.FindObjectOfType<ReviveCharacterDialog>(), "Reject");
             Assert.False(StaticBattleGenerator.LastResult.IsPlayerAlive);
             Assert.Equal(0, GameData.GetGameData().CurrentProgress);
             Assert.True(Engine.RunUntil(() => Shown("DefeatPanel"), 500));

@@ -49,6 +49,7 @@ namespace Game.Tests
         }
 
         void Click(string booster) { ((IPointerClickHandler)_window.Find(booster).GetComponent<MonoBehaviour>()).OnPointerClick(new PointerEventData(null)); }
+        void Press(string button) { _window.Find(button).GetComponent<Button>().onClick.Invoke(); }
         bool Shown(string path) { return _window.Find(path).gameObject.activeSelf; }
 
         [Fact]
@@ -69,10 +70,10 @@ namespace Game.Tests
         [Fact]
         public void Booster_WithTooLittleGoldOpensTheStoreForTheDeficit()
         {
-            BuildWindow(4);
+            ShowArenaWindow(4, null);
             Click("block");
 
-            Assert.NotNull(GameObject.Find("Store(Clone)"));
+            Assert.NotNull(GameObject.Find("CanvasInApps(Clone)"));
             Assert.Equal(6, InAppsManager.difficitGold);
             Assert.True(InAppsManager.showDificitGoldMessage);
             Assert.Equal(4, GameData.GetGameData().CurrentGold);
@@ -124,7 +125,7 @@ namespace Game.Tests
             bool fought = false;
             var window = ShowArenaWindow(100, () => fought = true);
             Click("attack");
-            window.GetComponent<BoostersWindow>().GoToFightInvoke();
+            Press("Fight");
 
             Assert.True(fought);
             Assert.Equal(1.2f, BoostersControllerOnSingleBtl.AttackMultiplier);
@@ -137,11 +138,10 @@ namespace Game.Tests
         {
             var window = ShowArenaWindow(100, null);
             Click("block");
-            var boosters = window.GetComponent<BoostersWindow>();
 
-            Assert.False(boosters.Back());
+            Press("Back");
             Assert.True(Shown("ClosePanel"));
-            Assert.True(boosters.Back());
+            Press("ClosePanel/Leave");
             Assert.Equal(140, GameData.GetGameData().CurrentGold);
             Assert.Equal(0, DMSettings.CurrentBet);
         }

@@ -95,14 +95,25 @@ namespace Game.Tests
             Engine.Frames(2);
             Assert.Equal("MainWindow(Clone)", manager.ActiveWindow.name);
 
+            // A second visit to the menu shows the same window prefabs, so the stack knows the window it holds.
+            Click("MainMenuCanvas/Windows/MainWindow(Clone)/ArenaButton");
+            var arena = MainMenuManager.WindowPrefubsStack.Peek();
+            SceneManager.LoadScene((int)Scene.MainMenu);
+            Engine.Frames(2);
+            Click("MainMenuCanvas/Header/MenuButton");
+            Engine.Frames(2);
+            Click("MainMenuCanvas/Windows/MainWindow(Clone)/ArenaButton");
+            Assert.Same(arena, MainMenuManager.WindowPrefubsStack.Peek());
+            manager = MainMenuManager.Inst;
+
             Input.Press(KeyCode.Escape);
             Engine.Step();
             Assert.Equal(XLocalization.Get("confirmExitTitle"), GameObject.Find("MessagesManager(Clone)/Dialog/Title").GetComponent<Text>().text);
-            Click("MessagesManager(Clone)/Dialog/Cancel");
+            Click("MessagesManager(Clone)/Dialog/Choose/Cancel");
             Assert.False(Engine.QuitRequested);
             Input.Press(KeyCode.Escape);
             Engine.Step();
-            Click("MessagesManager(Clone)/Dialog/Ok");
+            Click("MessagesManager(Clone)/Dialog/Choose/Ok");
             Assert.True(Engine.QuitRequested);
         }
 
@@ -237,17 +248,21 @@ namespace Game.Tests
 
             MessagesManager.ShowDialog("t", "c");
             Assert.Equal(XLocalization.Get("purchaseOkeyButton"), GameObject.Find("MessagesManager(Clone)/Dialog/Close/Ok/Text").GetComponent<Text>().text);
+            Assert.Null(GameObject.Find("MessagesManager(Clone)/Dialog/Choose"));
             MessagesManager.ShowDialog("t", "c", "ok", () => ok = true);
             Click("MessagesManager(Clone)/Dialog/Close/Ok");
             Assert.True(ok);
             Assert.Null(GameObject.Find("MessagesManager(Clone)/Dialog"));
             MessagesManager.ShowDialog("t", "c", "yes", "no", a => answer = a);
-            Click("MessagesManager(Clone)/Dialog/Cancel");
+            Click("MessagesManager(Clone)/Dialog/Choose/Cancel");
             Assert.False(answer);
 
             MessagesManager.ShowReward(null, "100", true);
             Assert.True(CurrentGoldShower.Frozen);
             Assert.True(GameObject.Find("MessagesManager(Clone)/Reward/AdText").activeSelf);
+            Click("MessagesManager(Clone)/Reward/Check");
+            Assert.Null(GameObject.Find("MessagesManager(Clone)/Reward"));
+            Assert.False(CurrentGoldShower.Frozen);
         }
 
         [Fact]

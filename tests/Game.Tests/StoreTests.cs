@@ -206,7 +206,7 @@ namespace Game.Tests
             int medals = PlayerDataManager.GetCurrency(Currency.MedalRed);
 
             button.onClick.Invoke();
-            Assert.Equal(XLocalization.Get("spend@accept").Replace("{[count]}", "500"), Dialog("_dialogContent").text);
+            Assert.Equal("Spend 500 gold?", Dialog("_dialogContent").text);
             Answer(false);
             button.onClick.Invoke();
             Answer(true);

@@ -53,7 +53,8 @@ namespace Game.Tests
             Assert.Equal("2/10", Text("TicketsCount"));
             Assert.StartsWith("19:", Text("TicketTimer"));
             Assert.Equal(PlayerDataManager.GetCurrency(Currency.MedalRed).ToString(), Text("TournamentPoints"));
-            Assert.StartsWith("22" + XLocalization.Get("Tournament@time@hour"), Text("TournamentTimer"));
+            Assert.Matches("^22h [0-9]+min$", Text("TournamentTimer"));
+            Assert.Equal("Kills to the next card: 1", Text("bonusDounCountText"));
 
             Click("ToBattle");
             Assert.Equal(1, PlayerDataManager.GetCurrency(Currency.BattlePass));

@@ -2,7 +2,8 @@
 // program: a ScriptableObject is a JSON file of its fields; a prefab is a JSON tree of objects
 // ({"name", "active", "tag", "layer", "components": [{"type", fields...}], "children": [...]}), where a
 // reference is {"$ref": "path/from/the/root"} inside the tree, {"$asset": "resource path"} to another
-// asset, or both for an object inside another prefab; art (sprites, textures, sounds, meshes) is a blank placeholder of the asked type.
+// asset, or both for an object inside another prefab; an event's inspector-bound calls are
+// {"calls": [{"target": {"$ref": ...}, "type": "component type", "method": "name"}]}; art (sprites, textures, sounds, meshes) is a blank placeholder of the asked type.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -165,6 +166,15 @@ namespace UnityEngine
                     return ReadAsset(inline, inline["$type"] != null ? TypeFinder.Find((string)inline["$type"]) : type, type.Name);
                 if (token.Type == JTokenType.String) return Load((string)token, type);
                 return null;
+            }
+            if (typeof(UnityEngine.Events.UnityEventBase).IsAssignableFrom(type) && token is JObject ev)
+            {
+                var result = (UnityEngine.Events.UnityEventBase)Activator.CreateInstance(type, true);
+                var args = type.GetMethod("Invoke").GetParameters().Select(a => a.ParameterType).ToArray();
+                var call = args.Length == 0 ? typeof(UnityEngine.Events.UnityAction) : Type.GetType(typeof(UnityEngine.Events.UnityAction).FullName + "`" + args.Length).MakeGenericType(args);
+                foreach (JObject c in ev["calls"] as JArray ?? new JArray())
+                    result.persistent.Add(Delegate.CreateDelegate(call, Convert(c["target"], TypeFinder.Find((string)c["type"]), root), (string)c["method"]));
+                return result;
             }
             if (type.IsArray && token is JArray arr)
             {
