@@ -49,7 +49,7 @@ public class GameDataCloudSaverAdapter : ICloudSaverAdapter
         {
             { "ArenaGloryLeaderboard", gameData.CurrentArenaGlory }
         };
-        if (PlayerDataManager.IsDataLoaded) {
+        if (PlayerDataManager.IsDataLoaded && PlayerDataManager.GetCurrentTournamentUser() != null) {
             stats.Add("TournamentLeaderboard", PlayerDataManager.GetCurrentTournamentUser().CountPoint);
         }
         return stats;
@@ -76,13 +76,13 @@ public class GameDataCloudSaverAdapter : ICloudSaverAdapter
                     GameData.GetGameData().CurrentArenaGlory = int.Parse(value);
                     break;
                 case "maxHp":
-                    mainCharacter.MaxHealth = int.Parse(value);
+                    mainCharacter.MaxHealth = float.Parse(value, CultureInfo.InvariantCulture);
                     break;
                 case "maxSterngth":
-                    mainCharacter.MaxSterngth = int.Parse(value);
+                    mainCharacter.MaxSterngth = float.Parse(value, CultureInfo.InvariantCulture);
                     break;
                 case "maxEndurance":
-                    mainCharacter.MaxEndurence = int.Parse(value);
+                    mainCharacter.MaxEndurence = float.Parse(value, CultureInfo.InvariantCulture);
                     break;
                 case "puchasedItems":
                     GameData.GetGameData().ClearPuchasedItems();

@@ -50,7 +50,7 @@ public class ManagerModeLocker : MonoBehaviour {
 	{
 		if (GameData.GetGameData().UnlockTournamentMode <= 0)
 		{
-			if (Game.Framework.Systems.PlayerDataManager.GetCurrentTournamentUser().CountPoint > 0 )
+			if (Game.Framework.Systems.PlayerDataManager.GetCurrentTournamentUser()?.CountPoint > 0 )
 			{
 				GameData.GetGameData().UnlockTournamentMode = 2;
 			}

@@ -161,7 +161,7 @@ namespace Game.Tests
                 Engine.Seconds(CloudSaver.SaveTimeout);
                 GameData.GetGameData().CurrentGold = 777;
                 GameData.GetGameData().CurrentArenaGlory = 12;
-                GameData.GetGameData().Save();
+                Make<ManagableMainCharacterAdapter>().MaxHealth = 150.5f;
                 Engine.Seconds(2);
 
                 Engine.Reset();
@@ -171,6 +171,7 @@ namespace Game.Tests
                 Connect();
                 Assert.Equal(777, GameData.GetGameData().CurrentGold);
                 Assert.Equal(12, GameData.GetGameData().CurrentArenaGlory);
+                Assert.Equal(150.5f, GameData.GetGameData().MainCharacter.MaxHealth);
             }
             finally
             {
@@ -184,6 +185,49 @@ namespace Game.Tests
             PlayFabStandIn.Reachable = false;
             Connect();
             Assert.False(CloudSaver.Instance.IsConnectedToPlayfab);
+        }
+
+        // No ActiveTournament in the title data: the loader finishes on both devices, saves and timers go on.
+        [Fact]
+        public void WithoutATournamentBothStartsReachTheMainMenu()
+        {
+            PlayFabStandIn.FilePath = Path.Combine(DataPath, "..", Path.GetFileName(DataPath) + "-server.json");
+            try
+            {
+                foreach (var device in new[] { DataPath, DataPath + "-second-device" })
+                {
+                    Engine.Reset();
+                    Application.persistentDataPath = device;
+                    ResetPlayerData();
+                    ResetGame();
+                    PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+                    ReturningPlayer();
+                    StartGame();
+                    Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 600));
+                    GameData.GetGameData().Save();
+                    Engine.Seconds(2);
+                    Assert.Empty(Engine.Exceptions);
+                }
+            }
+            finally
+            {
+                PlayFabStandIn.FilePath = null;
+            }
+        }
+
+        [Fact]
+        public void OfflineStartThenServerBackSaves()
+        {
+            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+            ReturningPlayer();
+            PlayFabStandIn.Reachable = false;
+            StartGame();
+            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 900));
+            PlayFabStandIn.Reachable = true;
+            Assert.True(Engine.RunUntil(() => CloudSaver.Instance.IsConnectedToPlayfab && PlayerDataManager.IsDataLoaded, 300));
+            GameData.GetGameData().Save();
+            Engine.Seconds(2);
+            Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]

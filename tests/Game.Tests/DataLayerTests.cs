@@ -172,6 +172,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OldIdOfNoItemFindsAndAddsNothing()
+        {
+            var owned = PlayerDataManager.GetCurrentAccount().PurchasedItems.Count;
+            Assert.Null(PlayerDataManager.GetProfileByOldId("no-such-item"));
+            PlayerDataManager.AddItemProfileByOldId("no-such-item");
+            Assert.Equal(owned, PlayerDataManager.GetCurrentAccount().PurchasedItems.Count);
+        }
+
+        [Fact]
         public void StoryTutorialAndDailyQuests()
         {
             Assert.Equal(63, PlayerDataManager.GetMainStory().Id);

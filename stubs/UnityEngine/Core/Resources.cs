@@ -141,6 +141,9 @@ namespace UnityEngine
                 var value = Convert(prop.Value, memberType, root);
                 if (f != null) f.SetValue(target, value); else p.SetValue(target, value);
             }
+            // The engine never loads a serialized string field as null: one the asset leaves out is "".
+            foreach (var f in JsonUtility.SerializedFields(target.GetType()))
+                if (f.FieldType == typeof(string) && f.GetValue(target) == null) f.SetValue(target, "");
         }
 
         static object Convert(JToken token, Type type, Transform root)
