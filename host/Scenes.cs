@@ -99,8 +99,6 @@ namespace Host
 
             var checker = new GameObject("InAppsGoldChecker").AddComponent<InAppsGoldChecker>();
             Set(checker, "_forDaylyReward", new Sprite { name = "gold" });
-            MainMenuManager.OnSwitchActiveWindow -= InitArenaCards;
-            MainMenuManager.OnSwitchActiveWindow += InitArenaCards;
 
             new GameObject("EventSystem", typeof(EventSystem));
             var camera = new GameObject("MenuCamera", typeof(Camera), typeof(ArmoryMenuCameraController)).GetComponent<ArmoryMenuCameraController>();
@@ -148,17 +146,9 @@ namespace Host
             });
         }
 
-        // The arena lobby hands each card its arena as the window opens.
-        static void InitArenaCards()
-        {
-            var cards = MainMenuManager.Inst.ActiveWindow.GetComponentsInChildren<DeathmatchCard>();
-            for (int i = 0; i < cards.Length; i++)
-                cards[i].Init(DMAsset.Instance.ArenaConfigurations[i]);
-        }
-
         static GameObject BuildArenaWindow(Transform store)
         {
-            var window = Ui("Arena", null, typeof(UiManageablePanel));
+            var window = Ui("Arena", null, typeof(UiManageablePanel), typeof(DeathmatchCardsInitializer));
             Set(window.GetComponent<UiManageablePanel>(), "panelType", PeldaTia.UiManageablePanelType.Arena);
             for (int i = 0; i < DMAsset.Instance.ArenaConfigurations.Count; i++)
             {

@@ -55,26 +55,6 @@ namespace Game.Tests
             PlayerDataManager.SetAvailableTournament(tournament);
         }
 
-        [Fact]
-        public void DeathMatch_StartsAgainstFiveBotsInTheArenaOfItsDifficulty()
-        {
-            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
-            Host.Scenes.Register();
-            SceneManager.Register((int)Scene.TutorialArena + 2, "Arena2", () => new GameObject("arena"));
-            var settings = Settings(50);
-            settings.GrowDifficult();
-            settings.AddBet(20);
-
-            settings.StartDeathMatch();
-
-            var battle = Assert.IsType<BattleSPDeathMatch>(StaticBattleGenerator.CurrentBattleParams);
-            Assert.Equal(2, battle.SceneID);
-            Assert.Same(GameData.GetGameData().MainCharacter, battle.Warriors[0]);
-            Assert.Equal(5, battle.Warriors.Skip(1).Count(bot => bot != null && !bot.ControlledByPlayer));
-            Assert.Equal(60, battle.ResultHandler.FragsGoldMultiplier);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Arena2", 600));
-        }
-
         static Transform OpenArenaLobby(int gold, int glory)
         {
             PlayerPrefs.SetInt("NewGameCheck", 1);
@@ -106,7 +86,7 @@ namespace Game.Tests
             var battle = Assert.IsType<BattleSPDeathMatch>(StaticBattleGenerator.CurrentBattleParams);
             Assert.Equal(2, battle.SceneID);
             Assert.Same(GameData.GetGameData().MainCharacter, battle.Warriors[0]);
-            Assert.Equal(5, battle.Warriors.Skip(1).Count(bot => bot != null));
+            Assert.Equal(5, battle.Warriors.Skip(1).Count(bot => bot != null && !bot.ControlledByPlayer));
             Assert.Equal(5, DMSettings.CurrentGloryReward);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Arena2", 600));
         }

@@ -49,35 +49,6 @@ namespace Game.Tests
         static bool Shown(string panel) { return GameObject.Find("BattleCanvas/" + panel + "(Clone)") != null; }
 
         [Fact]
-        public void BattleRoyaleLobby_SpendsATicketAndStartsABattleAgainstRivalsWithTheirBonuses()
-        {
-            var bonuses = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.TournamentBonusesProfiles;
-            var myStrength = bonuses.First(b => b.TournamentBonusModel.TargetType == PeldaTia.TargetType.User && b.TournamentBonusModel.StatType == PeldaTia.StatType.Strength);
-            var rival = JsonUtility.FromJson<TournamentUserModel>(PlayerDataManager.DecompressString(PlayerDataManager.GetStringSave()));
-            rival.AddTournamentBonus(myStrength);
-            rival.AddTournamentBonus(bonuses.First(b => b.TournamentBonusModel.TargetType == PeldaTia.TargetType.User && b.TournamentBonusModel.StatType == PeldaTia.StatType.Health));
-            var profile = ScriptableObject.CreateInstance<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile>();
-            profile.TournamentUserModel = rival;
-            PlayerDataManager.SetEnemyTournamentUser(new System.Collections.Generic.List<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile> { profile });
-            PlayerDataManager.AddTournamentEnergyUser(2);
-            BuildMainMenu();
-            var window = Window(Prefabs(), "BattleRoyale", PeldaTia.UiManageablePanelType.BattlePanel, typeof(GladiatorMainMenu.BattleRoyaleWindow));
-            Wire(window.GetComponent<GladiatorMainMenu.BattleRoyaleWindow>(), window);
-            GladiatorMainMenu.MainMenuManager.Inst.ShowWindow(window);
-            Engine.Frames(2);
-
-            GladiatorMainMenu.MainMenuManager.Inst.ActiveWindow.Find("toBattleButton").GetComponent<Button>().onClick.Invoke();
-            Assert.Equal(1, PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass));
-            var battle = Assert.IsType<BattleRoyalStartParams>(StaticBattleGenerator.CurrentBattleParams);
-            Assert.Equal(2, battle.Warriors.Length);
-            Assert.True(battle.Warriors[0].ControlledByPlayer);
-            Assert.Equal(battle.Warriors[0].MaxSterngth + myStrength.TournamentBonusModel.Amount, battle.Warriors[1].MaxSterngth);
-            Assert.True(battle.Warriors[1].MaxHealth > battle.Warriors[0].MaxHealth);
-            Assert.Equal(battle.Warriors[0].MaxPassiveBlock, battle.Warriors[1].MaxPassiveBlock);
-            Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Arena4", 600));
-        }
-
-        [Fact]
         public void AttackButton_StartsThePlayersAttackWithTheHeldWeapon()
         {
             var player = Fighter(100, true);

@@ -226,7 +226,6 @@ namespace Game.Tests
             var controller = Make<LocalizationController>();
             controller.Localizations.Add(collection);
             Engine.Step();
-            Assert.Same(controller, GameManager.Instance.Localizator);
             Assert.Equal("Hello", controller.GetByCulture("hello", Cultures.En));
             Assert.Equal("Empty Ru text", controller.GetByCulture("hello", Cultures.Ru));
             Assert.Null(controller.GetByKey("missing"));
@@ -253,8 +252,6 @@ namespace Game.Tests
             });
             UnityEngine.Object.DontDestroyOnLoad(loader);
             Engine.Step();
-            Assert.Same(spawner, GameManager.Instance.Spawner);
-            Assert.Same(scener, GameManager.Instance.Scener);
 
             spawner.InstantiatePlayerPrefab();
             Assert.Equal(new Vector3(1, 0, 2), GameObject.Find("player-prefab(Clone)").transform.position);

@@ -8,8 +8,8 @@ using UnityEngine.UI;
 
 namespace Game.Tests
 {
-    // Main-menu tests: a fresh GameData and fresh statics of the menu classes, the message box built as the
-    // menu scene holds it, and UI objects wired as their prefabs are.
+    // Main-menu tests: a fresh GameData and fresh statics of the menu classes, the message box that the game
+    // spawns from its prefab, and UI objects wired as their prefabs are.
     public abstract class MenuTest : EngineTest
     {
         protected MenuTest(params Type[] withStatics)
@@ -19,19 +19,6 @@ namespace Game.Tests
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral))
                     f.SetValue(null, f.FieldType.IsValueType || typeof(ICollection).IsAssignableFrom(f.FieldType) ? Activator.CreateInstance(f.FieldType) : null);
             }
-            BuildMessages();
-        }
-
-        protected static MessagesManager BuildMessages()
-        {
-            return Engine.Build(() =>
-            {
-                var messages = Wired<MessagesManager>();
-                var reward = Wired<InAppsCompletePanel>(messages.transform);
-                Set(messages, "_panelShowReward", reward);
-                foreach (var hidden in new[] { "_message", "_dialog", "InAppsCompletePanel" }) messages.transform.Find(hidden).gameObject.SetActive(false);
-                return messages;
-            });
         }
 
         protected static Text Dialog(string part)
@@ -42,18 +29,18 @@ namespace Game.Tests
         protected static bool DialogShown()
         {
             var messages = UnityEngine.Object.FindObjectOfType<MessagesManager>();
-            return messages.transform.Find("_dialog").gameObject.activeSelf;
+            return messages != null && messages.transform.Find("Dialog").gameObject.activeSelf;
         }
 
         protected static void Answer(bool ok)
         {
             var messages = UnityEngine.Object.FindObjectOfType<MessagesManager>();
-            messages.transform.Find(ok ? "_dialogOKButton" : "_dialogCancelButton").GetComponent<Button>().onClick.Invoke();
+            messages.transform.Find(ok ? "Dialog/Choose/Ok" : "Dialog/Choose/Cancel").GetComponent<Button>().onClick.Invoke();
         }
 
         protected static void PressOk()
         {
-            UnityEngine.Object.FindObjectOfType<MessagesManager>().transform.Find("okButton").GetComponent<Button>().onClick.Invoke();
+            UnityEngine.Object.FindObjectOfType<MessagesManager>().transform.Find("Dialog/Close/Ok").GetComponent<Button>().onClick.Invoke();
         }
 
         // A component whose empty serialized UI fields each get a child object of their type.
@@ -79,20 +66,14 @@ namespace Game.Tests
                 }
         }
 
-        // The main menu as its scene holds it, showing its default window.
+        // The main menu as the host's scene holds it, showing its default window.
         protected static MainMenuManager BuildMainMenu()
         {
-            var menu = Engine.Build(() =>
-            {
-                var m = Make<MainMenuManager>();
-                Set(m, "_defaultWindow", Window(Prefabs(), "MainMenu", PeldaTia.UiManageablePanelType.MainMenu));
-                Wire(m, m.transform);
-                m.transform.Find("_backButton").gameObject.AddComponent<Button>();
-                m.transform.Find("_menuButton").gameObject.AddComponent<Button>();
-                return m;
-            });
-            Engine.Step();
-            return menu;
+            PlayerPrefs.SetInt("NewGameCheck", 1);
+            Host.Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene((int)Scene.MainMenu);
+            Engine.Frames(2);
+            return MainMenuManager.Inst;
         }
 
         // A window prefab of the main menu.

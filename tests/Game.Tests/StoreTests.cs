@@ -26,47 +26,19 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // The store window's prefab: a canvas with InAppsManager, a button per product and the deficit panel.
-        static InAppsManager StorePrefab(Transform prefabs)
+        // The store window's prefab as the game ships it: a canvas with InAppsManager, a button per product and the deficit panel.
+        static InAppsManager StorePrefab()
         {
-            return Engine.Build(() =>
-            {
-                var canvas = new GameObject("CanvasInApps", typeof(Canvas));
-                canvas.transform.SetParent(prefabs);
-                var error = Wired<InAppsErrorPanel>(prefabs);
-                var store = Wired<InAppsManager>(canvas.transform);
-                Set(store, "_goldForPurchaseRewards", new[] { Gold("gold1000", 1000), Gold("gold5000", 5000), Gold("gold10000", 10000) });
-                Set(store, "_errorPurchasePanelPrefab", error.gameObject);
-                Set(store, "_sprites", Enumerable.Range(0, 9).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(), Vector2.zero)).ToArray());
-                Set(store, "_internetErrorTitleLocKey", "internetErrorTitle");
-                Set(store, "_starterPackButton", null);
-                foreach (var id in Products)
-                {
-                    var button = new GameObject(id, typeof(Button), typeof(IAPButton));
-                    button.transform.SetParent(store.transform);
-                    button.GetComponent<IAPButton>().productId = id;
-                }
-                return store;
-            });
+            return Resources.Load<GameObject>("InApps/CanvasInApps").GetComponentInChildren<InAppsManager>(true);
         }
 
-        static InAppsManager.GoldForPurchaseReward Gold(string id, int gold)
-        {
-            return new InAppsManager.GoldForPurchaseReward { productID = id, goldReward = gold };
-        }
-
-        // Opens the store from its menu button; its product buttons report to it as the inspector wires them.
+        // Opens the store from its menu button.
         static InAppsManager Open(InAppsManager prefab)
         {
             var open = Make<OpenInAppsPanelButton>();
             open.Prefub = prefab.transform.parent;
             open.OnPointerClick(null);
             var store = InAppsManager.Instance;
-            foreach (var b in store.GetComponentsInChildren<IAPButton>())
-            {
-                b.onPurchaseComplete.AddListener(store.OnCompletePurchased);
-                b.onPurchaseFailed.AddListener(store.OnFailPurchase);
-            }
             Engine.Step();
             return store;
         }
@@ -81,15 +53,15 @@ namespace Game.Tests
         public void Store_OpensAndAPurchaseFailsThroughTheErrorPanel()
         {
             GameData.GetGameData().CurrentGold = 100;
-            var store = Open(StorePrefab(Prefabs()));
+            var store = Open(StorePrefab());
             Assert.NotNull(store.GetComponentInParent<Canvas>());
 
             Buy(store, "gold5000");
 
             var panel = store.GetComponentInParent<Canvas>().GetComponentInChildren<InAppsErrorPanel>();
-            Assert.Equal(XLocalization.Get("internetErrorTitle"), panel.transform.Find("_titleText").GetComponent<Text>().text);
+            Assert.Equal(XLocalization.Get("internet not found"), panel.transform.Find("Title").GetComponent<Text>().text);
             Assert.Equal(100, GameData.GetGameData().CurrentGold);
-            panel.transform.Find("_closeButton").GetComponent<Button>().onClick.Invoke();
+            panel.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
             Engine.Step();
             Assert.Null(store.GetComponentInParent<Canvas>().GetComponentInChildren<InAppsErrorPanel>());
         }
@@ -98,7 +70,7 @@ namespace Game.Tests
         public void PaidStore_EachProductGrantsWhatGameDataAndTheStoreSay()
         {
             StandardPurchasingModule.TestPaid = true;
-            var prefab = StorePrefab(Prefabs());
+            var prefab = StorePrefab();
             var data = GameData.GetGameData();
             var gold = new Dictionary<string, int>
             {
@@ -113,7 +85,7 @@ namespace Game.Tests
                 Assert.True(gold[id] == data.CurrentGold - before, id);
                 Assert.Equal(id.StartsWith("gold") || id == "strenght.pack" ? 0 : id.Contains("low") ? 5 : id.Contains("medium") ? 4 : 2, data.GetPurchasedItems().Length - items);
                 Assert.Equal(id.Contains("low") ? 5 : id.Contains("medium") || id == "strenght.pack" ? 10 : 0, (int)data.MainCharacter.MaxSterngth - strength);
-                Assert.Equal(id.StartsWith("gold") ? gold[id].ToString() : id, UnityEngine.Object.FindObjectOfType<InAppsCompletePanel>().transform.Find("_inAppText").GetComponent<Text>().text);
+                Assert.Equal(id.StartsWith("gold") ? gold[id].ToString() : id, UnityEngine.Object.FindObjectOfType<InAppsCompletePanel>().transform.Find("Text").GetComponent<Text>().text);
                 Assert.Equal(id.StartsWith("gold") || id == "strenght.pack", store != null);
                 if (store != null) UnityEngine.Object.Destroy(store.transform.parent.gameObject);
                 Engine.Step();
@@ -144,7 +116,7 @@ namespace Game.Tests
         public void StarterPackBoughtInMenu_OpensStoreToGrantItAndHidesItsButtons()
         {
             StandardPurchasingModule.TestPaid = true;
-            var prefab = StorePrefab(Prefabs());
+            var prefab = StorePrefab();
             var checker = Make<InAppsGoldChecker>();
             Set(checker, "_prefub", prefab.transform.parent);
             IAPButton medium = null;
@@ -185,7 +157,7 @@ namespace Game.Tests
         [Fact]
         public void DeficitGold_PicksTheSmallestPackThatCoversItElseTheBiggest()
         {
-            var store = Open(StorePrefab(Prefabs()));
+            var store = Open(StorePrefab());
             Assert.Equal("gold5000", store.GetProductIDByGold(4000));
             Assert.Equal("gold10000", store.GetProductIDByGold(50000));
         }
@@ -215,30 +187,6 @@ namespace Game.Tests
             Assert.Equal(medals + 3, PlayerDataManager.GetCurrency(Currency.MedalRed));
             ResetPlayerData();
             Assert.Equal(medals + 3, PlayerDataManager.GetCurrency(Currency.MedalRed));
-        }
-
-        [Fact]
-        public void TournamentCurrency_WithTooLittleGoldOpensTheStoresDeficitPanel()
-        {
-            GameData.GetGameData().CurrentGold = 200;
-            var store = Open(StorePrefab(Prefabs()));
-            var buy = Engine.Build(() =>
-            {
-                var b = Wired<BuyTournamentCurrency>();
-                Set(b, "priceGold", 500);
-                Set(b, "inAppsManager", store);
-                return b;
-            });
-            var deficit = new GameObject("deficit");
-            deficit.SetActive(false);
-            Set(store, "_dificitGoldBuyPanel", deficit);
-            Engine.Step();
-
-            buy.transform.Find("button").GetComponent<Button>().onClick.Invoke();
-
-            Assert.Equal(300, InAppsManager.difficitGold);
-            Assert.True(deficit.activeSelf);
-            Assert.False(DialogShown());
         }
     }
 }

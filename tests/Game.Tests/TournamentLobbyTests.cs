@@ -46,8 +46,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Lobby_ShowsTicketsTimerPointsAndTimeLeft_StartSpendsATicket()
+        public void Lobby_ShowsTicketsTimerPointsAndTimeLeft_StartSpendsATicketAgainstRivalsWithTheirBonuses()
         {
+            var bonuses = PlayerDataManager.GetProfileTournament().TournamentSettingsModel.TournamentBonusesProfiles;
+            var myStrength = bonuses.First(b => b.TournamentBonusModel.TargetType == TargetType.User && b.TournamentBonusModel.StatType == StatType.Strength);
+            var rival = JsonUtility.FromJson<TournamentUserModel>(PlayerDataManager.DecompressString(PlayerDataManager.GetStringSave()));
+            rival.AddTournamentBonus(myStrength);
+            rival.AddTournamentBonus(bonuses.First(b => b.TournamentBonusModel.TargetType == TargetType.User && b.TournamentBonusModel.StatType == StatType.Health));
+            var profile = ScriptableObject.CreateInstance<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile>();
+            profile.TournamentUserModel = rival;
+            PlayerDataManager.SetEnemyTournamentUser(new System.Collections.Generic.List<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile> { profile });
             OpenLobby(2);
             Assert.NotNull(Window.GetComponent<BattleRoyaleWindow>());
             Assert.Equal("2/10", Text("TicketsCount"));
@@ -58,7 +66,12 @@ namespace Game.Tests
 
             Click("ToBattle");
             Assert.Equal(1, PlayerDataManager.GetCurrency(Currency.BattlePass));
-            Assert.IsType<BattleRoyalStartParams>(StaticBattleGenerator.CurrentBattleParams);
+            var battle = Assert.IsType<BattleRoyalStartParams>(StaticBattleGenerator.CurrentBattleParams);
+            Assert.Equal(2, battle.Warriors.Length);
+            Assert.True(battle.Warriors[0].ControlledByPlayer);
+            Assert.Equal(battle.Warriors[0].MaxSterngth + myStrength.TournamentBonusModel.Amount, battle.Warriors[1].MaxSterngth);
+            Assert.True(battle.Warriors[1].MaxHealth > battle.Warriors[0].MaxHealth);
+            Assert.Equal(battle.Warriors[0].MaxPassiveBlock, battle.Warriors[1].MaxPassiveBlock);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Arena4", 600));
         }
 

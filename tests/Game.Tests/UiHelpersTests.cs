@@ -52,23 +52,8 @@ namespace Game.Tests
             Engine.Step();
         }
 
-        // Stands for a tween step: it finishes when the test says so.
-        class ManualAction : ConsequenceAction
-        {
-            readonly List<string> log;
-            readonly string name;
-
-            public ManualAction(List<string> log, string name)
-            {
-                this.log = log;
-                this.name = name;
-            }
-
-            public override void Execute()
-            {
-                log.Add(name);
-            }
-        }
+        // A tween step as the game queues it: it finishes when its tween has played.
+        static LeanTweenAction Tween() { return new LeanTweenAction(LeanTween.value(new GameObject("tween"), v => { }, 0f, 1f, 0.1f)); }
 
         [Fact]
         public void ProgressBar_LightsSegmentsForProgressWithoutGoingBack()
@@ -226,17 +211,15 @@ namespace Game.Tests
         {
             var log = new List<string>();
             var handler = new ActionHandler();
-            var fade = new ManualAction(log, "fade");
-
             handler.AddAction(new ImmediateAction(() => log.Add("setup")));
-            handler.AddAction(fade);
+            handler.AddAction(Tween());
             handler.AddAction(new ImmediateAction(() => log.Add("show")));
             handler.AddAction(new ImmediateAction(null));
             handler.AddAction(new ImmediateAction(() => log.Add("hide")));
-            Assert.Equal(new[] { "setup", "fade" }, log);
+            Assert.Equal(new[] { "setup" }, log);
 
-            fade.Finish();
-            Assert.Equal(new[] { "setup", "fade", "show", "hide" }, log);
+            Engine.Seconds(0.2f);
+            Assert.Equal(new[] { "setup", "show", "hide" }, log);
         }
 
         [Fact]
@@ -244,16 +227,15 @@ namespace Game.Tests
         {
             var log = new List<string>();
             var handler = new ActionHandler();
-            var first = new ManualAction(log, "first");
             var dropped = new ImmediateAction(() => log.Add("dropped"));
-            handler.AddAction(first);
+            handler.AddAction(Tween());
             handler.AddAction(new ImmediateAction(() => log.Add("queued")));
             handler.AddAction(dropped);
             handler.Insert(0, new ImmediateAction(() => log.Add("urgent")));
             handler.RemoveAction(dropped);
 
-            first.Finish();
-            Assert.Equal(new[] { "first", "urgent", "queued" }, log);
+            Engine.Seconds(0.2f);
+            Assert.Equal(new[] { "urgent", "queued" }, log);
 
             handler.Insert(0, new ImmediateAction(() => log.Add("idle")));
             Assert.Equal("idle", log.Last());

@@ -26,21 +26,6 @@ namespace PeldaTia
             }
         }
 
-        public LocalizationController Localizator
-        {
-            get { return localizator; }
-        }
-
-        public PlayerSpawner Spawner
-        {
-            get { return spawner; }
-        }
-
-        public ScenesController Scener
-        {
-            get { return scener; }
-        }
-
         public void SetLocalizator(LocalizationController localizationController)
         {
             localizator = localizationController;
