@@ -1,5 +1,6 @@
 // Stand-in for Unity Standard Assets Cameras (UnityStandardAssets.Cameras): the base of target-following camera
-// rigs. The rig calls FollowTarget once per FixedUpdate, Update or LateUpdate, as its update type says.
+// rigs. The rig calls FollowTarget once per FixedUpdate, Update or LateUpdate, as its update type says;
+// with no active target it first looks for the object tagged "Player", as the library's auto-targeting does.
 using UnityEngine;
 
 namespace UnityStandardAssets.Cameras
@@ -24,20 +25,31 @@ namespace UnityStandardAssets.Cameras
         void Start()
         {
             SetTarget(m_Target);
+            FindPlayer();
+        }
+
+        void FindPlayer()
+        {
+            if (m_Target != null && m_Target.gameObject.activeSelf) return;
+            var player = GameObject.FindGameObjectWithTag("Player");
+            if (player != null) SetTarget(player.transform);
         }
 
         void FixedUpdate()
         {
+            FindPlayer();
             if (m_UpdateType == UpdateType.FixedUpdate) FollowTarget(Time.deltaTime);
         }
 
         void Update()
         {
+            FindPlayer();
             if (m_UpdateType == UpdateType.Update) FollowTarget(Time.deltaTime);
         }
 
         void LateUpdate()
         {
+            FindPlayer();
             if (m_UpdateType == UpdateType.LateUpdate) FollowTarget(Time.deltaTime);
         }
     }

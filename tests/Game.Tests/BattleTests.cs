@@ -92,6 +92,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CameraRig_FollowsTheSpawnedPlayerWithoutATargetSetByHand()
+        {
+            var player = Fighter(100, true);
+            Fight(new BattleSPDeathMatch(1, new BattleResultHandler(10, 0, 1, 0), new[] { player, Fighter(100) }));
+            var rig = Make<UnityStandardAssets.Cameras.AutoCamWithTargetGetter>();
+            Assert.True(Engine.RunUntil(() => rig.Target != null, 300));
+            Engine.Seconds(3f);
+            Assert.True(rig.Target.IsChildOf(Spawned(player).ObjTransform));
+            Assert.True(Vector3.Distance(rig.Target.position, rig.transform.position) < 0.1f);
+        }
+
+        [Fact]
         public void SpawnSystems_EachSpawnsItsBattlesFightersInTheFrameLoop_BoughtBoostersOnThePlayer()
         {
             BoostersControllerOnSingleBtl.BlockMultiplier = 1.2f;

@@ -114,6 +114,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DressCloth_TrimsTheBodyUnderItsArea_AndUndressingGivesEveryVertexBack()
+        {
+            var human = SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1)).ObjTransform;
+            var body = human.Find("body").GetComponent<SkinnedMeshRenderer>();
+            body.sharedMesh = new Mesh { vertices = new[] { new Vector3(0, 1, 0), new Vector3(0.2f, 1, 0), new Vector3(0, 1.2f, 0), Vector3.zero, Vector3.right, Vector3.down }, uv = new Vector2[6], boneWeights = new BoneWeight[6] };
+            var cloth = new GameObject("Cloth");
+            var renderer = new GameObject("cloth", typeof(SkinnedMeshRenderer)).GetComponent<SkinnedMeshRenderer>();
+            renderer.sharedMesh = new Mesh();
+            renderer.transform.parent = cloth.transform;
+            var area = Make<AreaForRemoveMeshPart>().transform;
+            area.parent = cloth.transform;
+            area.localPosition = Vector3.up;
+
+            CharacterBuilderStatic.DressCloth(human, renderer);
+            Engine.Seconds(1f);
+            Assert.Equal(3, body.sharedMesh.vertexCount);
+            CharacterBuilderStatic.DressCloth(human, null);
+            Engine.Step();
+            Assert.Empty(Engine.Exceptions);
+            Assert.Equal(6, body.sharedMesh.vertexCount);
+        }
+
+        [Fact]
         public void Npc_WithoutWeapon_WalksToSwordAndTakesIt()
         {
             var data = new HumanCharacter(Vector3.zero, Quaternion.identity, 0, 10) { FractionMask = 1, AILevelMask = 0 };
@@ -205,6 +228,34 @@ namespace Game.Tests
             Engine.Frames(3);
             Assert.Null(TPCStaticActionListner.TPCTransform.GetComponent<UserController>().LookTarget);
             Assert.False(frame.enabled);
+        }
+
+        [Fact]
+        public void TapOnAnEnemy_MakesItTheLookTarget_TapOnTheSkySelectsNone()
+        {
+            var camera = new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" }.GetComponent<Camera>();
+            camera.transform.parent = new GameObject("CameraRig").transform;
+            camera.transform.localPosition = new Vector3(0, 2, -4);
+            SpawnerRPGObjects.Spawn(Fighter(new Vector3(40, 0, 0), 1, 10, true));
+            var left = SpawnerRPGObjects.Spawn(Fighter(new Vector3(37, 0, 6), 2)).ObjTransform;
+            var right = SpawnerRPGObjects.Spawn(Fighter(new Vector3(43, 0, 6), 2)).ObjTransform;
+            var taps = Make<SetLookTargetByClick>();
+            Engine.Step();
+            var user = TPCStaticActionListner.TPCTransform.GetComponent<UserController>();
+            user.LookTarget = null;
+            System.Action<Vector3> tap = screen =>
+            {
+                var data = new UnityEngine.EventSystems.PointerEventData(null) { position = screen };
+                taps.OnPointerDown(data);
+                taps.OnPointerUp(data);
+            };
+
+            tap(new Vector3(Screen.width / 2f, Screen.height - 1));
+            Assert.Null(user.LookTarget);
+            tap(camera.WorldToScreenPoint(right.position + Vector3.up));
+            Assert.Same(right, user.LookTarget);
+            tap(camera.WorldToScreenPoint(left.position + Vector3.up));
+            Assert.Same(left, user.LookTarget);
         }
 
         [Fact]

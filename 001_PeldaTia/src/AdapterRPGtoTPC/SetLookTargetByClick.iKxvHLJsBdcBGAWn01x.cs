@@ -94,7 +94,7 @@ namespace AdapterRPGtoTPC
             {
                 Ray cameraRay = Camera.main.ScreenPointToRay(new Vector3(pointOnScreen.x, pointOnScreen.y, 0));
 
-                RaycastHit[] hits = Physics.CapsuleCastAll(cameraRay.origin + cameraRay.direction * 2, cameraRay.direction * 40, 1, cameraRay.direction, 40, 1 << 8);
+                RaycastHit[] hits = Physics.CapsuleCastAll(cameraRay.origin + cameraRay.direction * 2, cameraRay.origin + cameraRay.direction * 40, 1, cameraRay.direction, 40, 1 << 8);
 
                 foreach (RaycastHit hit in hits)
                 {

@@ -196,11 +196,12 @@ namespace UnityEngine
             if (obj == null || obj.destroyed) return;
             if (obj is GameObject go)
             {
+                // Taken out of the live scene first: OnDisable and OnDestroy no longer find it there.
+                if (go.transform.parentT != null) go.transform.parentT.children.Remove(go.transform);
+                objects.Remove(go);
                 foreach (Transform child in go.transform) DestroyNow(child.gameObject);
                 foreach (var c in go.components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
-                if (go.transform.parentT != null) go.transform.parentT.children.Remove(go.transform);
                 go.transform.OnDestroyed();
-                objects.Remove(go);
                 coroutines.RemoveAll(c => c.owner.gameObject == go);
                 go.OnDestroyed();
             }

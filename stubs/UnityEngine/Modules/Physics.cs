@@ -144,21 +144,31 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
         public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, maxDistance, layerMask); }
 
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        // A collider is hit when its bounds, grown by the radius, meet the capsule's segment
+        // (point1 + s * (point2 - point1), s in 0..1) moved t along the direction; the least such t, a linear
+        // program in (s, t), lies where two of its constraint lines cross.
+        public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            var ray = new Ray(origin, direction);
+            Vector3 u = point2 - point1, d = direction.normalized;
             var hits = new List<RaycastHit>();
             foreach (var c in Colliders(layerMask))
             {
                 var b = c.bounds; b.Expand(radius * 2f);
-                if (b.IntersectRay(ray, out float d) && d <= maxDistance)
-                    hits.Add(new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction });
+                var rows = new List<(float s, float t, float c)> { (-1, 0, 0), (1, 0, 1), (0, -1, 0), (0, 1, maxDistance) };
+                for (int i = 0; i < 3; i++) { rows.Add((u[i], d[i], b.max[i] - point1[i])); rows.Add((-u[i], -d[i], point1[i] - b.min[i])); }
+                float best = float.PositiveInfinity, bestS = 0f;
+                foreach (var r in rows)
+                    foreach (var q in rows)
+                    {
+                        float det = r.s * q.t - r.t * q.s;
+                        if (Math.Abs(det) < 1e-9f) continue;
+                        float s = (r.c * q.t - r.t * q.c) / det, t = (r.s * q.c - r.c * q.s) / det;
+                        if (t < best && rows.All(w => w.s * s + w.t * t <= w.c + 1e-3f)) { best = t; bestS = s; }
+                    }
+                if (best < float.PositiveInfinity)
+                    hits.Add(new RaycastHit { collider = c, distance = best, point = point1 + u * bestS + d * best, normal = -d });
             }
             return hits.OrderBy(h => h.distance).ToArray();
-        }
-        public static RaycastHit[] CapsuleCastAll(Vector3 point1, Vector3 point2, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return SphereCastAll((point1 + point2) / 2f, radius + Vector3.Distance(point1, point2) / 2f, direction, maxDistance, layerMask);
         }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
