@@ -1,5 +1,5 @@
 // The host: plays the engine's part for the start. It registers the scenes, points the server stand-in at its
-// settings, loads scene 0 and runs frames, printing the log.
+// settings, starts the country lookup stand-in, loads scene 0 and runs frames, printing the log.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +52,7 @@ namespace Host
             var titleData = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "title-data.json")));
             foreach (var pair in titleData) PlayFabStandIn.SetTitleData(pair.Key, pair.Value);
 
+            GeoLookupStandIn.Start(args.Length > 2 ? args[2] : "DE");
             UnityEngine.Random.InitState(1);
             Scenes.Register();
             SceneManager.LoadScene(0);

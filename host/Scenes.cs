@@ -68,6 +68,7 @@ namespace Host
 
             var gdpr = Ui("Gdpr", canvas.transform, typeof(GdprDialog), typeof(GeoCountry));
             gdpr.GetComponent<GeoCountry>().enabled = false;
+            Set(gdpr.GetComponent<GeoCountry>(), "_geoServiceUrl", GeoLookupStandIn.Url);
             var dialog = gdpr.GetComponent<GdprDialog>();
             dialog.Switcher = switcher;
             dialog.Dialog = Ui("GdprPanel", gdpr.transform);

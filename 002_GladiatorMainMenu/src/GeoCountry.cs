@@ -12,6 +12,9 @@ public class GeoCountry : MonoBehaviour
     public event Action OnFailedDetectCountry;
     public event Action OnCountryApproved;
 
+    [SerializeField]
+    string _geoServiceUrl = "http://ip-api.com/json";
+
     private readonly List<string> GDPRCountries = new List<string>()
     {
         "GB",
@@ -53,7 +56,7 @@ public class GeoCountry : MonoBehaviour
 
         try
         {
-            WebRequest request = WebRequest.Create("http://ip-api.com/json");
+            WebRequest request = WebRequest.Create(_geoServiceUrl);
             request.Method = "GET";
             request.ContentType = "application/json; charset=utf-8";
             var response = request.GetResponse();

@@ -35,6 +35,7 @@ namespace Game.Tests
         public void LoaderWaitsForCloudAndGdprThenOpensTheMainMenu()
         {
             ReturningPlayer();
+            GeoLookupStandIn.Start("DE");
             StartGame();
             Engine.Seconds(3);
             Assert.Equal("BattleAlfa", SceneManager.GetActiveScene().name);
@@ -50,6 +51,19 @@ namespace Game.Tests
             Engine.Frames(2);
             Assert.Equal("BattleAlfa", SceneManager.GetActiveScene().name);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 300));
+        }
+
+        [Theory]
+        [InlineData("US", false)]
+        [InlineData(null, true)]
+        public void GdprDialog_OutsideTheGdprTheLoaderGoesOn_WithTheLookupDownTheDialogShows(string country, bool dialog)
+        {
+            ReturningPlayer();
+            if (country != null) GeoLookupStandIn.Start(country);
+            StartGame();
+            Assert.Equal(!dialog, Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 300));
+            Assert.Equal(dialog, GameObject.Find("LoaderCanvas/Gdpr/GdprPanel") != null);
+            Assert.Equal(dialog ? GdprState.Rejected : GdprState.NotEuCountry, (GdprState)PlayerPrefs.GetInt("GdprState"));
         }
 
         [Fact]

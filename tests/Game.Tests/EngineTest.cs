@@ -66,6 +66,7 @@ namespace Game.Tests
         public virtual void Dispose()
         {
             Engine.Reset();
+            GeoLookupStandIn.Stop();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
 
