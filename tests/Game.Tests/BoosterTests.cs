@@ -23,31 +23,6 @@ namespace Game.Tests
             base.Dispose();
         }
 
-        // The boosters window as its prefab holds it: an attack and a block booster with their prices, the ad button.
-        void BuildWindow(int gold)
-        {
-            GameData.GetGameData().CurrentGold = gold;
-            GameData.GetGameData().Save();
-            _window = Engine.Build(() =>
-            {
-                var window = new GameObject("CanvasBoosters").transform;
-                var store = new GameObject("Store");
-                store.transform.SetParent(Prefabs());
-                foreach (var type in new[] { BoostersTypes.attack, BoostersTypes.block })
-                {
-                    var booster = Make<BoosterBtn>(type.ToString());
-                    booster.transform.SetParent(window);
-                    Set(booster, "_bType", type);
-                    Set(booster, "_inapsStore", store);
-                    Wire(booster, booster.transform);
-                    new GameObject("Price", typeof(Text), typeof(BoosterPriceText)).transform.SetParent(booster.transform);
-                }
-                Make<BoosterForAdsBtn>("ForAds").transform.SetParent(window);
-                return window;
-            });
-            Engine.Step();
-        }
-
         void Click(string booster) { ((IPointerClickHandler)_window.Find(booster).GetComponent<MonoBehaviour>()).OnPointerClick(new PointerEventData(null)); }
         void Press(string button) { _window.Find(button).GetComponent<Button>().onClick.Invoke(); }
         bool Shown(string path) { return _window.Find(path).gameObject.activeSelf; }
@@ -55,16 +30,16 @@ namespace Game.Tests
         [Fact]
         public void Booster_BoughtForGoldOnce()
         {
-            BuildWindow(15);
+            ShowArenaWindow(15, null);
             Assert.Equal("10", _window.Find("attack/Price").GetComponent<Text>().text);
 
             Click("attack");
             Click("attack");
 
             Assert.Equal(5, GameData.GetGameData().CurrentGold);
-            Assert.True(Shown("attack/_completedGroup"));
+            Assert.True(Shown("attack/Done"));
             Assert.Equal(1, PlayerPrefs.GetInt("BoostersTypeattack"));
-            Assert.True(Shown("block/_needGoldGroup"));
+            Assert.True(Shown("block/NeedGold"));
         }
 
         [Fact]
@@ -83,26 +58,26 @@ namespace Game.Tests
         [Fact]
         public void Boosters_BothBoughtForAnAdThroughTheAdsService()
         {
-            BuildWindow(0);
+            ShowArenaWindow(0, null);
             Click("ForAds");
             Engine.Frames(3);
 
-            Assert.True(Shown("attack/_completedGroup"));
-            Assert.True(Shown("block/_completedGroup"));
+            Assert.True(Shown("attack/Done"));
+            Assert.True(Shown("block/Done"));
             Assert.False(Shown("ForAds"));
         }
 
         [Fact]
         public void Boosters_NotGivenWhenNoAdIsReady()
         {
-            BuildWindow(0);
+            ShowArenaWindow(0, null);
             AdsManager.VideoReady = false;
             Click("ForAds");
             Engine.Frames(3);
 
             Assert.Equal(XLocalization.Get("in-apps-ad-not-found"), Dialog("_dialogTitle").text);
             Assert.True(Shown("ForAds"));
-            Assert.True(Shown("attack/_needGoldGroup"));
+            Assert.True(Shown("attack/NeedGold"));
         }
         Transform ShowArenaWindow(int gold, System.Action onFight)
         {
