@@ -448,6 +448,9 @@ namespace Host
             new GameObject("FpsWatcher", typeof(FpsWatcher));
             new GameObject("Boosters", typeof(BoostersControllerOnSingleBtl));
             new GameObject("Cage", typeof(cageOpening)).transform.position = new Vector3(0, 0, 20);
+            // The battle camera: a rig that the drag turns, with the camera at its offset.
+            var camera = new GameObject("Camera", typeof(Camera), typeof(TPC_Controller.CameraAutoOffseter)) { tag = "MainCamera" };
+            camera.transform.SetParent(new GameObject("BattleCamera", typeof(TPC_Controller.CameraTurner)).transform, false);
 
             var revive = ReviveDialog();
             var deathMatch = new GameObject("DeathMatchSpawn").AddComponent<DeathMathSpawnSystem>();

@@ -86,7 +86,7 @@ public class TSEvade : TutorialStep
 
     void    DoEvade(bool left)
     {
-        if (_player.Actions.Moving != null)
+        if (_player.Actions.Moving.Move != null)
         {
             if (left)
             {

@@ -112,6 +112,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ArenaCard_BotsCarryTheirSwordsAndTheDeathmatchFightsToAResultPanel()
+        {
+            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
+            LiveTournament();
+            OpenArenaLobby(100, 30).Find("Card1/Start").GetComponent<Button>().onClick.Invoke();
+            Engine.Frames(2);
+            GladiatorMainMenu.MainMenuManager.Inst.ActiveWindow.GetComponent<GGBoosters.BoostersWindow>().GoToFightInvoke();
+
+            Assert.True(Engine.RunUntil(() => StaticBattleGenerator.LastResult != null, 3000));
+            Assert.True(Engine.RunUntil(() => (GameObject.Find("BattleCanvas/VictoryPanel(Clone)") ?? GameObject.Find("BattleCanvas/DefeatPanel(Clone)")) != null, 500));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void ArenaCards_LockedBelowTheirGloryAndOpenWithTheChainsBreaking()
         {
             var lobby = OpenArenaLobby(10, 20);

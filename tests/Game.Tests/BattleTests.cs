@@ -92,6 +92,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Dodge_AskedForAgainWhileDodging_StaysOneStep()
+        {
+            var player = Fighter(100, true);
+            Fight(new BattleSPDeathMatch(1, new BattleResultHandler(10, 0, 1, 0), new[] { player, Fighter(100) }));
+            Assert.True(Engine.RunUntil(() => Spawned(player)?.Actions.Moving.Move != null, 300));
+            var start = Spawned(player).ObjTransform.position;
+            Spawned(player).Actions.Moving.Move.DodgeToBack();
+            Engine.Seconds(0.3f);
+            Spawned(player).Actions.Moving.Move.DodgeToBack();
+            Engine.Seconds(1f);
+            Assert.InRange(Vector3.Distance(start, Spawned(player).ObjTransform.position), 1.9f, 2.2f);
+        }
+
+        [Fact]
+        public void Drag_TurnsTheBattleCameraByTheSavedSensitivity()
+        {
+            float Turn(float sensitivity, int arena)
+            {
+                PlayerPrefs.SetFloat("_sensitivity", sensitivity);
+                Fight(new BattleSPDeathMatch(arena, new BattleResultHandler(10, 0, 1, 0), new[] { Fighter(100, true), Fighter(100) }));
+                var camera = GameObject.Find("BattleCamera").transform;
+                Input.mousePosition = Vector3.zero;
+                Input.Press(KeyCode.Mouse0);
+                Engine.Step();
+                float before = camera.eulerAngles.y;
+                Input.mousePosition = new Vector3(10, 0, 0);
+                Engine.Step();
+                Input.Release(KeyCode.Mouse0);
+                return Mathf.DeltaAngle(before, camera.eulerAngles.y);
+            }
+            float once = Turn(1f, 1);
+            Assert.Equal(10f, once, 3);
+            Assert.Equal(2 * once, Turn(2f, 2), 3);
+        }
+
+        [Fact]
         public void SpawnSystems_EachSpawnsItsBattlesFightersInTheFrameLoop_BoughtBoostersOnThePlayer()
         {
             BoostersControllerOnSingleBtl.BlockMultiplier = 1.2f;

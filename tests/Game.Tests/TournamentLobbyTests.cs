@@ -62,6 +62,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Battle_TheRivalClosesInAndTheBattleEndsThroughItsResultHandler()
+        {
+            var rival = ScriptableObject.CreateInstance<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile>();
+            rival.TournamentUserModel = JsonUtility.FromJson<TournamentUserModel>(PlayerDataManager.DecompressString(PlayerDataManager.GetStringSave()));
+            PlayerDataManager.SetEnemyTournamentUser(new System.Collections.Generic.List<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile> { rival });
+            OpenLobby(2);
+            int medals = PlayerDataManager.GetCurrency(Currency.MedalRed);
+
+            Click("ToBattle");
+            Assert.True(Engine.RunUntil(() => StaticBattleGenerator.LastResult != null, 3000));
+            Assert.IsType<BattleRoyalStartParams>(StaticBattleGenerator.LastResult.StartParams);
+            Assert.Equal(medals + 1, PlayerDataManager.GetCurrency(Currency.MedalRed));
+        }
+
+        [Fact]
         public void BonusPack_OfferedFirst_TheCardTakenIsAddedAndListedInTheBonusWindow()
         {
             PlayerDataManager.GetCurrentTournamentUser().CountTakeBonusPack = 1;

@@ -47,5 +47,14 @@ namespace Game.Tests
             Assert.Equal(1, GameData.GetGameData().TutorialProgress);
             Assert.Empty(Engine.Exceptions);
         }
+
+        [Fact]
+        public void Start_WithALongLoadTimeHistory_TheTutorialRunsToTheMainMenuWithoutExceptions()
+        {
+            // The tips of a 12 s load draw other random numbers: the enemy kills the player before the evade.
+            PlayerPrefs.SetFloat("AverageAccurateLoadTime", 12f);
+            Assert.Equal(0, Host.Program.Main(new[] { DataPath, "30" }));
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        }
     }
 }

@@ -34,15 +34,18 @@ namespace DZ_RPG_Engine
             public float health = 10f;
             public float strength = 1f;
             public float endurance = 10f;
+            public int sword;
 
             public HumanCharacter GetHuman(int aiLevelMask)
             {
-                return new HumanCharacter(Vector3.zero, Quaternion.identity, appearance, health)
+                HumanCharacter human = new HumanCharacter(Vector3.zero, Quaternion.identity, appearance, health)
                 {
                     MaxSterngth = strength,
                     MaxEndurence = endurance,
                     AILevelMask = aiLevelMask
                 };
+                human.ClosedOnHuman.TryCarryObject(CarringType.Arms, Instance.GetWeapon(sword, WeaponType.Sword));
+                return human;
             }
         }
 

@@ -4,7 +4,7 @@ namespace TPC_Controller
 {
     /// <summary>
     /// Walking on the ground (AbilityTypes.moveOnGround) while the character is not dead: offers the
-    /// move action, turns its axes into turning and Rigidbody velocity, plays dodges, and walks to
+    /// move action, turns its axes into turning and Rigidbody velocity, plays dodges one at a time, and walks to
     /// DataTPC.AutoMoveTarget, completing it when reached or when its time is over.
     /// </summary>
     public class TPCAbilityMoveOnGround : TPCAbstractAbility
@@ -42,6 +42,8 @@ namespace TPC_Controller
 
         private void Dodge(Vector3 localDirection)
         {
+            if (_dodgeTime > 0)
+                return;
             _dodgeDirection = localDirection;
             _dodgeTime = DodgeDuration;
             if (localDirection.z < 0)

@@ -352,7 +352,7 @@ namespace TPC_Controller.AI
 				}
 				else
 				{
-					mover.Actions.Moving.Move.ForwardAxis = 0f;
+					mover.Actions.Moving.Move.ForwardAxis = pathFinder.DistByNav > AttackDist ? 0.5f : 0f;
 				}
 				if (locPoint.normalized.z > 0.8f)
 				{
