@@ -70,7 +70,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ArenaCard_TakesItsBetAndStartsADeathmatchWithBotsInItsArena()
+        public void ArenaCard_TakesItsBetAndStartsADeathmatchWithBotsInItsArenaThatFightsToAResult()
         {
             PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
             SceneManager.Register((int)Scene.TutorialArena + 2, "Arena2", () => new GameObject("arena"));
@@ -89,17 +89,8 @@ namespace Game.Tests
             Assert.Equal(5, battle.Warriors.Skip(1).Count(bot => bot != null && !bot.ControlledByPlayer));
             Assert.Equal(5, DMSettings.CurrentGloryReward);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Arena2", 600));
-        }
 
-        [Fact]
-        public void ArenaCard_BotsCarryTheirSwordsAndTheDeathmatchFightsToAResultPanel()
-        {
-            PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
-            LiveTournament();
-            OpenArenaLobby(100, 30).Find("Card1/Start").GetComponent<Button>().onClick.Invoke();
-            Engine.Frames(2);
-            GladiatorMainMenu.MainMenuManager.Inst.ActiveWindow.GetComponent<GGBoosters.BoostersWindow>().GoToFightInvoke();
-
+            // The bots carry their swords and the deathmatch fights to a result panel.
             Assert.True(Engine.RunUntil(() => StaticBattleGenerator.LastResult != null, 3000));
             Assert.True(Engine.RunUntil(() => (GameObject.Find("BattleCanvas/VictoryPanel(Clone)") ?? GameObject.Find("BattleCanvas/DefeatPanel(Clone)")) != null, 500));
             Assert.Empty(Engine.Exceptions);

@@ -73,18 +73,9 @@ namespace Game.Tests
             Assert.True(battle.Warriors[1].MaxHealth > battle.Warriors[0].MaxHealth);
             Assert.Equal(battle.Warriors[0].MaxPassiveBlock, battle.Warriors[1].MaxPassiveBlock);
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Arena4", 600));
-        }
 
-        [Fact]
-        public void Battle_TheRivalClosesInAndTheBattleEndsThroughItsResultHandler()
-        {
-            var rival = ScriptableObject.CreateInstance<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile>();
-            rival.TournamentUserModel = JsonUtility.FromJson<TournamentUserModel>(PlayerDataManager.DecompressString(PlayerDataManager.GetStringSave()));
-            PlayerDataManager.SetEnemyTournamentUser(new System.Collections.Generic.List<PeldaTia.Framework.Data.Profiles.Items.TournamentUserProfile> { rival });
-            OpenLobby(2);
+            // The rival closes in and the battle ends through its result handler: a red medal for the loss.
             int medals = PlayerDataManager.GetCurrency(Currency.MedalRed);
-
-            Click("ToBattle");
             Assert.True(Engine.RunUntil(() => StaticBattleGenerator.LastResult != null, 3000));
             Assert.IsType<BattleRoyalStartParams>(StaticBattleGenerator.LastResult.StartParams);
             Assert.Equal(medals + 1, PlayerDataManager.GetCurrency(Currency.MedalRed));
