@@ -205,15 +205,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OfflineStartFinishesLoadingWithoutCloud()
-        {
-            PlayFabStandIn.Reachable = false;
-            Connect();
-            Assert.False(CloudSaver.Instance.IsConnectedToPlayfab);
-        }
-
-        // No ActiveTournament in the title data: the loader finishes on both devices, saves and timers go on.
-        [Fact]
         public void WithoutATournamentBothStartsReachTheMainMenu()
         {
             PlayFabStandIn.FilePath = Path.Combine(DataPath, "..", Path.GetFileName(DataPath) + "-server.json");
@@ -241,13 +232,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OfflineStartThenServerBackSaves()
+        public void OfflineStartFinishesLoading_ServerBackSaves()
         {
             PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
             ReturningPlayer();
             PlayFabStandIn.Reachable = false;
             StartGame();
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 900));
+            Assert.False(CloudSaver.Instance.IsConnectedToPlayfab);
             PlayFabStandIn.Reachable = true;
             Assert.True(Engine.RunUntil(() => CloudSaver.Instance.IsConnectedToPlayfab && PlayerDataManager.IsDataLoaded, 300));
             GameData.GetGameData().Save();

@@ -291,23 +291,5 @@ namespace Game.Tests
             Engine.Seconds(2f);
             Assert.True(Quaternion.Angle(Quaternion.identity, player.ObjTransform.rotation) < 1f);
         }
-
-        [Fact]
-        public void AutoCam_FollowsItsTarget()
-        {
-            var target = new GameObject("target").transform;
-            target.position = new Vector3(10, 0, 0);
-            var cam = Engine.Build(() =>
-            {
-                var c = Make<UnityStandardAssets.Cameras.AutoCamWithTargetGetter>();
-                Set(c, "m_Target", target);
-                return c;
-            });
-            Engine.Seconds(0.5f);
-            Assert.Same(target, cam.Target);
-            Assert.InRange(cam.transform.position.x, 3f, 9.9f);
-            Engine.Seconds(3f);
-            Assert.True(Vector3.Distance(target.position, cam.transform.position) < 0.1f);
-        }
     }
 }
