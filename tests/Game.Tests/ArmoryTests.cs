@@ -94,6 +94,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ArmoryButton_FlashesWhenTheStoryReachesANewLeague()
+        {
+            GameData.GetGameData().CurrentProgress = 12;
+            Host.Scenes.Register();
+            SceneManager.LoadScene((int)Scene.MainMenu);
+            Engine.Frames(2);
+            Assert.NotNull(GameObject.Find("MainMenuCanvas/Windows/MainWindow(Clone)/ArmoryButton/Flash(Clone)"));
+        }
+
+        [Fact]
         public void Job27_ShopListsDressesAndSellsForGold_InventoryEquips()
         {
             OpenArmory(3);
