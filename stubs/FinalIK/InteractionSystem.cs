@@ -38,13 +38,6 @@ namespace RootMotion.FinalIK
             return true;
         }
 
-        // For a host or a test: the object the effector interacts with, or null.
-        public InteractionObject GetInteractionObject(IConvertible effector)
-        {
-            interactions.TryGetValue(effector.ToInt32(null), out var obj);
-            return obj;
-        }
-
         void SetWeights(IConvertible effector, float weight)
         {
             if (ik == null) return;

@@ -11,7 +11,7 @@ namespace UnityEngine.Purchasing
     public enum ProductType { Consumable }
     public enum AppStore { GooglePlay, SamsungApps, CloudMoolah }
     public enum InitializationFailureReason { NoProductsAvailable }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
     public enum RestoreTransactionIDState { RestoreFailed, NotKnown }
     public enum PurchaseFailureReason
     {
@@ -30,7 +30,7 @@ namespace UnityEngine.Purchasing
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
     }
 
-    public interface IStoreController { void InitiatePurchase(string productId); }
+    public interface IStoreController { }
     public interface IStoreExtension { }
     public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
     public interface IMicrosoftExtensions : IStoreExtension { void RestoreTransactions(); }

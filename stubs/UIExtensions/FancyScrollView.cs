@@ -97,8 +97,4 @@ namespace UnityEngine.UI.Extensions
             transform.localPosition = new Vector3(p.x, (0.5f - position) * length, p.z);
         }
     }
-
-    public abstract class FancyScrollViewCell<TData> : FancyScrollViewCell<TData, FancyScrollViewNullContext>
-    {
-    }
 }

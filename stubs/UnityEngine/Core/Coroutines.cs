@@ -42,27 +42,13 @@ namespace UnityEngine
         internal void Begin() { until = Time.realtimeSinceStartup + waitTime; }
         public override bool keepWaiting { get { if (until < 0f) Begin(); return Time.realtimeSinceStartup < until; } }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
-        internal Action onActivate;
         bool doneFlag;
         Action<AsyncOperation> completedHandlers;
         public bool allowSceneActivation { get; set; } = true;
         public float progress { get; internal set; }
-        public int priority { get; set; }
         public bool isDone { get { return doneFlag; } }
         public event Action<AsyncOperation> completed
         {
@@ -75,11 +61,5 @@ namespace UnityEngine
             doneFlag = true;
             completedHandlers?.Invoke(this);
         }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object result;
-        public Object asset { get { return result; } }
     }
 }

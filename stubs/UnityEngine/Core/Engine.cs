@@ -131,7 +131,6 @@ namespace UnityEngine
         }
 
         public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
-        public static void SendApplicationFocus(bool focus) { Broadcast("OnApplicationFocus", focus); }
         internal static void Broadcast(string message, object arg)
         {
             foreach (var b in Behaviours()) if (b.awoken && b.isActiveAndEnabled) CallMessage(b, message, arg);
@@ -272,11 +271,6 @@ namespace UnityEngine
             foreach (var c in coroutines.Where(c => c.owner == owner && (co == null && routine == null || c == co || c.root == routine)).ToList())
             { c.done = true; coroutines.Remove(c); }
         }
-        internal static void StopCoroutinesNamed(MonoBehaviour owner, string methodName)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == owner && c.root.GetType().Name.Contains("<" + methodName + ">")).ToList())
-            { c.done = true; coroutines.Remove(c); }
-        }
 
         static void RunCoroutines(Func<object, bool> phase)
         {
@@ -327,7 +321,6 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == owner && (method == null || i.method == method)); }
         static void RunInvokes()
         {
             foreach (var i in invokes.ToArray())

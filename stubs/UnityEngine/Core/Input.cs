@@ -4,16 +4,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None = 0, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -22,8 +18,6 @@ namespace UnityEngine
         static int pressFrame = -1;
         public static Vector3 mousePosition { get; set; }
         public static Touch[] touches { get; set; } = new Touch[0];
-        public static int touchCount { get { return touches.Length; } }
-        public static bool multiTouchEnabled { get; set; } = true;
 
         // Presses a key (or a mouse button as KeyCode.Mouse0..2) for the next frame; release lifts it.
         public static void Press(KeyCode key) { Sync(); held.Add(key); down.Add(key); }
@@ -37,12 +31,8 @@ namespace UnityEngine
         static bool Current(HashSet<KeyCode> set, KeyCode key) { return (pressFrame == Time.frameCount || pressFrame == Time.frameCount - 1) && set.Contains(key); }
         internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); touches = new Touch[0]; mousePosition = Vector3.zero; pressFrame = -1; }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return Current(down, key); }
-        public static bool GetKeyUp(KeyCode key) { return Current(up, key); }
-        public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return Current(down, KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return Current(up, KeyCode.Mouse0 + button); }
-        public static Touch GetTouch(int index) { return touches[index]; }
     }
 }

@@ -45,11 +45,6 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + "'.");
             return JsonConvert.DeserializeObject(json, type, Settings);
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json)) return;
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
-        }
 
         internal static bool IsSerializedField(FieldInfo f)
         {

@@ -33,22 +33,6 @@ namespace UnityEngine
             if (loaded != null) cache[key] = loaded;
             return loaded;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var dir = Path.Combine(Root, path.Replace('\\', '/'));
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
-                .Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(x => x != null).ToArray();
-        }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest { result = Load(path, type) };
-            request.Finish();
-            return request;
-        }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
 
         static Object LoadUncached(string path, Type type)
         {

@@ -8,15 +8,12 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime * timeScale : frameDelta * timeScale; } }
         public static float unscaledDeltaTime { get { return frameDelta; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get { return inFixedStep ? fixedTimeValue : scaledTime; } }
         public static float fixedTime { get { return fixedTimeValue; } }
         public static float unscaledTime { get { return realTime; } }
         public static float realtimeSinceStartup { get { return realTime; } }
-        public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
         public static int frameCount { get; private set; }
         internal static float levelLoadTime;
 

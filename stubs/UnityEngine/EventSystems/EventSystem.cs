@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.EventSystems): EventSystem and BaseRaycaster, written for this project's scripts.
+// Stand-in for the Unity engine (UnityEngine.EventSystems): EventSystem, written for this project's scripts.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -24,14 +24,9 @@ namespace UnityEngine.EventSystems
 
         public bool pointerOverGameObject = false;
         public GameObject firstSelectedGameObject { get; set; }
-        public bool sendNavigationEvents { get; set; } = true;
-        public int pixelDragThreshold { get; set; } = 10;
-        public bool isFocused { get; set; } = true;
-        public bool alreadySelecting { get { return m_SelectionGuard; } }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
         public bool IsPointerOverGameObject() { return pointerOverGameObject; }
-        public bool IsPointerOverGameObject(int pointerId) { return pointerOverGameObject; }
 
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, m_DummyData ??= new BaseEventData(this)); }
 
@@ -48,18 +43,8 @@ namespace UnityEngine.EventSystems
             finally { m_SelectionGuard = false; }
         }
 
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
-
         protected override void OnEnable() { base.OnEnable(); if (!s_EventSystems.Contains(this)) s_EventSystems.Add(this); }
         protected override void OnDisable() { s_EventSystems.Remove(this); base.OnDisable(); }
         protected override void Start() { base.Start(); if (firstSelectedGameObject != null && m_CurrentSelected == null) SetSelectedGameObject(firstSelectedGameObject); }
-    }
-
-    public abstract class BaseRaycaster : UIBehaviour
-    {
-        public virtual Camera eventCamera { get { return null; } }
-        public virtual int sortOrderPriority { get { return int.MinValue; } }
-        public virtual int renderOrderPriority { get { return int.MinValue; } }
-        public virtual void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
     }
 }

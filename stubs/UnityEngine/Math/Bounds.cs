@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public Vector3 center { get => m_Center; set => m_Center = value; }
         public Vector3 extents { get => m_Extents; set => m_Extents = value; }
-        [IgnoreDataMember] public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
         [IgnoreDataMember] public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
         [IgnoreDataMember] public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
 
@@ -25,22 +24,7 @@ namespace UnityEngine
             m_Center = min + m_Extents;
         }
 
-        public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.m_Center - bounds.m_Extents);
-            Encapsulate(bounds.m_Center + bounds.m_Extents);
-        }
-
         public void Expand(float amount) => m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-        public void Expand(Vector3 amount) => m_Extents += amount * 0.5f;
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
 
         public bool Intersects(Bounds bounds)
         {
@@ -55,8 +39,6 @@ namespace UnityEngine
         }
 
         public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
 
         public bool IntersectRay(Ray ray, out float distance)
         {
@@ -89,7 +71,6 @@ namespace UnityEngine
         public override int GetHashCode() => center.GetHashCode() ^ (extents.GetHashCode() << 2);
 
         public override string ToString() => ToString("F2", CultureInfo.InvariantCulture);
-        public string ToString(string format) => ToString(format, CultureInfo.InvariantCulture);
         public string ToString(string format, IFormatProvider formatProvider)
             => "Center: " + m_Center.ToString(format, formatProvider) + ", Extents: " + m_Extents.ToString(format, formatProvider);
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Ray and Ray2D, written for this project's scripts.
+// Stand-in for the Unity engine (UnityEngine): Ray, written for this project's scripts.
 using System;
 using System.Globalization;
 
@@ -18,26 +18,6 @@ namespace UnityEngine
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
 
         public override string ToString() => ToString("F2", CultureInfo.InvariantCulture);
-        public string ToString(string format) => ToString(format, CultureInfo.InvariantCulture);
-        public string ToString(string format, IFormatProvider formatProvider)
-            => "Origin: " + m_Origin.ToString(format, formatProvider) + ", Dir: " + m_Direction.ToString(format, formatProvider);
-    }
-
-    [Serializable]
-    public struct Ray2D : IFormattable
-    {
-        [SerializeField] private Vector2 m_Origin;
-        [SerializeField] private Vector2 m_Direction;
-
-        public Ray2D(Vector2 origin, Vector2 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-
-        public Vector2 origin { get => m_Origin; set => m_Origin = value; }
-        public Vector2 direction { get => m_Direction; set => m_Direction = value.normalized; }
-
-        public Vector2 GetPoint(float distance) => m_Origin + m_Direction * distance;
-
-        public override string ToString() => ToString("F2", CultureInfo.InvariantCulture);
-        public string ToString(string format) => ToString(format, CultureInfo.InvariantCulture);
         public string ToString(string format, IFormatProvider formatProvider)
             => "Origin: " + m_Origin.ToString(format, formatProvider) + ", Dir: " + m_Direction.ToString(format, formatProvider);
     }

@@ -16,11 +16,9 @@ namespace UnityEngine.AI
     {
         public Vector3[] corners { get; internal set; } = new Vector3[0];
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() { corners = new Vector3[0]; }
     }
     public static class NavMesh
     {
-        public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             var onFloor = new Vector3(sourcePosition.x, 0f, sourcePosition.z);
@@ -47,8 +45,5 @@ namespace UnityEngine
         public static void ForceUpdate() { Updated?.Invoke(); }
         public static bool GetBool(string key, bool defaultValue = false) { return Values.TryGetValue(key, out var v) ? Convert.ToBoolean(v) : defaultValue; }
         public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out var v) ? Convert.ToInt32(v) : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out var v) ? Convert.ToSingle(v) : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out var v) ? Convert.ToString(v) : defaultValue; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
     }
 }

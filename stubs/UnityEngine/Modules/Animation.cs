@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Animator. Nothing is animated; it keeps its parameters, the
-// state that Play/CrossFade name, and that state's normalized time as frames pass. States that a host adds
+// state that Play names, and that state's normalized time as frames pass. States that a host adds
 // carry their tag and StateMachineBehaviours, which hear OnStateExit/OnStateEnter when Play changes state.
 using System;
 using System.Collections.Generic;
@@ -8,25 +8,21 @@ namespace UnityEngine
 {
     public enum HumanBodyBones
     {
-        Hips = 0, LeftUpperLeg = 1, RightUpperLeg = 2, LeftLowerLeg = 3, RightLowerLeg = 4, LeftFoot = 5, RightFoot = 6,
-        Spine = 7, Chest = 8, Neck = 9, Head = 10, LeftShoulder = 11, RightShoulder = 12, LeftUpperArm = 13, RightUpperArm = 14,
-        LeftLowerArm = 15, RightLowerArm = 16, LeftHand = 17, RightHand = 18, UpperChest = 54
+        Hips = 0, LeftUpperLeg = 1, RightUpperLeg = 2,
+        Spine = 7, Chest = 8, Head = 10,
+        LeftHand = 17, RightHand = 18
     }
 
     public class Avatar : Object
     {
         public bool isHuman { get; set; } = true;
-        public bool isValid { get { return true; } }
     }
-    public class RuntimeAnimatorController : Object { }
 
     public struct AnimatorStateInfo
     {
         internal int nameHash, tagHash;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public int shortNameHash { get { return nameHash; } }
-        public int fullPathHash { get { return nameHash; } }
         public bool IsName(string name) { return Animator.StringToHash(name) == nameHash || Animator.StringToHash(StripLayer(name)) == nameHash; }
         public bool IsTag(string tag) { return Animator.StringToHash(tag) == tagHash; }
         static string StripLayer(string name) { int dot = name.LastIndexOf('.'); return dot >= 0 ? name.Substring(dot + 1) : name; }
@@ -44,12 +40,8 @@ namespace UnityEngine
 
         public bool applyRootMotion { get; set; }
         public Avatar avatar { get; set; }
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool isHuman { get { return avatar != null && avatar.isHuman; } }
         public float speed { get; set; } = 1f;
-        public int layerCount { get { return 1; } }
-        public Vector3 deltaPosition { get { return Vector3.zero; } }
-        public Quaternion deltaRotation { get { return Quaternion.identity; } }
 
         public static int StringToHash(string name)
         {
@@ -63,27 +55,14 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
         public void SetFloat(int id, float value) { floats[id] = value; }
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
-        public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { return floats.TryGetValue(id, out var v) ? v : 0f; }
         public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
         public void SetInteger(int id, int value) { ints[id] = value; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-        public int GetInteger(int id) { return ints.TryGetValue(id, out var v) ? v : 0; }
         public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { bools[id] = value; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return bools.TryGetValue(id, out var v) && v; }
         public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
-        public void SetTrigger(int id) { triggers.Add(id); }
-        public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
-        public void ResetTrigger(int id) { triggers.Remove(id); }
-        public bool IsTriggerSet(string name) { return triggers.Contains(StringToHash(name)); }
-        public void SetLayerWeight(int layerIndex, float weight) { }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             var old = state;
@@ -105,17 +84,8 @@ namespace UnityEngine
             foreach (var b in s.Value)
                 try { message(b); } catch (Exception e) { Engine.Report(e); }
         }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName); }
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return state; }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return state; }
-        public bool IsInTransition(int layerIndex) { return false; }
-        public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); }
-        public void Update(float deltaTime) { Tick(deltaTime); }
 
-        // Bones: a host or a prefab names the transform of each humanoid bone.
-        public void SetBoneTransform(HumanBodyBones bone, Transform t) { bonesByName[bone] = t; }
         public Transform GetBoneTransform(HumanBodyBones humanBoneId)
         {
             if (bonesByName.TryGetValue(humanBoneId, out var t) && t != null) return t;

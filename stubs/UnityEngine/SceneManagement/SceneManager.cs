@@ -16,11 +16,8 @@ namespace UnityEngine.SceneManagement
         SceneManager.SceneData Data { get { return SceneManager.Data(handleValue); } }
         public int handle { get { return handleValue; } }
         public string name { get { return Data?.name; } }
-        public string path { get { return Data != null ? "Assets/Scenes/" + Data.name + ".unity" : null; } }
         public int buildIndex { get { return Data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return Data?.loaded ?? false; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public bool IsValid() { return Data != null; }
         public GameObject[] GetRootGameObjects()
         {
             int h = handleValue;
@@ -73,8 +70,6 @@ namespace UnityEngine.SceneManagement
             sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
         }
 
-        public static int sceneCount { get { return scenes.Values.Count(s => s.loaded && s.handle != 2); } }
-        public static int sceneCountInBuildSettings { get { return buildSettings.Count; } }
         public static Scene GetActiveScene() { return active; }
         public static bool SetActiveScene(Scene scene)
         {
@@ -83,7 +78,6 @@ namespace UnityEngine.SceneManagement
             activeSceneChanged?.Invoke(old, scene);
             return true;
         }
-        public static Scene GetSceneAt(int index) { return new Scene(scenes.Values.Where(s => s.loaded && s.handle != 2).ElementAt(index).handle); }
         public static Scene GetSceneByName(string name) { var d = scenes.Values.FirstOrDefault(s => s.loaded && s.name == name); return new Scene(d?.handle ?? 0); }
         public static Scene GetSceneByBuildIndex(int buildIndex)
         {
@@ -104,11 +98,9 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString(), LoadSceneMode.Single); }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex.ToString(), mode); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(sceneName, mode, null); }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex.ToString(), LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(sceneBuildIndex.ToString(), mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode, new AsyncOperation()); }
 
@@ -124,7 +116,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex)); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {

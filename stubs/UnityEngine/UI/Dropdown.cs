@@ -6,23 +6,15 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
         {
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
             public Sprite image { get; set; }
-        }
-
-        [Serializable]
-        public class OptionDataList
-        {
-            public List<OptionData> options { get; set; } = new List<OptionData>();
         }
 
         [Serializable]
@@ -31,17 +23,12 @@ namespace UnityEngine.UI
         List<OptionData> m_Options = new List<OptionData>();
         int m_Value;
 
-        public RectTransform template { get; set; }
         public Text captionText { get; set; }
         public Image captionImage { get; set; }
-        public Text itemText { get; set; }
-        public Image itemImage { get; set; }
-        public float alphaFadeSpeed { get; set; } = 0.15f;
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
 
         public int value { get { return m_Value; } set { Set(value, true); } }
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
 
         void Set(int input, bool sendCallback)
         {
@@ -58,17 +45,7 @@ namespace UnityEngine.UI
             if (captionImage != null) { captionImage.sprite = data?.image; captionImage.enabled = captionImage.sprite != null; }
         }
 
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-        public void AddOptions(List<string> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
-
-        public bool IsExpanded { get { return false; } }
-        public void Show() { }
-        public void Hide() { }
         public virtual void OnPointerClick(PointerEventData eventData) { }
-        public virtual void OnSubmit(BaseEventData eventData) { }
-        public virtual void OnCancel(BaseEventData eventData) { }
 
         protected override void Start() { base.Start(); RefreshShownValue(); }
     }

@@ -6,81 +6,38 @@ namespace UnityEngine.UI
 {
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum InputType { Standard, AutoCorrect, Password }
         public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public enum LineType { SingleLine }
 
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-        [Serializable]
-        public class EndEditEvent : UnityEvent<string> { }
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
         const string kEmailSpecialCharacters = "!#$%&'*+-/=?^_`{|}~";
 
         string m_Text = string.Empty;
-        int m_CharacterLimit;
-        ContentType m_ContentType = ContentType.Standard;
         CharacterValidation m_CharacterValidation = CharacterValidation.None;
 
         public Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public OnValidateInput onValidateInput { get; set; }
         public InputType inputType { get; set; } = InputType.Standard;
         public LineType lineType { get; set; } = LineType.SingleLine;
-        public bool multiLine { get { return lineType != LineType.SingleLine; } }
         public char asteriskChar { get; set; } = '*';
-        public bool readOnly { get; set; }
-        public bool shouldHideMobileInput { get; set; }
-        public float caretBlinkRate { get; set; } = 0.85f;
-        public int caretWidth { get; set; } = 1;
         public int caretPosition { get; set; }
         public int selectionAnchorPosition { get; set; }
         public int selectionFocusPosition { get; set; }
-        public bool isFocused { get { return false; } }
-        public bool wasCanceled { get { return false; } }
-
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); UpdateLabel(); } }
 
         public CharacterValidation characterValidation
         {
             get { return m_CharacterValidation; }
-            set { if (m_CharacterValidation == value) return; m_CharacterValidation = value; m_ContentType = ContentType.Custom; }
-        }
-
-        public ContentType contentType
-        {
-            get { return m_ContentType; }
-            set
-            {
-                m_ContentType = value;
-                switch (value)
-                {
-                    case ContentType.Standard: case ContentType.Autocorrected: case ContentType.Password:
-                        m_CharacterValidation = CharacterValidation.None; break;
-                    case ContentType.IntegerNumber: case ContentType.Pin:
-                        m_CharacterValidation = CharacterValidation.Integer; break;
-                    case ContentType.DecimalNumber: m_CharacterValidation = CharacterValidation.Decimal; break;
-                    case ContentType.Alphanumeric: m_CharacterValidation = CharacterValidation.Alphanumeric; break;
-                    case ContentType.Name: m_CharacterValidation = CharacterValidation.Name; break;
-                    case ContentType.EmailAddress: m_CharacterValidation = CharacterValidation.EmailAddress; break;
-                }
-                if (value == ContentType.Password || value == ContentType.Pin) inputType = InputType.Password;
-                else if (value == ContentType.Autocorrected) inputType = InputType.AutoCorrect;
-                else if (value != ContentType.Custom) inputType = InputType.Standard;
-                if (value != ContentType.Custom) lineType = LineType.SingleLine;
-            }
+            set { if (m_CharacterValidation == value) return; m_CharacterValidation = value; }
         }
 
         public string text { get { return m_Text; } set { SetText(value, true); } }
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
 
         protected void SetText(string value, bool sendCallback)
         {
@@ -92,8 +49,7 @@ namespace UnityEngine.UI
             {
                 var validator = onValidateInput ?? Validate;
                 string result = string.Empty;
-                int count = m_CharacterLimit > 0 ? Math.Min(m_CharacterLimit, value.Length) : value.Length;
-                for (int i = 0; i < count; i++)
+                for (int i = 0; i < value.Length; i++)
                 {
                     char c = validator(result, result.Length, value[i]);
                     if (c != 0) result += c;
@@ -101,7 +57,7 @@ namespace UnityEngine.UI
                 m_Text = result;
             }
             else
-                m_Text = m_CharacterLimit > 0 && value.Length > m_CharacterLimit ? value.Substring(0, m_CharacterLimit) : value;
+                m_Text = value;
 
             caretPosition = selectionAnchorPosition = selectionFocusPosition = m_Text.Length;
             if (sendCallback) onValueChanged.Invoke(m_Text);
@@ -154,12 +110,6 @@ namespace UnityEngine.UI
             if (textComponent != null) textComponent.text = inputType == InputType.Password ? new string(asteriskChar, m_Text.Length) : m_Text;
             if (placeholder != null) placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
-
-        public void ForceLabelUpdate() { UpdateLabel(); }
-        public void ActivateInputField() { }
-        public void DeactivateInputField() { }
-        public void MoveTextStart(bool shift) { caretPosition = selectionAnchorPosition = selectionFocusPosition = 0; }
-        public void MoveTextEnd(bool shift) { caretPosition = selectionAnchorPosition = selectionFocusPosition = m_Text.Length; }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
     }

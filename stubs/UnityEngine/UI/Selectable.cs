@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI): Selectable, ColorBlock, SpriteState and AnimationTriggers, written for this project's scripts.
+// Stand-in for the Unity engine (UnityEngine.UI): Selectable and ColorBlock, written for this project's scripts.
 using System;
 using UnityEngine.EventSystems;
 
@@ -27,32 +27,12 @@ namespace UnityEngine.UI
         };
     }
 
-    [Serializable]
-    public struct SpriteState
+    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
     {
-        public Sprite highlightedSprite { get; set; }
-        public Sprite pressedSprite { get; set; }
-        public Sprite selectedSprite { get; set; }
-        public Sprite disabledSprite { get; set; }
-    }
-
-    [Serializable]
-    public class AnimationTriggers
-    {
-        public string normalTrigger { get; set; } = "Normal";
-        public string highlightedTrigger { get; set; } = "Highlighted";
-        public string pressedTrigger { get; set; } = "Pressed";
-        public string selectedTrigger { get; set; } = "Selected";
-        public string disabledTrigger { get; set; } = "Disabled";
-    }
-
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
-    {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 
         bool m_Interactable = true;
-        bool isPointerInside, isPointerDown, hasSelection;
+        bool hasSelection;
 
         public bool interactable
         {
@@ -67,21 +47,15 @@ namespace UnityEngine.UI
             }
         }
 
-        public Transition transition { get; set; } = Transition.ColorTint;
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-        public SpriteState spriteState { get; set; }
-        public AnimationTriggers animationTriggers { get; set; } = new AnimationTriggers();
         public Graphic targetGraphic { get; set; }
-        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 
         protected SelectionState currentSelectionState
         {
             get
             {
                 if (!IsInteractable()) return SelectionState.Disabled;
-                if (isPointerDown) return SelectionState.Pressed;
                 if (hasSelection) return SelectionState.Selected;
-                if (isPointerInside) return SelectionState.Highlighted;
                 return SelectionState.Normal;
             }
         }
@@ -100,41 +74,12 @@ namespace UnityEngine.UI
         }
 
         protected override void Awake() { base.Awake(); if (targetGraphic == null) targetGraphic = GetComponent<Graphic>(); }
-        protected override void OnEnable() { base.OnEnable(); var es = EventSystem.current; if (es != null && es.currentSelectedGameObject == gameObject) hasSelection = true; isPointerDown = false; DoStateTransition(currentSelectionState, true); }
-        protected override void OnDisable() { isPointerInside = isPointerDown = hasSelection = false; DoStateTransition(currentSelectionState, true); base.OnDisable(); }
+        protected override void OnEnable() { base.OnEnable(); var es = EventSystem.current; if (es != null && es.currentSelectedGameObject == gameObject) hasSelection = true; DoStateTransition(currentSelectionState, true); }
+        protected override void OnDisable() { hasSelection = false; DoStateTransition(currentSelectionState, true); base.OnDisable(); }
 
         protected virtual void DoStateTransition(SelectionState state, bool instant) { }
         void EvaluateAndTransitionToSelectionState() { if (IsActive()) DoStateTransition(currentSelectionState, false); }
 
-        protected bool IsHighlighted() { return IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection; }
-        protected bool IsPressed() { return IsActive() && IsInteractable() && isPointerDown; }
-
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
-        }
-
-        public virtual void OnMove(AxisEventData eventData) { }
-
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsInteractable() && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-            isPointerDown = true;
-            EvaluateAndTransitionToSelectionState();
-        }
-
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            isPointerDown = false;
-            EvaluateAndTransitionToSelectionState();
-        }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; EvaluateAndTransitionToSelectionState(); }
-        public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; EvaluateAndTransitionToSelectionState(); }
         public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; EvaluateAndTransitionToSelectionState(); }
         public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; EvaluateAndTransitionToSelectionState(); }
     }

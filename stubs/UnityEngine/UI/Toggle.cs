@@ -7,21 +7,16 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
-        public enum ToggleTransition { None, Fade }
-
         [Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
 
         bool m_IsOn;
         ToggleGroup m_Group;
 
-        public ToggleTransition toggleTransition { get; set; } = ToggleTransition.Fade;
-        public Graphic graphic { get; set; }
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
 
-        public ToggleGroup group { get { return m_Group; } set { SetToggleGroup(value, true); } }
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
         public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
@@ -59,8 +54,6 @@ namespace UnityEngine.UI
             if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
             InternalToggle();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
 
         protected override void OnEnable() { base.OnEnable(); SetToggleGroup(m_Group, false); }
         protected override void OnDisable() { SetToggleGroup(null, false); base.OnDisable(); }
@@ -104,14 +97,6 @@ namespace UnityEngine.UI
         public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
         public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
         public Toggle GetFirstActiveToggle() { return ActiveToggles().FirstOrDefault(); }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            allowSwitchOff = old;
-        }
 
         protected override void Start() { EnsureValidState(); base.Start(); }
         protected override void OnEnable() { EnsureValidState(); base.OnEnable(); }
