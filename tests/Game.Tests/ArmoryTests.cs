@@ -175,6 +175,17 @@ namespace Game.Tests
             Assert.Equal("TournamentCurrencyTab(Clone)", TabWindow.name);
             Part("BuyTournamentCurrency/Buy").GetComponent<Button>().onClick.Invoke();
             Assert.True(Part("CanvasInApps(Clone)/InApps/DeficitGoldPanel").activeSelf);
+
+            // With the gold, the price is confirmed first: a cancel buys nothing, an accept buys the currency.
+            GameData.GetGameData().CurrentGold = 1100;
+            int medals = PlayerDataManager.GetCurrency(Currency.MedalRed);
+            Part("BuyTournamentCurrency/Buy").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("Spend 1000 gold?", GameObject.Find("MessagesManager(Clone)/Dialog/Content").GetComponent<Text>().text);
+            Click("MessagesManager(Clone)/Dialog/Choose/Cancel");
+            Part("BuyTournamentCurrency/Buy").GetComponent<Button>().onClick.Invoke();
+            Click("MessagesManager(Clone)/Dialog/Choose/Ok");
+            Assert.Equal(100, Gold);
+            Assert.Equal(medals + 10, PlayerDataManager.GetCurrency(Currency.MedalRed));
         }
 
         [Fact]

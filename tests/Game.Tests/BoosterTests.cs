@@ -28,9 +28,10 @@ namespace Game.Tests
         bool Shown(string path) { return _window.Find(path).gameObject.activeSelf; }
 
         [Fact]
-        public void Booster_BoughtForGoldOnce()
+        public void Booster_BoughtForGoldOnce_AndHandedOnToTheFight()
         {
-            ShowArenaWindow(15, null);
+            bool fought = false;
+            ShowArenaWindow(15, () => fought = true);
             Assert.Equal("10", _window.Find("attack/Price").GetComponent<Text>().text);
 
             Click("attack");
@@ -40,6 +41,12 @@ namespace Game.Tests
             Assert.True(Shown("attack/Done"));
             Assert.Equal(1, PlayerPrefs.GetInt("BoostersTypeattack"));
             Assert.True(Shown("block/NeedGold"));
+
+            Press("Fight");
+            Assert.True(fought);
+            Assert.Equal(1.2f, BoostersControllerOnSingleBtl.AttackMultiplier);
+            Assert.Equal(1f, BoostersControllerOnSingleBtl.BlockMultiplier);
+            Assert.Equal(0, PlayerPrefs.GetInt("BoostersTypeattack"));
         }
 
         [Fact]
@@ -92,20 +99,6 @@ namespace Game.Tests
             BoostersWindow.ShowArenaWindow(onFight);
             Engine.Frames(2);
             return _window = GladiatorMainMenu.MainMenuManager.Inst.ActiveWindow;
-        }
-
-        [Fact]
-        public void BoostersWindow_HandsTheBoughtBoostersOnToTheFight()
-        {
-            bool fought = false;
-            var window = ShowArenaWindow(100, () => fought = true);
-            Click("attack");
-            Press("Fight");
-
-            Assert.True(fought);
-            Assert.Equal(1.2f, BoostersControllerOnSingleBtl.AttackMultiplier);
-            Assert.Equal(1f, BoostersControllerOnSingleBtl.BlockMultiplier);
-            Assert.Equal(0, PlayerPrefs.GetInt("BoostersTypeattack"));
         }
 
         [Fact]

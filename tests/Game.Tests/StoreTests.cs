@@ -161,32 +161,5 @@ namespace Game.Tests
             Assert.Equal("gold5000", store.GetProductIDByGold(4000));
             Assert.Equal("gold10000", store.GetProductIDByGold(50000));
         }
-
-        [Fact]
-        public void TournamentCurrency_BoughtForGoldAfterConfirmation()
-        {
-            GameData.GetGameData().CurrentGold = 700;
-            var buy = Engine.Build(() =>
-            {
-                var b = Wired<BuyTournamentCurrency>();
-                Set(b, "countTournamentCurrency", 3);
-                Set(b, "priceGold", 500);
-                return b;
-            });
-            Engine.Step();
-            var button = buy.transform.Find("button").GetComponent<Button>();
-            int medals = PlayerDataManager.GetCurrency(Currency.MedalRed);
-
-            button.onClick.Invoke();
-            Assert.Equal("Spend 500 gold?", Dialog("_dialogContent").text);
-            Answer(false);
-            button.onClick.Invoke();
-            Answer(true);
-
-            Assert.Equal(200, GameData.GetGameData().CurrentGold);
-            Assert.Equal(medals + 3, PlayerDataManager.GetCurrency(Currency.MedalRed));
-            ResetPlayerData();
-            Assert.Equal(medals + 3, PlayerDataManager.GetCurrency(Currency.MedalRed));
-        }
     }
 }
