@@ -112,6 +112,8 @@ namespace UnityEngine
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static void Populate(object target, JObject fields, Transform root)
         {
+            // What the asset leaves out is the engine's default, never null (a string is "").
+            Cloner.FillSerializedDefaults(target);
             foreach (var prop in fields.Properties())
             {
                 if ((prop.Name == "type" && target is Component) || prop.Name == "$type" || (prop.Name == "name" && target is ScriptableObject)) continue;
@@ -126,9 +128,6 @@ namespace UnityEngine
                 var value = Convert(prop.Value, memberType, root);
                 if (f != null) f.SetValue(target, value); else p.SetValue(target, value);
             }
-            // The engine never loads a serialized string field as null: one the asset leaves out is "".
-            foreach (var f in JsonUtility.SerializedFields(target.GetType()))
-                if (f.FieldType == typeof(string) && f.GetValue(target) == null) f.SetValue(target, "");
         }
 
         static object Convert(JToken token, Type type, Transform root)
