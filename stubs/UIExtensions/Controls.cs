@@ -1,5 +1,7 @@
 // Stand-in for Unity UI Extensions (UnityEngine.UI.Extensions): HorizontalScrollSnap, RadialSlider, CooldownButton
 // and SoftMaskScript, the members the example scripts use.
+using UnityEngine.EventSystems;
+
 namespace UnityEngine.UI.Extensions
 {
     // Pages are the children of the scroll rect's content, laid out side by side.
@@ -36,14 +38,31 @@ namespace UnityEngine.UI.Extensions
         }
     }
 
-    // Nothing presses it here, so it stays ready: CooldownTimeElapsed is CooldownTimeout.
-    public class CooldownButton : MonoBehaviour
+    // A press starts the cooldown; CooldownTimeElapsed counts up to CooldownTimeout and stays there while ready.
+    public class CooldownButton : MonoBehaviour, IPointerDownHandler
     {
         public float CooldownTimeout = 1f;
 
+        float elapsed;
+        bool coolingDown;
+
         public float CooldownTimeElapsed
         {
-            get { return CooldownTimeout; }
+            get { return coolingDown ? elapsed : CooldownTimeout; }
+        }
+
+        public void OnPointerDown(PointerEventData eventData)
+        {
+            if (coolingDown) return;
+            coolingDown = true;
+            elapsed = 0f;
+        }
+
+        void Update()
+        {
+            if (!coolingDown) return;
+            elapsed += Time.deltaTime;
+            if (elapsed >= CooldownTimeout) coolingDown = false;
         }
     }
 

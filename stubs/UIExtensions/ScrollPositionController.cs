@@ -1,20 +1,30 @@
-// Stand-in for Unity UI Extensions (UnityEngine.UI.Extensions): ScrollPositionController, the early API. It keeps
-// a scroll position in data-index units (0 .. count-1), scrolls to an index over time, and reports each new
-// position through OnUpdatePosition.
+// Stand-in for Unity UI Extensions (UnityEngine.UI.Extensions): ScrollPositionController, the early API. It turns
+// drags into a scroll position in data-index units (0 .. count-1), snaps to the nearest index when the drag ends,
+// scrolls to an index over time, and reports each new position through OnUpdatePosition.
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class ScrollPositionController : MonoBehaviour
+    public class ScrollPositionController : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
+        public enum ScrollDirection { Vertical, Horizontal }
+
         [Serializable]
         public class UpdatePositionEvent : UnityEvent<float> { }
+
+        [SerializeField] RectTransform viewport;
+        [SerializeField] ScrollDirection directionOfRecognize = ScrollDirection.Vertical;
+        // Positions moved by a drag across the whole viewport.
+        [SerializeField] float scrollSensitivity = 5f;
+        [SerializeField] float snapDuration = 0.3f;
 
         public UpdatePositionEvent OnUpdatePosition = new UpdatePositionEvent();
 
         int dataCount;
-        float position, scrollFrom, scrollTo, scrollDuration, scrollElapsed;
+        float position, dragStartPosition, scrollFrom, scrollTo, scrollDuration, scrollElapsed;
+        Vector2 dragStartPointer;
         bool autoScrolling;
 
         public void SetDataCount(int count)
@@ -31,6 +41,30 @@ namespace UnityEngine.UI.Extensions
             scrollElapsed = 0f;
             autoScrolling = true;
             if (duration <= 0f) Update();
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            autoScrolling = false;
+            dragStartPointer = eventData.position;
+            dragStartPosition = position;
+        }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            var area = viewport != null ? viewport : transform as RectTransform;
+            bool vertical = directionOfRecognize == ScrollDirection.Vertical;
+            float length = area != null ? (vertical ? area.rect.height : area.rect.width) : 0f;
+            if (length <= 0f) return;
+            var moved = eventData.position - dragStartPointer;
+            // Up in a vertical list and left in a horizontal one bring the later items in.
+            float along = vertical ? moved.y : -moved.x;
+            SetPosition(dragStartPosition + along / length * scrollSensitivity);
+        }
+
+        public void OnEndDrag(PointerEventData eventData)
+        {
+            ScrollTo(Mathf.RoundToInt(position), snapDuration);
         }
 
         void Update()
