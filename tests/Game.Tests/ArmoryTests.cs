@@ -148,7 +148,19 @@ namespace Game.Tests
             Part("Description/BuyGoldButton").GetComponent<Button>().onClick.Invoke();
             Engine.Step();
             Assert.Equal(90, InAppsManager.difficitGold);
-            Assert.True(InAppsManager.Instance.transform.Find("DeficitGoldPanel").gameObject.activeSelf);
+            var store = InAppsManager.Instance;
+            Assert.True(store.transform.Find("DeficitGoldPanel").gameObject.activeSelf);
+
+            // Refused by billing, the store closes on its own buttons and the armory is as it was.
+            store.transform.Find("DeficitGoldPanel/Close").GetComponent<Button>().onClick.Invoke();
+            Assert.False(store.transform.Find("DeficitGoldPanel").gameObject.activeSelf);
+            store.transform.Find("gold1000").GetComponent<Button>().onClick.Invoke();
+            Engine.Seconds(0.2f);
+            store.GetComponentInParent<Canvas>().GetComponentInChildren<InAppsErrorPanel>().OnClose();
+            store.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+            Engine.Step();
+            Assert.Null(GameObject.Find("CanvasInApps(Clone)"));
+            Assert.True(Part("Description").activeInHierarchy);
             Assert.Equal(110, Gold);
             Assert.Empty(Engine.Exceptions);
         }
