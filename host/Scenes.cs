@@ -537,7 +537,8 @@ namespace Host
             Set(enemy, "_fraction", 2);
             Set(enemy, "_count", 1);
             var sword = new GameObject("EnemyWeaponPoint").AddComponent<AdapterRPGtoTPC.WeaponCreatorPoint>();
-            sword.transform.position = enemy.transform.position;
+            // On the near edge of the enemy's spawn area (its point ± 3 m), where the enemy sees it wherever it stands.
+            sword.transform.position = enemy.transform.position + enemy.transform.forward * 3;
             Set(sword, "_type", WeaponType.oneHand);
             Set(sword, "_numMax", 9);
 

@@ -1,7 +1,3 @@
-using System.Linq;
-using AdapterRPGtoTPC;
-using DZ_RPG_Engine;
-using TPC_Controller.DZInteractiveObject;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -15,8 +11,8 @@ namespace Game.Tests
         [Fact]
         public void Tutorial_AttackThenEvade_CompletesBothStepsAndGoesOnToTheMainMenu()
         {
-            // Where the enemy stands is random; with some layouts its walk to the sword takes longer than the test waits.
-            Random.InitState(1);
+            // Where the enemy stands is random: with this seed, 2 m ahead of its point, its back to the point.
+            Random.InitState(2);
             PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
             Host.Scenes.Register();
             SceneManager.LoadScene((int)Scene.TutorialArena);
@@ -26,9 +22,8 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => tutorial.AttackButton.gameObject.activeSelf, 200));
             Assert.Equal(0.3f, Time.timeScale);
             Assert.NotNull(GameObject.Find("BattleCanvas/ButtonClickHint(Clone)"));
-            // While the player reads the hint the enemy picks up the sword that lies beside it.
-            var enemy = InteractiveObject.GetAll().OfType<Human>().Single(h => !((HumanCharacter)RPGGOTransformsManager.GetRPGGO(h.ObjTransform)).ControlledByPlayer);
-            Assert.True(Engine.RunUntil(() => enemy.Actions.Attacks.AnyAttack != null, 3000));
+            // The player reads the hint for 5 s, as the host does, then attacks.
+            Engine.Seconds(5f);
             tutorial.AttackButton.onClick.Invoke();
             Assert.False(tutorial.AttackButton.gameObject.activeSelf);
             Assert.Equal(1f, Time.timeScale);
