@@ -152,12 +152,12 @@ namespace Game.Tests
             Assert.True(store.transform.Find("DeficitGoldPanel").gameObject.activeSelf);
 
             // Refused by billing, the store closes on its own buttons and the armory is as it was.
-            store.transform.Find("DeficitGoldPanel/Close").GetComponent<Button>().onClick.Invoke();
+            Click("CanvasInApps(Clone)/InApps/DeficitGoldPanel/Close");
             Assert.False(store.transform.Find("DeficitGoldPanel").gameObject.activeSelf);
-            store.transform.Find("gold1000").GetComponent<Button>().onClick.Invoke();
+            Click("CanvasInApps(Clone)/InApps/gold1000");
             Engine.Seconds(0.2f);
-            store.GetComponentInParent<Canvas>().GetComponentInChildren<InAppsErrorPanel>().OnClose();
-            store.transform.Find("Close").GetComponent<Button>().onClick.Invoke();
+            Click("CanvasInApps(Clone)/InAppsErrorPanel(Clone)/Close");
+            Click("CanvasInApps(Clone)/InApps/Close");
             Engine.Step();
             Assert.Null(GameObject.Find("CanvasInApps(Clone)"));
             Assert.True(Part("Description").activeInHierarchy);
