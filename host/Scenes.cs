@@ -532,12 +532,12 @@ namespace Host
             joystick.SetActive(false);
             new GameObject("PlayerSpawnPoint", typeof(PlayerSpawnPoint));
             var enemy = new GameObject("EnemySpawnPoint").AddComponent<SpawnPoint>();
-            enemy.transform.position = new Vector3(0, 0, 4);
+            enemy.transform.position = new Vector3(0, 0, 7);
             enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
             Set(enemy, "_fraction", 2);
             Set(enemy, "_count", 1);
             var sword = new GameObject("EnemyWeaponPoint").AddComponent<AdapterRPGtoTPC.WeaponCreatorPoint>();
-            // On the near edge of the enemy's spawn area (its point ± 3 m), where the enemy sees it wherever it stands.
+            // On the near edge of the enemy's spawn area (its point ± 3 m), where the enemy sees it wherever it stands, 4 m from the player.
             sword.transform.position = enemy.transform.position + enemy.transform.forward * 3;
             Set(sword, "_type", WeaponType.oneHand);
             Set(sword, "_numMax", 9);

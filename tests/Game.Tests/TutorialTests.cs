@@ -11,8 +11,8 @@ namespace Game.Tests
         [Fact]
         public void Tutorial_AttackThenEvade_CompletesBothStepsAndGoesOnToTheMainMenu()
         {
-            // Where the enemy stands is random: with this seed, 2 m ahead of its point, its back to the point.
-            Random.InitState(2);
+            // With this seed, an enemy armed 1 m from the player killed it before the evade.
+            Random.InitState(5);
             PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);
             Host.Scenes.Register();
             SceneManager.LoadScene((int)Scene.TutorialArena);
@@ -31,12 +31,17 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => tutorial.MoveJoystick.activeSelf, 1000), string.Join("\n", Engine.Exceptions));
             Engine.Step();
             Assert.Equal(0.3f, Time.timeScale);
+            var player = TPC_Controller.TPCStaticActionListner.TPCHuman.ObjTransform;
+            Assert.True(player.GetComponent<AdapterRPGtoTPC.HumanAdapter>().HumanRpgObject.CurrentHealth > 0);
+            var start = player.position;
             var joystick = tutorial.MoveJoystick.GetComponent<MobileSwipeJoystick>();
             joystick.OnPointerDown(new PointerEventData(null) { pressPosition = Vector2.zero });
             joystick.OnDrag(new PointerEventData(null) { position = new Vector2(-80, 0) });
             Engine.Step();
             Assert.False(tutorial.MoveJoystick.activeSelf);
             Assert.Null(GameObject.Find("BattleCanvas/JoystickSwipeHint(Clone)"));
+            Engine.Seconds(1f);
+            Assert.True(Mathf.Abs(Vector3.Dot(player.position - start, player.right)) > 0.5f);
 
             Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 1000));
             Assert.Equal(1, GameData.GetGameData().TutorialProgress);
@@ -46,7 +51,7 @@ namespace Game.Tests
         [Fact]
         public void Start_WithALongLoadTimeHistory_TheTutorialRunsToTheMainMenuWithoutExceptions()
         {
-            // The tips of a 12 s load draw other random numbers: the enemy kills the player before the evade.
+            // The tips of a 12 s load draw other random numbers, so the enemy stands elsewhere in its spawn area.
             PlayerPrefs.SetFloat("AverageAccurateLoadTime", 12f);
             Assert.Equal(0, Host.Program.Main(new[] { DataPath, "30" }));
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
