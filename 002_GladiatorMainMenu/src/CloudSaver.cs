@@ -199,8 +199,8 @@ public class CloudSaver
         switch (loginType)
         {
             case CloudSaveType.DontCloudSave:
-                OnSuccess.Invoke(lastLoginResult);
-                return Promise<LoginResult>.Resolved(lastLoginResult);
+                connectionState = ConnectingState.disconnected;
+                return Promise<LoginResult>.Rejected(new InvalidOperationException("[CloudSaver] Cloud saving is off. Not logging in."));
             case CloudSaveType.AppleGameCenter:
                 LoginWithGameCenter(OnSuccess, OnFail);
                 break;
@@ -456,6 +456,7 @@ public class CloudSaver
             else
             {
                 Debug.Log("Title data is null.");
+                if (onFinished != null) onFinished();
             }
         }, error =>
         {

@@ -181,6 +181,11 @@ namespace Game.Tests
             PlayFabStandIn.FilePath = Path.Combine(DataPath, "..", Path.GetFileName(DataPath) + "-server.json");
             try
             {
+                bool connected = false;
+                Exception refused = null;
+                CloudSaver.InitializeAndConnect(null, CloudSaveType.DontCloudSave, () => connected = true, e => refused = e);
+                Assert.False(connected);
+                Assert.NotNull(refused);
                 Connect();
                 Assert.True(CloudSaver.Instance.IsConnectedToPlayfab);
                 Engine.Seconds(CloudSaver.SaveTimeout);
