@@ -215,6 +215,7 @@ namespace Game.Tests
             handler.AddAction(Tween());
             handler.AddAction(new ImmediateAction(() => log.Add("show")));
             handler.AddAction(new ImmediateAction(null));
+            handler.AddAction(new LeanTweenAction(new List<LTDescr> { null }));
             handler.AddAction(new ImmediateAction(() => log.Add("hide")));
             Assert.Equal(new[] { "setup" }, log);
 

@@ -1,8 +1,8 @@
 /*
  * Wraps one or more LeanTween tweens as a single queued action. Each tween is paused when it is
  * added and resumed only when the action executes. The action finishes once every wrapped tween
- * has reported completion. A parallel list of flags, indexed like the tween list, records which
- * tweens are done.
+ * has reported completion, or at once when it wraps none. A parallel list of flags, indexed like
+ * the tween list, records which tweens are done.
  */
 using System;
 using System.Collections.Generic;
@@ -38,6 +38,9 @@ namespace ConsequenceActionHandler
             {
                 tween.resume();
             }
+
+            if (tweens.Count == 0)
+                Finish();
         }
 
         public override void Finish()
