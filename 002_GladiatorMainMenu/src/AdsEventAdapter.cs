@@ -18,7 +18,7 @@ public class AdsEventAdapter
 
 		AdsManager.Instance.ShowRewardedVideo(OnAdComplited,currentPlacementIDs);
 
-		_addWaiting = GameObject.Instantiate(Resources.Load<GameObject>("AdWaitingUI\\CanvasAddWaiting"));
+		_addWaiting = GameObject.Instantiate(Resources.Load<GameObject>("AdWaitingUI/CanvasAddWaiting"));
 	}
 
 	public static void ClearEvent()

@@ -48,12 +48,12 @@ namespace GGBoosters
 
             if (MainMenuManager.Inst == null)
             {
-                MainMenuManager.WindowPrefubsStack.Push((RectTransform)Resources.Load("Boosters" + "\\" + "CanvasBoosters", typeof(RectTransform)));
+                MainMenuManager.WindowPrefubsStack.Push((RectTransform)Resources.Load("Boosters" + "/" + "CanvasBoosters", typeof(RectTransform)));
 
                 SceneSwitcher.SwitchScene(Scene.MainMenu);
             }
             else
-                MainMenuManager.Inst.ShowWindow((RectTransform)Resources.Load("Boosters" + "\\" + "CanvasBoosters", typeof(RectTransform)), null);
+                MainMenuManager.Inst.ShowWindow((RectTransform)Resources.Load("Boosters" + "/" + "CanvasBoosters", typeof(RectTransform)), null);
         }
 
         //=============Этот вариант используеться только в Арене
@@ -65,12 +65,12 @@ namespace GGBoosters
 
             if (MainMenuManager.Inst == null)
             {
-                MainMenuManager.WindowPrefubsStack.Push((RectTransform)Resources.Load("Boosters" + "\\" + "CanvasBoostersArena", typeof(RectTransform)));
+                MainMenuManager.WindowPrefubsStack.Push((RectTransform)Resources.Load("Boosters" + "/" + "CanvasBoostersArena", typeof(RectTransform)));
 
                 SceneSwitcher.SwitchScene(Scene.MainMenu);
             }
             else
-                MainMenuManager.Inst.ShowWindow((RectTransform)Resources.Load("Boosters" + "\\" + "CanvasBoostersArena", typeof(RectTransform)), null);
+                MainMenuManager.Inst.ShowWindow((RectTransform)Resources.Load("Boosters" + "/" + "CanvasBoostersArena", typeof(RectTransform)), null);
         }
 
         public void GoToFightInvoke()
