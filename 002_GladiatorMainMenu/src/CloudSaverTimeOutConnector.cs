@@ -29,7 +29,7 @@ public class CloudSaverTimeOutConnector : MonoBehaviour {
     {
         if (Time.unscaledTime > nextConnectTime)
         {
-            nextConnectTime = Time.time + baseTimeConnectionFrequency * connectionTimeMultiplier;
+            nextConnectTime = Time.unscaledTime + baseTimeConnectionFrequency * connectionTimeMultiplier;
             connectionTimeMultiplier *= 2;
             var connected = CloudSaver.Instance.IsConnectedToPlayfab;
         }
