@@ -113,17 +113,17 @@ public class CharacterParamsCard : MonoBehaviour
     {
         for (int i = _healthCounter; i > 0; i--)
         {
-            MediatorUnityAnalytics.SendEvent("Upgrade_HP_" + (GameData.GetGameData().MainCharacter.MaxHealth - i - 1),
+            MediatorUnityAnalytics.SendEvent("Upgrade_HP_" + (GameData.GetGameData().MainCharacter.MaxHealth - i + 1),
                 AnalyticEventOnBtnUp.dictionryForAnalityc);
         }
         for (int i = _strengthCounter; i > 0; i--)
         {
-            MediatorUnityAnalytics.SendEvent("Upgrade_ST_" + (GameData.GetGameData().MainCharacter.MaxSterngth - i - 1),
+            MediatorUnityAnalytics.SendEvent("Upgrade_ST_" + (GameData.GetGameData().MainCharacter.MaxSterngth - i + 1),
                 AnalyticEventOnBtnUp.dictionryForAnalityc);
         }
         for (int i = _enduranceCounter; i > 0; i--)
         {
-            MediatorUnityAnalytics.SendEvent("Upgrade_EN_" + (GameData.GetGameData().MainCharacter.MaxEndurence - i - 1),
+            MediatorUnityAnalytics.SendEvent("Upgrade_EN_" + (GameData.GetGameData().MainCharacter.MaxEndurence - i + 1),
                 AnalyticEventOnBtnUp.dictionryForAnalityc);
         }
 
