@@ -129,7 +129,6 @@ namespace GGBoosters
                     continue;
                 if (blockInteraction.ClothArmor.BlockPower * blockInteraction.Multiplier > tempBlock)
                     tempBlock = blockInteraction.ClothArmor.BlockPower * blockInteraction.Multiplier;
-                break;
             }
 
             if (tempBlock < 0.5f)
