@@ -99,9 +99,6 @@ namespace GGBoosters
 
         public bool Back()
         {
-            if (_onCloseClick != null)
-                _onCloseClick();
-
             if (BuyedBoosters.IsBuyed(BoostersTypes.attack) || BuyedBoosters.IsBuyed(BoostersTypes.block))
             {
                 if (!_closePanel.activeSelf)
@@ -124,6 +121,9 @@ namespace GGBoosters
 
         public void DestroyWindow()
         {
+            if (_onCloseClick != null)
+                _onCloseClick();
+
             ReturnGold();
             if (MainMenuManager.Inst == null)
                 Destroy(this.gameObject);
