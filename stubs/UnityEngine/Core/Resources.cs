@@ -26,7 +26,7 @@ namespace UnityEngine
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
-            path = path.Replace('\\', '/').Trim('/');
+            path = path.Trim('/');
             string key = path + "|" + systemTypeInstance.FullName;
             if (cache.TryGetValue(key, out var cached) && cached) return cached;
             var loaded = LoadUncached(path, systemTypeInstance);
