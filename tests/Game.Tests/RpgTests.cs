@@ -196,6 +196,10 @@ namespace Game.Tests
             data.CurrentEndurence = 2;
             Engine.Seconds(13f);
             Assert.Equal(data.MaxEndurence, data.CurrentEndurence);
+            Assert.InRange(data.CurrentSatiety, 9.8f, 9.95f);
+            data.CurrentSatiety = -1;
+            Assert.Equal(0f, data.CurrentSatiety);
+            Assert.Equal(9f, data.CurrentHealth);
         }
 
         [Fact]

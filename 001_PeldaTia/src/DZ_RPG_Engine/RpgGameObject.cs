@@ -280,9 +280,9 @@ namespace DZ_RPG_Engine
                     CurrentHealth = CurrentHealth + _currentSatiety;
                 }
 
-                // The stored value then ends up between 10 and _maxSatiety, which is unbounded by
+                // The stored value then ends up between 0 and _maxSatiety, which is unbounded by
                 // default.
-                _currentSatiety = Mathf.Clamp(_currentSatiety, 10, _maxSatiety);
+                _currentSatiety = Mathf.Clamp(_currentSatiety, 0, _maxSatiety);
             }
         }
 
