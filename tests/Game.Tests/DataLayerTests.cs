@@ -112,6 +112,9 @@ namespace Game.Tests
 
             var bonuses = PlayerDataManager.GenerateTournamentBonus(3);
             Assert.Equal(3, bonuses.Select(b => b.Id).Distinct().Count());
+            var all = System.Threading.Tasks.Task.Run(() => PlayerDataManager.GenerateTournamentBonus(6));
+            Assert.True(all.Wait(10000), "asking for more bonuses than the tournament has never ends");
+            Assert.Equal(5, all.Result.Select(b => b.Id).Distinct().Count());
 
             PlayerDataManager.SetAvailableTournament(Tournament(-2, 24));
             Assert.False(PlayerDataManager.IsTournamentAvailable());

@@ -346,6 +346,7 @@ namespace Game.Framework.Systems
         public static List<TournamentBonusProfile> GenerateTournamentBonus(int count = 3)
         {
             var tournamentBonusList = new List<TournamentBonusProfile>();
+            count = Math.Min(count, GetProfileTournament().TournamentSettingsModel.TournamentBonusesProfiles.Select(bonus => bonus.Id).Distinct().Count());
 
             while (tournamentBonusList.Count < count)
             {
