@@ -191,6 +191,10 @@ namespace Game.Tests
             PlayerDataManager.SetCompeletedTutorialFirstFightTutorial();
             Assert.True(PlayerDataManager.IsCompletedFirstFightTutorial());
             Assert.Equal(70, PlayerDataManager.GetCurrentLeague().Id);
+            var story = new StoryModel { StoryLeaguesIds = new System.Collections.Generic.List<int> { 70, 0, 71 } };
+            Assert.Null(story.GetLeagueProfileByProgress(6));
+            Assert.Equal(2, story.GetLeagueIndexByProgress(6));
+            Assert.Equal(71, story.GetPrevLeagueProfileByProgress(6).Id);
             Assert.Equal(143, PlayerDataManager.GetDailyQuestSettingProfile().Id);
             Assert.Equal(20, PlayerDataManager.GetCurrentDayRewardProfile().Id);
             Assert.Contains(PlayerDataManager.GetDailyQuestProfile().Id, new[] { 95, 96 });

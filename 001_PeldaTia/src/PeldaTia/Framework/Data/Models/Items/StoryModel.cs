@@ -141,7 +141,7 @@ namespace PeldaTia.Framework.Data.Models.Items
 		
 		public StoryLeagueProfile GetLeagueProfileByProgress(int progress)
 		{
-			for (int i = 0; i< storyLeaguesIds.Count; i++)
+			for (int i = 0; i< StoryLeagueProfiles.Count; i++)
 			{
 				progress -= StoryLeagueProfiles[i].StoryLeagueModel.StoryFightProfilesIds.Count;
 				if (progress < 0)
@@ -155,7 +155,7 @@ namespace PeldaTia.Framework.Data.Models.Items
 		
 		public int GetLeagueIndexByProgress(int progress)
 		{
-			for (int i = 0; i< storyLeaguesIds.Count; i++)
+			for (int i = 0; i< StoryLeagueProfiles.Count; i++)
 			{
 				progress -= StoryLeagueProfiles[i].StoryLeagueModel.StoryFightProfilesIds.Count;
 				if (progress < 0)
@@ -164,7 +164,7 @@ namespace PeldaTia.Framework.Data.Models.Items
 				}
 			}
 
-			return storyLeaguesIds.Count + progress / countFightAfterStoryLeague;
+			return StoryLeagueProfiles.Count + progress / countFightAfterStoryLeague;
 		}
 
 		public Color GetColorByIndex(int index, int offset = 0)
@@ -175,7 +175,7 @@ namespace PeldaTia.Framework.Data.Models.Items
 
 		public int GetLeagueProgress(int progress)
 		{
-			for (int i = 0; i< storyLeaguesIds.Count; i++)
+			for (int i = 0; i< StoryLeagueProfiles.Count; i++)
 			{
 				if (progress >= StoryLeagueProfiles[i].StoryLeagueModel.StoryFightProfilesIds.Count)
 				{
