@@ -74,19 +74,31 @@ namespace PeldaTia.Framework.Data.Models.Items
         public int OneHandWeaponId
         {
             get { return oneHandWeaponId; }
-            set { oneHandWeaponId = value; }
+            set
+            {
+                oneHandWeaponId = value;
+                oneHandWeaponProfile = null;
+            }
         }
 
         public int ShieldId
         {
             get { return shieldId; }
-            set { shieldId = value; }
+            set
+            {
+                shieldId = value;
+                shieldProfile = null;
+            }
         }
 
         public int TwoHandWeaponId
         {
             get { return twoHandWeaponId; }
-            set { twoHandWeaponId = value; }
+            set
+            {
+                twoHandWeaponId = value;
+                twoHandWeaponProfile = null;
+            }
         }
 
         public int ClothesProfileId

@@ -45,7 +45,11 @@ namespace PeldaTia.Framework.Data.Models.Items
         public List<int> BoostersIds
         {
             get => boostersIds;
-            set => boostersIds = value;
+            set
+            {
+                boostersIds = value;
+                boosterProfiles = null;
+            }
         }
 
         public List<BoosterProfile> BoosterProfiles
