@@ -32,6 +32,7 @@ namespace PeldaTia.Framework.Data.Profiles
                 catch
                 {
                     Debug.LogError("Failed to create or load database. Check database file structure.");
+                    throw;
                 }
                 return instance;
             }
