@@ -112,6 +112,9 @@ namespace Game.Tests
 
             var bonuses = PlayerDataManager.GenerateTournamentBonus(3);
             Assert.Equal(3, bonuses.Select(b => b.Id).Distinct().Count());
+            var all = System.Threading.Tasks.Task.Run(() => PlayerDataManager.GenerateTournamentBonus(6));
+            Assert.True(all.Wait(10000), "asking for more bonuses than the tournament has never ends");
+            Assert.Equal(5, all.Result.Select(b => b.Id).Distinct().Count());
 
             PlayerDataManager.SetAvailableTournament(Tournament(-2, 24));
             Assert.False(PlayerDataManager.IsTournamentAvailable());
@@ -188,6 +191,10 @@ namespace Game.Tests
             PlayerDataManager.SetCompeletedTutorialFirstFightTutorial();
             Assert.True(PlayerDataManager.IsCompletedFirstFightTutorial());
             Assert.Equal(70, PlayerDataManager.GetCurrentLeague().Id);
+            var story = new StoryModel { StoryLeaguesIds = new System.Collections.Generic.List<int> { 70, 0, 71 } };
+            Assert.Null(story.GetLeagueProfileByProgress(6));
+            Assert.Equal(2, story.GetLeagueIndexByProgress(6));
+            Assert.Equal(71, story.GetPrevLeagueProfileByProgress(6).Id);
             Assert.Equal(143, PlayerDataManager.GetDailyQuestSettingProfile().Id);
             Assert.Equal(20, PlayerDataManager.GetCurrentDayRewardProfile().Id);
             Assert.Contains(PlayerDataManager.GetDailyQuestProfile().Id, new[] { 95, 96 });
