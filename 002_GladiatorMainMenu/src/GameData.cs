@@ -297,24 +297,23 @@ public class GameData
     {
         IFormatter formatter = new BinaryFormatter();
         Debug.Log("[GameData] Saving game data...");
-        using (Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, _saveFileName), FileMode.Create, FileAccess.Write, FileShare.Read))
+        try
         {
-            try
+            using (Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, _saveFileName), FileMode.Create, FileAccess.Write, FileShare.Read))
             {
                 formatter.Serialize(stream, this);
             }
-            catch (Exception exception)
+        }
+        catch (Exception exception)
+        {
+            if (exception is System.Runtime.Serialization.SerializationException ||
+                exception is EndOfStreamException ||
+                exception is IOException)
             {
-                if (exception is System.Runtime.Serialization.SerializationException ||
-                    exception is EndOfStreamException ||
-                    exception is IOException)
-                {
-                    _instance = new GameData();
-                    MessagesManager.ShowDialog(string.Empty, XLocalization.Get("errorSavingMessage"));
-                }
-                else
-                    throw;
+                MessagesManager.ShowDialog(string.Empty, XLocalization.Get("errorSavingMessage"));
             }
+            else
+                throw;
         }
         Debug.Log("[GameData] Saved game data.");
 

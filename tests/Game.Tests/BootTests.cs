@@ -152,6 +152,15 @@ namespace Game.Tests
             Assert.Equal(4040, GameData.GetGameData().CurrentGold);
             Assert.Equal("500", GameObject.Find("MessagesManager(Clone)/Reward/Text").GetComponent<Text>().text);
 
+            // A save that fails on a full disk tells the player and keeps the game that is played.
+            var saveFile = Path.Combine(DataPath, "gladiatorSaveFile_ver03.bin");
+            File.Delete(saveFile);
+            File.CreateSymbolicLink(saveFile, "/dev/full");
+            GameData.GetGameData().Save();
+            Assert.Equal(4040, GameData.GetGameData().CurrentGold);
+            Assert.True(GameObject.Find("MessagesManager(Clone)/Dialog").activeSelf);
+            File.Delete(saveFile);
+
             GameData.Clear();
             Assert.Equal(0, GameData.GetGameData().CurrentGold);
             GameData.RemoveSaveFile();
