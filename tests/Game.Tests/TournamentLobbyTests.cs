@@ -130,6 +130,11 @@ namespace Game.Tests
             Assert.True(Window.Find("NotEnoughTickets/toArenaButton").GetComponent<Button>().interactable);
             Click("NotEnoughTickets/toArenaButton");
             Assert.Equal(UiManageablePanelType.Arena, ActiveWindow());
+
+            // The lobby opened again over the arena: back from it goes to the arena.
+            MainMenuManager.Inst.ShowWindow(MainMenuManager.WindowPrefubsStack.Last());
+            MainMenuManager.Inst.ShowPrevWindow();
+            Assert.Equal(UiManageablePanelType.Arena, ActiveWindow());
         }
     }
 }

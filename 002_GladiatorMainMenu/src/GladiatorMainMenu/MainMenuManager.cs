@@ -110,7 +110,6 @@ namespace GladiatorMainMenu
 
                         if (ableBack)
                         {
-                            _windowPrefubsStack.Pop();
                             ForcePrevWindow();
                         }
 
