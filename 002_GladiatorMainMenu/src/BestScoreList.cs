@@ -131,6 +131,7 @@ public class BestScoreList : MonoBehaviour
     public void RequestLeaderboard()
     {
         Loading = true;
+        setPlayerData = false;
 
         GetLeaderboardRequest topLeaderboardLeaderboardRequest = new GetLeaderboardRequest
         {

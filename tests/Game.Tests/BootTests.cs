@@ -275,6 +275,9 @@ namespace Game.Tests
         [Fact]
         public void LeaderboardListsPlayersAndRenames()
         {
+            // A hundred rivals with more glory fill the top list, so the player's own row comes from around the player.
+            Directory.CreateDirectory(DataPath);
+            File.WriteAllText(Path.Combine(DataPath, "playfab-standin.json"), "{\"Accounts\":[" + string.Join(",", Enumerable.Range(0, 100).Select(i => "{\"PlayFabId\":\"R" + i + "\",\"DisplayName\":\"Rival" + i + "\",\"Statistics\":{\"ArenaGloryLeaderboard\":900}}")) + "]}");
             Connect();
             Host.Scenes.Register();
             SceneManager.LoadScene((int)Scene.MainMenu);
@@ -292,6 +295,7 @@ namespace Game.Tests
             Click(window + "Confirm");
             Engine.Frames(5);
             Assert.Equal("Spartacus", CloudSaver.DisplayName);
+            Assert.Equal("101. Spartacus", GameObject.Find("MainMenuCanvas/Windows/Leaderboard(Clone)/PlayerItem/Name")?.GetComponent<Text>().text);
         }
 
         [Fact]
