@@ -20,6 +20,11 @@ public class SwipeDrawer : MonoBehaviour
         SwipeDetector.OnSwipe += SwipeDetector_OnSwipe;
     }
 
+    private void OnDestroy()
+    {
+        SwipeDetector.OnSwipe -= SwipeDetector_OnSwipe;
+    }
+
     private void SwipeDetector_OnSwipe(SwipeData data)
     {
         Vector3[] worldPositions = new Vector3[2];

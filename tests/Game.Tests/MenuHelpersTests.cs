@@ -47,6 +47,12 @@ namespace Game.Tests
             Assert.True(line.GetPosition(1).y > line.GetPosition(0).y);
             Debug.LogWritten -= logged;
             Assert.Equal(new[] { "Swipe in Direction: Left", "Swipe in Direction: Up" }, log);
+
+            // The drawer's scene is unloaded: a later swipe no longer reaches it.
+            Object.Destroy(line.gameObject);
+            Engine.Step();
+            Swipe(new Vector2(300, 200), new Vector2(100, 200));
+            Assert.True(line.GetPosition(1).y > line.GetPosition(0).y);
         }
 
         // The arena lobby's scroll: its cards under the helper, the arrows beside them.
