@@ -10,6 +10,11 @@ public class SwipeLogger : MonoBehaviour
         SwipeDetector.OnSwipe += SwipeDetector_OnSwipe;
     }
 
+    private void OnDestroy()
+    {
+        SwipeDetector.OnSwipe -= SwipeDetector_OnSwipe;
+    }
+
     private void SwipeDetector_OnSwipe(SwipeData data)
     {
         Debug.Log("Swipe in Direction: " + data.Direction);
