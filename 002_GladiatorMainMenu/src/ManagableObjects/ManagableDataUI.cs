@@ -27,7 +27,8 @@ namespace ManagableObjects
         {
             foreach (var item in _dataItems)
             {
-                Destroy(item.gameObject);
+                if (item != null)
+                    Destroy(item.gameObject);
             }
 
             _dataItems.Clear();
