@@ -77,6 +77,7 @@ namespace ManagableObjects
 
         public void OpenManagableObjectWindow(ManagableObject obj)
         {
+            CloseDataButton_OnClick();
             _managableObjectWindow.gameObject.SetActive(true);
 
             foreach (var managableData in obj.ManagableDatas)
