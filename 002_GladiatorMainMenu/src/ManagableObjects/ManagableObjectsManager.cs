@@ -14,6 +14,12 @@ namespace ManagableObjects
             ManagableObject.OnDestroyObject += ManagableObjectOnDestroyObject;
         }
 
+        private void OnDestroy()
+        {
+            ManagableObject.OnStartObject -= ManagableObjectOnStartObject;
+            ManagableObject.OnDestroyObject -= ManagableObjectOnDestroyObject;
+        }
+
         private void ManagableObjectOnDestroyObject(ManagableObject managableObject)
         {
             Objects.Remove(managableObject);
