@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -30,7 +31,7 @@ namespace ManagableObjects
                         PropertyInfo.SetValue(TargetComponent, int.Parse(value), null);
                         break;
                     case "System.Single":
-                        PropertyInfo.SetValue(TargetComponent, float.Parse(value), null);
+                        PropertyInfo.SetValue(TargetComponent, float.Parse(value.Replace(',', '.'), CultureInfo.InvariantCulture), null);
                         break;
                     case "System.String":
                         PropertyInfo.SetValue(TargetComponent, value, null);
