@@ -111,12 +111,13 @@ public class GameData
         get { return _currentProgress; }
         set
         {
-            if (_currentProgress != value && OnProgressChanged != null)
+            int newProgress = Mathf.Clamp(value, 0, 45);
+            if (_currentProgress != newProgress && OnProgressChanged != null)
             {
-                OnProgressChanged(value);
+                OnProgressChanged(newProgress);
             }
 
-            _currentProgress = Mathf.Clamp(value, 0, 45);
+            _currentProgress = newProgress;
         }
     }
 
@@ -129,7 +130,7 @@ public class GameData
 			if (newArenaGlory < 0) 
 				newArenaGlory = 0;
 			
-			if (_currentArenaGlory != value && OnArenaGloryChanged != null)
+			if (_currentArenaGlory != newArenaGlory && OnArenaGloryChanged != null)
             {
 				OnArenaGloryChanged(_currentArenaGlory, newArenaGlory);
             }
