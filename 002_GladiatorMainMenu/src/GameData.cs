@@ -111,12 +111,13 @@ public class GameData
         get { return _currentProgress; }
         set
         {
-            if (_currentProgress != value && OnProgressChanged != null)
+            int newProgress = Mathf.Clamp(value, 0, 45);
+            if (_currentProgress != newProgress && OnProgressChanged != null)
             {
-                OnProgressChanged(value);
+                OnProgressChanged(newProgress);
             }
 
-            _currentProgress = Mathf.Clamp(value, 0, 45);
+            _currentProgress = newProgress;
         }
     }
 
@@ -129,7 +130,7 @@ public class GameData
 			if (newArenaGlory < 0) 
 				newArenaGlory = 0;
 			
-			if (_currentArenaGlory != value && OnArenaGloryChanged != null)
+			if (_currentArenaGlory != newArenaGlory && OnArenaGloryChanged != null)
             {
 				OnArenaGloryChanged(_currentArenaGlory, newArenaGlory);
             }
@@ -297,24 +298,23 @@ public class GameData
     {
         IFormatter formatter = new BinaryFormatter();
         Debug.Log("[GameData] Saving game data...");
-        using (Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, _saveFileName), FileMode.Create, FileAccess.Write, FileShare.Read))
+        try
         {
-            try
+            using (Stream stream = new FileStream(Path.Combine(Application.persistentDataPath, _saveFileName), FileMode.Create, FileAccess.Write, FileShare.Read))
             {
                 formatter.Serialize(stream, this);
             }
-            catch (Exception exception)
+        }
+        catch (Exception exception)
+        {
+            if (exception is System.Runtime.Serialization.SerializationException ||
+                exception is EndOfStreamException ||
+                exception is IOException)
             {
-                if (exception is System.Runtime.Serialization.SerializationException ||
-                    exception is EndOfStreamException ||
-                    exception is IOException)
-                {
-                    _instance = new GameData();
-                    MessagesManager.ShowDialog(string.Empty, XLocalization.Get("errorSavingMessage"));
-                }
-                else
-                    throw;
+                MessagesManager.ShowDialog(string.Empty, XLocalization.Get("errorSavingMessage"));
             }
+            else
+                throw;
         }
         Debug.Log("[GameData] Saved game data.");
 

@@ -152,6 +152,15 @@ namespace Game.Tests
             Assert.Equal(4040, GameData.GetGameData().CurrentGold);
             Assert.Equal("500", GameObject.Find("MessagesManager(Clone)/Reward/Text").GetComponent<Text>().text);
 
+            // A save that fails on a full disk tells the player and keeps the game that is played.
+            var saveFile = Path.Combine(DataPath, "gladiatorSaveFile_ver03.bin");
+            File.Delete(saveFile);
+            File.CreateSymbolicLink(saveFile, "/dev/full");
+            GameData.GetGameData().Save();
+            Assert.Equal(4040, GameData.GetGameData().CurrentGold);
+            Assert.True(GameObject.Find("MessagesManager(Clone)/Dialog").activeSelf);
+            File.Delete(saveFile);
+
             GameData.Clear();
             Assert.Equal(0, GameData.GetGameData().CurrentGold);
             GameData.RemoveSaveFile();
@@ -271,6 +280,9 @@ namespace Game.Tests
         [Fact]
         public void LeaderboardListsPlayersAndRenames()
         {
+            // A hundred rivals with more glory fill the top list, so the player's own row comes from around the player.
+            Directory.CreateDirectory(DataPath);
+            File.WriteAllText(Path.Combine(DataPath, "playfab-standin.json"), "{\"Accounts\":[" + string.Join(",", Enumerable.Range(0, 100).Select(i => "{\"PlayFabId\":\"R" + i + "\",\"DisplayName\":\"Rival" + i + "\",\"Statistics\":{\"ArenaGloryLeaderboard\":900}}")) + "]}");
             Connect();
             Host.Scenes.Register();
             SceneManager.LoadScene((int)Scene.MainMenu);
@@ -288,6 +300,7 @@ namespace Game.Tests
             Click(window + "Confirm");
             Engine.Frames(5);
             Assert.Equal("Spartacus", CloudSaver.DisplayName);
+            Assert.Equal("101. Spartacus", GameObject.Find("MainMenuCanvas/Windows/Leaderboard(Clone)/PlayerItem/Name")?.GetComponent<Text>().text);
         }
 
         [Fact]

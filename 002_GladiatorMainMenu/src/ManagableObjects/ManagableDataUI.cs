@@ -27,7 +27,8 @@ namespace ManagableObjects
         {
             foreach (var item in _dataItems)
             {
-                Destroy(item.gameObject);
+                if (item != null)
+                    Destroy(item.gameObject);
             }
 
             _dataItems.Clear();
@@ -76,6 +77,7 @@ namespace ManagableObjects
 
         public void OpenManagableObjectWindow(ManagableObject obj)
         {
+            CloseDataButton_OnClick();
             _managableObjectWindow.gameObject.SetActive(true);
 
             foreach (var managableData in obj.ManagableDatas)
