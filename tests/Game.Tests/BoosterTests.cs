@@ -85,6 +85,10 @@ namespace Game.Tests
             Assert.Equal(XLocalization.Get("in-apps-ad-not-found"), Dialog("_dialogTitle").text);
             Assert.True(Shown("ForAds"));
             Assert.True(Shown("attack/NeedGold"));
+
+            // Back with nothing bought goes one step: to the arena lobby the window was opened from.
+            Press("Back");
+            Assert.Equal(PeldaTia.UiManageablePanelType.Arena, ActiveWindow());
         }
         Transform ShowArenaWindow(int gold, System.Action onFight)
         {
@@ -94,6 +98,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("NewGameCheck", 1);
             UnityEngine.SceneManagement.SceneManager.LoadScene((int)Scene.MainMenu);
             Engine.Frames(2);
+            GameObject.Find("MainMenuCanvas/Windows/MainWindow(Clone)/ArenaButton").GetComponent<Button>().onClick.Invoke();
             DMSettings.SelectedArenaIndex = 1;
             DMSettings.CurrentBet = 50;
             BoostersWindow.ShowArenaWindow(onFight);

@@ -109,13 +109,13 @@ namespace GGBoosters
                 else
                 {
                     DestroyWindow();
-                    return true;
+                    return false;
                 }
             }
             else
             {
                 DestroyWindow();
-                return true;
+                return false;
             }
         }
 
