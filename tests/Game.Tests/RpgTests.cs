@@ -155,6 +155,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Npc_AttackJobOnAnObjectWithoutCharacterData_WalksToIt()
+        {
+            var npc = SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1));
+            npc.ObjTransform.GetComponent<AICharacterAdapter>().enabled = false;
+            var post = new GameObject("Post").transform;
+            post.position = new Vector3(0, 0, 6);
+            npc.ObjTransform.GetComponent<AIController>().ActiveJob = new AttackAIJob { Target = post };
+            Engine.Seconds(2f);
+            Assert.Empty(Engine.Exceptions);
+            Assert.True(npc.ObjTransform.position.z > 1f);
+        }
+
+        [Fact]
         public void Damage_ReachesHealth_NotWhileUndead_AndDeathDownsTheCharacter()
         {
             HumanCharacter killed = null;

@@ -226,7 +226,7 @@ namespace TPC_Controller.AI
 				return;
 			}
 			Vector3 targetPoint = Target.position;
-			if (CanDistanceAnalyze())
+			if (CanDistanceAnalyze() && damageableTargetData != null)
 			{
 				targetPoint += UnityEngine.Vector3.ProjectOnPlane(damageableTargetData.Data.RigidbodyTPC.velocity / 3f, -base.aiController.transform.forward);
 			}
@@ -260,7 +260,7 @@ namespace TPC_Controller.AI
 					}
 				}
 			}
-			if (CanDistanceAnalyze() && base.aiController.transform.InverseTransformVector(damageableTargetData.Data.RigidbodyTPC.velocity).z < -1f)
+			if (CanDistanceAnalyze() && damageableTargetData != null && base.aiController.transform.InverseTransformVector(damageableTargetData.Data.RigidbodyTPC.velocity).z < -1f)
 			{
 				targetRetreating = true;
 			}
@@ -512,6 +512,10 @@ namespace TPC_Controller.AI
 			base.aiController.Tpc.OnAddActiveInteraction -= OnAddActiveInteractoan;
 			base.aiController.Tpc.OnRemoveActiveInteraction -= OnRemoveActiveInteractoan;
 			IMover mover = base.aiController.Tpc as IMover;
+			if (mover != null)
+			{
+				mover.MoveBlocks.Remove(blockMoveForLookTarget);
+			}
 			if (mover != null && mover.Actions.Moving.Move != null)
 			{
 				mover.Actions.Moving.Move.ForwardAxis = 0f;
