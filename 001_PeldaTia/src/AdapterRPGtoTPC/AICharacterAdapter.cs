@@ -196,6 +196,7 @@ namespace AdapterRPGtoTPC
                                         newAttackJob.Target = io.ObjTransform;
                                         newAttackJob.AttackDist = attackDist;
                                         aiController.ActiveJob = newAttackJob;
+                                        attackJob1 = newAttackJob;
                                     }
                                 }
                             }
