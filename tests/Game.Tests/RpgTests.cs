@@ -114,6 +114,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Block_IsRaisedWithTheStrongestWeaponStillHeld_AndNotWithoutOne()
+        {
+            var data = Fighter(Vector3.zero, 1);
+            data.ClosedOnHuman.TryCarryObject(CarringType.inLeftHand, RPGObjectsAsset.Instance.GetWeapon(0, WeaponType.shield));
+            var human = (Human)SpawnerRPGObjects.Spawn(data);
+            human.ObjTransform.GetComponent<AICharacterAdapter>().enabled = false;
+            Engine.Step();
+            var sword = Held<MeleeWeapon>(human, TakingTypes.inRightHand);
+            var shield = Held<MeleeWeapon>(human, TakingTypes.inLeftHand);
+            System.Action<MeleeWeapon> release = w => human.ActiveInteractions.OfType<HoldInteraction>().First(h => h.SubmissiveObject == w).Break();
+
+            release(shield);
+            Engine.Step();
+            human.Actions.Attacks.BlockStart.StartAction();
+            Assert.Same(sword, human.ActiveInteractions.OfType<BlockInteraction>().Single().MeleeWeapon);
+            Engine.Step();
+            human.Actions.Attacks.BlockStop.StartAction();
+            Assert.Equal((int)HoldAnimationTypes.oneHandSword, human.Data.HoldAnimationType);
+
+            release(sword);
+            Engine.Step();
+            Assert.Null(human.Actions.Attacks.BlockStart);
+            Assert.Equal((int)HoldAnimationTypes.neutral, human.Data.HoldAnimationType);
+        }
+
+        [Fact]
         public void DressCloth_TrimsTheBodyUnderItsArea_AndUndressingGivesEveryVertexBack()
         {
             var human = SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1)).ObjTransform;

@@ -71,7 +71,12 @@ namespace TPC_Controller
                  holdIntr.TakingType == TakingTypes.inLeftHand))
                 if (weaponForBlock == holdIntr.SubmissiveObject )
                 {
+                    // The strongest weapon still held takes its place.
                     weaponForBlock = null;
+                    foreach (var interaction in _tpcData.TpcInteractiveObject.ActiveInteractions)
+                    {
+                        OnAddInteraction(interaction);
+                    }
                 }
 
             if (intr == currentBlockInteraction)
@@ -91,8 +96,8 @@ namespace TPC_Controller
 
         protected override void Start()
         {
-            // Action references are dropped without removal, then active interactions are replayed
-            // so weapons held before activation count.
+            // Exit has withdrawn the actions; their references are reset, then active interactions
+            // are replayed so weapons held before activation count.
             blockStartAction = null;
             blockStopAction = null;
             currentDamageInteraction = null;
@@ -106,9 +111,13 @@ namespace TPC_Controller
 
         protected override void Exit()
         {
-            // Leaving the ability breaks any block in progress.
-            if (currentBlockInteraction != null)
-                currentBlockInteraction.Break();
+            // Leaving the ability breaks any block in progress and withdraws the offered actions.
+            ClearAll();
+            if (blockStopAction != null)
+            {
+                RemoveTPCAction(blockStopAction);
+                blockStopAction = null;
+            }
         }
 
         protected override void FixedUpdate(float deltaTime)
@@ -135,7 +144,7 @@ namespace TPC_Controller
         /// <summary>
         /// While blocking, the stop action is offered and the start action withdrawn; otherwise the
         /// stop action is withdrawn. A start action is then offered whenever a block weapon exists
-        /// and none is pending.
+        /// and none is pending, and withdrawn while no block weapon is left.
         /// </summary>
         void GenerateBlockAction()
         {
@@ -167,12 +176,18 @@ namespace TPC_Controller
                 blockStartAction = new TPCActionAttack(BlockStart, TPCActionAttack.AttackTypes.startBlock);
                 AddTPCAction(blockStartAction);
             }
+            else if (weaponForBlock == null && blockStartAction != null)
+            {
+                RemoveTPCAction(blockStartAction);
+                blockStartAction = null;
+            }
         }
 
         void BlockStart()
         {
-            // Ignored while already blocking or attacking, so repeated input cannot stack blocks.
-            if (currentBlockInteraction != null || currentAttackInteraction != null)
+            // Ignored while already blocking or attacking, so repeated input cannot stack blocks, and
+            // with no weapon left to block with.
+            if (currentBlockInteraction != null || currentAttackInteraction != null || weaponForBlock == null)
                 return;
 
             currentBlockInteraction = new BlockInteraction(_tpcData.TpcInteractiveObject, 

@@ -148,10 +148,7 @@ namespace TPC_Controller.DZInteractiveObject
                 }
             }
 
-            if (newHoldAnim != HoldAnimationTypes.neutral)
-            {
-                taker.SetHoldAnimation(newHoldAnim);
-            }             
+            taker.SetHoldAnimation(newHoldAnim);
         }
     }
 }
