@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turns off this object's skinned renderer and clears WeaponHide.turned a given number of seconds
-/// after hide is called; restore sets turned back to true.
+/// after hide is called; restore cancels a pending hide and sets turned back to true.
 /// </summary>
 public class HiderInTime : MonoBehaviour
 {
@@ -21,6 +21,7 @@ public class HiderInTime : MonoBehaviour
     }
 
     public void restore(){
+        StopAllCoroutines();
         this.GetComponent<WeaponHide>().turned = true;
     }
 

@@ -112,6 +112,13 @@ namespace Game.Tests
             animator.Play("Attack");
             Engine.Step();
             Assert.True(mesh.enabled);
+
+            // Drawn again before the hide delay runs out: the sword stays shown.
+            animator.Play("Sheathe");
+            Engine.Seconds(0.2f);
+            animator.Play("Attack");
+            Engine.Seconds(0.5f);
+            Assert.True(mesh.enabled);
         }
 
         [Fact]
