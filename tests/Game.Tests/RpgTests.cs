@@ -140,6 +140,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AttacksOwnBlock_StopsAHitWithoutTheBlockReaction()
+        {
+            var human = (Human)SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1));
+            human.ObjTransform.GetComponent<AICharacterAdapter>().enabled = false;
+            Engine.Seconds(2f);
+            human.Actions.Attacks.AnyAttack.StartAction();
+            Assert.True(Engine.RunUntil(() => human.ActiveInteractions.OfType<BlockInteraction>().Any(), 100));
+            human.ActiveInteractions.OfType<BlockInteraction>().Single().RecalculateDamag(new DamageParameters(human, 0.1f, Vector3.back, Vector3.zero));
+            Assert.Equal(TPC_Animator.AnimationType.attackBySwordToRight, human.Data.CurrentAnimationType);
+        }
+
+        [Fact]
         public void DressCloth_TrimsTheBodyUnderItsArea_AndUndressingGivesEveryVertexBack()
         {
             var human = SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1)).ObjTransform;

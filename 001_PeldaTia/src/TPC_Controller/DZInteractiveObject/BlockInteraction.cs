@@ -195,7 +195,7 @@ namespace TPC_Controller.DZInteractiveObject
         }
         private void OnBlockHit()
         {
-            if (MeleeWeapon == null && !_animateble)
+            if (MeleeWeapon == null || !_animateble)
             {
                 return;
             }
