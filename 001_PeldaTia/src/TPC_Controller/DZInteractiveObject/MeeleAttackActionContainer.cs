@@ -62,6 +62,7 @@ namespace TPC_Controller.DZInteractiveObject
             {
                 if ((_anyAttack == null))
                     if ((action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.attackNormal
+                        && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.startBlock
                         && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.stopBlock
                         && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.startPreperingHeavyAttack
                         && (action as TPCActionAttack).AttackType != TPCActionAttack.AttackTypes.stopPreperingHeavyAttack
