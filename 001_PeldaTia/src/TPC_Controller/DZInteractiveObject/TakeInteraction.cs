@@ -62,9 +62,9 @@ namespace TPC_Controller.DZInteractiveObject
                 }
             }
 
-            Vector3 projectedVector = (SubmissiveObject as TakebleObject).ObjTransform.position;
+            Vector3 projectedVector = (SubmissiveObject as TakebleObject).ObjTransform.position - masterData.TransformTPC.position;
             projectedVector = Vector3.ProjectOnPlane(projectedVector, masterData.TransformTPC.up);
-            Vector3 distVect = projectedVector - masterData.TransformTPC.position;
+            Vector3 distVect = projectedVector;
             masterData.AutoMoveTarget = new AutoMoveTarget((SubmissiveObject as TakebleObject).ObjTransform, 0.8f, 0.2f, 1f, 2f + distVect.magnitude / 2);
             masterData.AutoMoveTarget.OnComplite += AutoMoveCompeted;
         }
