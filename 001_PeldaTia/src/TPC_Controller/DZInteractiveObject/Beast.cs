@@ -104,6 +104,10 @@ namespace TPC_Controller.DZInteractiveObject
             List<InteractiveObject> result = new List<InteractiveObject>();
             foreach (InteractiveObject item in TPC_Controller.DZInteractiveObject.InteractiveObject.GetAll())
             {
+                if (item == this)
+                {
+                    continue;
+                }
                 Vector3 vectorTo = item.GetVisiblePos() - checkPoint;
                 Vector3 vectorToN = vectorTo.normalized;
                 float distance = vectorTo.magnitude;
