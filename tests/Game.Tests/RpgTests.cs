@@ -114,6 +114,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Block_IsRaisedWithTheStrongestWeaponStillHeld_AndNotWithoutOne()
+        {
+            var data = Fighter(Vector3.zero, 1);
+            data.ClosedOnHuman.TryCarryObject(CarringType.inLeftHand, RPGObjectsAsset.Instance.GetWeapon(0, WeaponType.shield));
+            var human = (Human)SpawnerRPGObjects.Spawn(data);
+            human.ObjTransform.GetComponent<AICharacterAdapter>().enabled = false;
+            Engine.Step();
+            var sword = Held<MeleeWeapon>(human, TakingTypes.inRightHand);
+            var shield = Held<MeleeWeapon>(human, TakingTypes.inLeftHand);
+            System.Action<MeleeWeapon> release = w => human.ActiveInteractions.OfType<HoldInteraction>().First(h => h.SubmissiveObject == w).Break();
+
+            release(shield);
+            Engine.Step();
+            human.Actions.Attacks.BlockStart.StartAction();
+            Assert.Same(sword, human.ActiveInteractions.OfType<BlockInteraction>().Single().MeleeWeapon);
+            Engine.Step();
+            human.Actions.Attacks.BlockStop.StartAction();
+            Assert.Equal((int)HoldAnimationTypes.oneHandSword, human.Data.HoldAnimationType);
+
+            release(sword);
+            Engine.Step();
+            Assert.Null(human.Actions.Attacks.BlockStart);
+            Assert.Equal((int)HoldAnimationTypes.neutral, human.Data.HoldAnimationType);
+        }
+
+        [Fact]
+        public void AttacksOwnBlock_StopsAHitWithoutTheBlockReaction()
+        {
+            var human = (Human)SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1));
+            human.ObjTransform.GetComponent<AICharacterAdapter>().enabled = false;
+            Engine.Seconds(2f);
+            human.Actions.Attacks.AnyAttack.StartAction();
+            Assert.True(Engine.RunUntil(() => human.ActiveInteractions.OfType<BlockInteraction>().Any(), 100));
+            human.ActiveInteractions.OfType<BlockInteraction>().Single().RecalculateDamag(new DamageParameters(human, 0.1f, Vector3.back, Vector3.zero));
+            Assert.Equal(TPC_Animator.AnimationType.attackBySwordToRight, human.Data.CurrentAnimationType);
+        }
+
+        [Fact]
         public void DressCloth_TrimsTheBodyUnderItsArea_AndUndressingGivesEveryVertexBack()
         {
             var human = SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1)).ObjTransform;
@@ -152,6 +190,19 @@ namespace Game.Tests
             Assert.Contains(data.ClosedOnHuman.AllCarringObjects, c => c.CarredRPGGameObject == sword && c.UsedClosingType == CarringType.inRightHand);
             Engine.Step();
             Assert.Equal(TPCActionAttack.AttackTypes.toRigth, ((TPCActionAttack)((IMover)npc).Actions.Attacks.AnyAttack).AttackType);
+        }
+
+        [Fact]
+        public void Npc_AttackJobOnAnObjectWithoutCharacterData_WalksToIt()
+        {
+            var npc = SpawnerRPGObjects.Spawn(Fighter(Vector3.zero, 1));
+            npc.ObjTransform.GetComponent<AICharacterAdapter>().enabled = false;
+            var post = new GameObject("Post").transform;
+            post.position = new Vector3(0, 0, 6);
+            npc.ObjTransform.GetComponent<AIController>().ActiveJob = new AttackAIJob { Target = post };
+            Engine.Seconds(2f);
+            Assert.Empty(Engine.Exceptions);
+            Assert.True(npc.ObjTransform.position.z > 1f);
         }
 
         [Fact]
