@@ -1,9 +1,9 @@
 /*
  * Keeps reminder notifications per type in memory and hands them to the device only while the app
- * is paused. OnEnable and regaining focus reload future times from PlayerPrefs and cancel
- * scheduled device notifications. Pausing schedules every future reminder and saves its time under
- * a key per type. Game code goes through the static wrappers, which create a persistent controller
- * object on first use if none exists yet.
+ * is paused. The first OnEnable loads future times from PlayerPrefs; OnEnable and regaining focus
+ * cancel scheduled device notifications. Pausing schedules every future reminder and saves its time
+ * under a key per type, and cancelling a type deletes its key. Game code goes through the static
+ * wrappers, which create a persistent controller object on first use if none exists yet.
  */
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ using UnityEngine;
 public class NotifyController : MonoBehaviour
 {
     /// <summary>
-    /// Pending reminders, at most one per type. Each load rebuilds this list from PlayerPrefs.
+    /// Pending reminders, at most one per type. The first load builds this list from PlayerPrefs.
     /// </summary>
     private List<RuntimeNotification> listNotification;
 
@@ -67,9 +67,10 @@ public class NotifyController : MonoBehaviour
     /// </summary>
     private void DisableNotification()
     {
-        // Reloading first makes the cancel cover everything saved at the last pause. Cancelled
-        // reminders stay in the list, so the next pause schedules them again.
-        LoadNotication();
+        // The first load makes the cancel cover everything saved at the last pause. Later calls keep
+        // the list, so reminders set since then survive; cancelled reminders stay in the list, so the
+        // next pause schedules them again.
+        if (listNotification == null) LoadNotication();
         foreach (var item in listNotification)
             LocalNotification.CancelNotification((int)item.TypeId);
     }
@@ -180,6 +181,8 @@ public class NotifyController : MonoBehaviour
         // FindAll gives a separate list, so removing from listNotification does not change the
         // sequence being iterated.
         foreach (var runtimeNotification in result) listNotification.Remove(runtimeNotification);
+        // The time saved at the last pause goes too, so a later load does not bring the reminder back.
+        PlayerPrefs.DeleteKey(string.Format("TimeNotify_{0}", notificationType));
     }
 
     public static RuntimeNotification GetNotificationStatic(NotificationType notificationType)

@@ -323,11 +323,22 @@ namespace Game.Tests
             NotifyController.CancelNotificationStatic(NotificationType.starterPackInApp);
             Assert.Null(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
             Engine.Step();
+            var controller = GameObject.Find("NotificationController");
+            controller.SendMessage("OnApplicationFocus", false, SendMessageOptions.RequireReceiver);
+            controller.SendMessage("OnApplicationFocus", true, SendMessageOptions.RequireReceiver);
             LocalNotification.Notifications.Clear();
             Engine.SendApplicationPause(true);
             var sent = LocalNotification.Notifications.Single();
             Assert.Equal((int)NotificationType.adsInApp, sent.Id);
             Assert.Equal(XLocalization.Get("notify@ads@title"), sent.Title);
+
+            // Cancelled after the resume, the reminder saved at that pause does not come back on the next start.
+            Engine.SendApplicationPause(false);
+            controller.SendMessage("OnApplicationFocus", true, SendMessageOptions.RequireReceiver);
+            NotifyController.CancelNotificationStatic(NotificationType.adsInApp);
+            UnityEngine.Object.Destroy(controller);
+            Engine.Step();
+            Assert.Null(NotifyController.GetNotificationStatic(NotificationType.adsInApp));
         }
 
         [Fact]
