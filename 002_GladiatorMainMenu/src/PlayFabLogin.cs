@@ -78,9 +78,10 @@ public class PlayFabLogin : MonoBehaviour
         {
             CurrentCloudSaverInitializer.StartSaverInitializer(CloudSaveType.DontCloudSave);
             Destroy(gameObject);
+            return;
         }
 
-        // Runs in every instance's Start. After the cloud saver connects, GetTime fires at once
+        // Runs in the first instance's Start only. After the cloud saver connects, GetTime fires at once
         // and then every 10 seconds.
         CloudSaver.OnConnectedToPlayFab += () => InvokeRepeating("GetTime", 0f, 10f);
     }
@@ -192,9 +193,10 @@ public class PlayFabLogin : MonoBehaviour
             // them unchanged.
             if (result.Leaderboard.Count == 5)
             {
-                // A new list is created for each change. The five user data requests run in
-                // parallel and add results in arrival order.
+                // A new list is created for each change, and this change's five user data requests
+                // add to it alone, in arrival order, even when a later change has begun.
                 listEnemy = new List<TournamentUserProfile>();
+                var enemies = listEnemy;
                 foreach (var leaderboardPlayer in result.Leaderboard)
                 {
                     var id = leaderboardPlayer.PlayFabId;
@@ -217,13 +219,13 @@ public class PlayFabLogin : MonoBehaviour
                             {
                                 var player = Instantiate(ScriptableObject.CreateInstance<TournamentUserProfile>());
                                 player.TournamentUserModel = JsonUtility.FromJson<TournamentUserModel>(data);
-                                listEnemy.Add(player);
+                                enemies.Add(player);
                                 // The rivals are passed on only when all five players had
                                 // non-empty tournament data. If any key is missing or empty, the
                                 // count stays below five and no update happens.
-                                if (listEnemy.Count == 5)
+                                if (enemies.Count == 5)
                                 {
-                                    Game.Framework.Systems.PlayerDataManager.SetEnemyTournamentUser(listEnemy);
+                                    Game.Framework.Systems.PlayerDataManager.SetEnemyTournamentUser(enemies);
                                 }
                             }
                         }

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game.Framework.Systems;
 using GladiatorMainMenu;
 using LoadTimeTracker;
 using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -247,9 +249,18 @@ namespace Game.Tests
             Assert.Empty(Engine.Exceptions);
         }
 
+        // Another player on the tournament leaderboard, with public tournament data that names it.
+        static void Rival(string name, int points)
+        {
+            PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = name, CreateAccount = true }, null, null);
+            PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = new Dictionary<string, string> { { "tournamentData", PlayerDataManager.CompressString("{\"displayName\":\"" + name + "\"}") } }, Permission = UserDataPermission.Public }, null, null);
+            PlayFabClientAPI.UpdatePlayerStatistics(new UpdatePlayerStatisticsRequest { Statistics = new List<StatisticUpdate> { new StatisticUpdate { StatisticName = "TournamentLeaderboard", Value = points } } }, null, null);
+        }
+
         [Fact]
         public void ServerClockTimersAndRivals()
         {
+            foreach (var rival in new[] { "a", "b", "c", "d", "e" }) Rival(rival, 60 - 10 * (rival[0] - 'a' + 1));
             PlayFabStandIn.SetTitleData("ActiveTournament", "{\"startDateTime\":\"" + DateTime.UtcNow.AddHours(-1).ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",\"durationHours\":24,\"tournamentIndex\":1,\"leaderBoardIndex\":1,\"tournamentId\":8}");
             var login = new GameObject("PlayFabLogin").AddComponent<PlayFabLogin>();
             login.CurrentCloudSaverInitializer = Make<CloudSaverInitializer>();
@@ -261,6 +272,14 @@ namespace Game.Tests
             PlayerDataManager.GetCurrentAccount().LastUpdateEnergy = DateTime.UtcNow.AddMinutes(-65);
             Engine.Seconds(1.5f);
             Assert.Equal(5, PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass));
+
+            // Two changes in one frame, with "a" dropping below "e" between them: the rivals are those around the player after the second.
+            PlayerDataManager.SaveProgress();
+            Rival("a", 5);
+            PlayFabClientAPI.LoginWithAndroidDeviceID(new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier }, null, null);
+            PlayerDataManager.SaveProgress();
+            Engine.Frames(3);
+            PlayerDataManager.GetCurrentTournamentEnemy(rivals => Assert.Equal(new[] { "c", "d", "e", "a" }, rivals.Select(r => r.TournamentUserModel.DisplayName).Take(4)));
         }
 
         [Fact]
