@@ -28,7 +28,7 @@ public class PanelMoverByCamera : MonoBehaviour {
         if (_cam == null || _panel == null)
             return;
 
-        float camAngleCorrection = _cam.transform.eulerAngles.y - _camPrevAngle;
+        float camAngleCorrection = Mathf.DeltaAngle(_camPrevAngle, _cam.transform.eulerAngles.y);
         _camPrevAngle = _cam.transform.eulerAngles.y;
         _prevCameraForward = _cam.transform.forward;
 

@@ -256,6 +256,11 @@ namespace Game.Tests
             camera.transform.rotation = Quaternion.Euler(0f, 40f, 0f);
             Engine.Step();
             Assert.Equal(30f, panel.anchoredPosition.x, 2);
+            camera.transform.rotation = Quaternion.Euler(0f, 5f, 0f);
+            Engine.Step();
+            camera.transform.rotation = Quaternion.Euler(0f, -5f, 0f);
+            Engine.Step();
+            Assert.Equal(-15f, panel.anchoredPosition.x, 2);
         }
 
         [Fact]
