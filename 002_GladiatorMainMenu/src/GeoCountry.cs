@@ -47,11 +47,12 @@ public class GeoCountry : MonoBehaviour
         "MT"
     };
 
-    void Start()
+    async void Start()
     {
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             OnFailedDetectCountry?.Invoke();
+            return;
         }
 
         try
@@ -59,12 +60,12 @@ public class GeoCountry : MonoBehaviour
             WebRequest request = WebRequest.Create(_geoServiceUrl);
             request.Method = "GET";
             request.ContentType = "application/json; charset=utf-8";
-            var response = request.GetResponse();
+            var response = await request.GetResponseAsync();
             GeoData resultDetails = null;
             using (Stream dataStream = response.GetResponseStream())
             {
                 StreamReader reader = new StreamReader(dataStream, Encoding.UTF8);
-                string responseFromServer = reader.ReadToEnd();
+                string responseFromServer = await reader.ReadToEndAsync();
                 Debug.Log(responseFromServer);
                 var dict = Json.Deserialize(responseFromServer) as Dictionary<string, object>;
 

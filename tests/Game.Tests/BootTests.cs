@@ -69,6 +69,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GdprLookupWaitingForASilentServiceDoesNotHoldTheFrames()
+        {
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                Set(Make<GeoCountry>(), "_geoServiceUrl", "http://" + silent.LocalEndpoint + "/json");
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                Engine.Frames(5);
+                Assert.InRange(clock.Elapsed.TotalSeconds, 0, 10);
+            }
+            finally { silent.Stop(); }
+        }
+
+        [Fact]
         public void NewPlayerGoesToTheTutorialArena()
         {
             PlayerPrefs.SetInt("GdprState", (int)GdprState.Accepted);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the player loop. A host or a test steps it frame by frame; it sends the
 // components' messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy),
-// runs coroutines and invokes, sends OnMouseDown/OnMouseUp, and destroys objects at the end of the frame.
+// runs coroutines, invokes and the continuations of awaits, sends OnMouseDown/OnMouseUp, and destroys objects
+// at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +22,8 @@ namespace UnityEngine
         static int suspended;
         static float fixedAccumulator;
         static GameObject mouseTarget;
+        // Each start has its own, so what an earlier start still awaits never resumes in a later one.
+        static UnitySynchronizationContext mainThread = new UnitySynchronizationContext();
 
         public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested { get; internal set; }
@@ -34,6 +37,7 @@ namespace UnityEngine
             foreach (var so in assets.ToArray()) DestroyNow(so);
             objects.Clear(); assets.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
             Exceptions.Clear(); suspended = 0; fixedAccumulator = 0f; QuitRequested = false; mouseTarget = null;
+            mainThread = new UnitySynchronizationContext();
             Time.ResetClock();
             Input.Reset();
             SceneManager.Reset();
@@ -84,6 +88,8 @@ namespace UnityEngine
 
         public static void Step()
         {
+            var outer = System.Threading.SynchronizationContext.Current;
+            System.Threading.SynchronizationContext.SetSynchronizationContext(mainThread);
             SceneManager.ProcessPending();
             Time.BeginFrame(FrameTime);
             foreach (var b in Behaviours())
@@ -107,11 +113,13 @@ namespace UnityEngine
             foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled) CallMessage(b, "Update", null);
             RunInvokes();
             RunCoroutines(y => !(y is WaitForEndOfFrame) && !(y is WaitForFixedUpdate));
+            mainThread.Run(FrameTime);
             foreach (var a in AllComponents<Animator>()) a.Tick(Time.deltaTime);
             foreach (var b in Behaviours()) if (b.started && b.isActiveAndEnabled) CallMessage(b, "LateUpdate", null);
             RunCoroutines(y => y is WaitForEndOfFrame);
             foreach (var pair in pendingDestroy.ToArray())
                 if (pair.Value <= Time.time) { pendingDestroy.Remove(pair); DestroyNow(pair.Key); }
+            System.Threading.SynchronizationContext.SetSynchronizationContext(outer);
         }
 
         // A left press over a collider that the main camera sees sends it OnMouseDown; the release, OnMouseUp.
