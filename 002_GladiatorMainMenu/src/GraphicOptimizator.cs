@@ -20,6 +20,8 @@ public class GraphicOptimizator : MonoBehaviour
     List<GameObject> _hidedObjects = new List<GameObject>();
 
     int _prevFrameRate = -1;
+    LightShadows _prevShadows;
+    CameraClearFlags _prevClearFlags;
 
     void OnEnable()
     {
@@ -47,7 +49,10 @@ public class GraphicOptimizator : MonoBehaviour
             }
 
         if (_dirLight != null && _disableShadows)
+        {
+            _prevShadows = _dirLight.shadows;
             _dirLight.shadows = LightShadows.None;
+        }
 
         if (_camera == null)
             return;
@@ -56,7 +61,10 @@ public class GraphicOptimizator : MonoBehaviour
             _camera.enabled = false;
 
         if (_disableSkyBox)
+        {
+            _prevClearFlags = _camera.clearFlags;
             _camera.clearFlags = CameraClearFlags.SolidColor;
+        }
     }
 
     void OnDisable()
@@ -68,9 +76,10 @@ public class GraphicOptimizator : MonoBehaviour
             if (obj != null)
                 obj.SetActive(true);
         }
+        _hidedObjects.Clear();
 
         if(_dirLight != null && _disableShadows)
-            _dirLight.shadows = LightShadows.Soft;
+            _dirLight.shadows = _prevShadows;
         if (_camera == null)
             return;
 
@@ -78,6 +87,6 @@ public class GraphicOptimizator : MonoBehaviour
             _camera.enabled = true;
 
         if (_disableSkyBox)
-            _camera.clearFlags = CameraClearFlags.Skybox;
+            _camera.clearFlags = _prevClearFlags;
     }
 }
