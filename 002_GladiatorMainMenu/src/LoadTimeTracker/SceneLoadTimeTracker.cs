@@ -27,7 +27,7 @@ namespace LoadTimeTracker
 
         private void OnEnable()
         {
-            if (Instance != null)
+            if (Instance != null && Instance != this)
             {
                 Destroy(this);
                 return;
