@@ -158,7 +158,8 @@ namespace TipsController
                 // reachable: with 29, the range is 1 to 29.
                 int newRandom = Random.Range(1, tipsAmount + 1);
 
-                if (resultList.Contains(newRandom))
+                // A number already chosen is drawn again while unchosen ones remain.
+                while (resultList.Contains(newRandom) && resultList.Count < tipsAmount)
                     newRandom = Random.Range(1, tipsAmount + 1);
 
                 resultList.Add(newRandom);
