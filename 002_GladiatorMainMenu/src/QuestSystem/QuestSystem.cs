@@ -32,6 +32,7 @@ namespace QuestSystem
             else
             {
                 Destroy(this);
+                return;
             }
 
             Init();
