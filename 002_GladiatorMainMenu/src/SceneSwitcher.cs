@@ -37,8 +37,6 @@ public class SceneSwitcher : MonoBehaviour
 
     void Init()
     {
-        MediatorUnityAnalytics.SendEvent("Start_Application", AnalyticEventOnBtnUp.dictionryForAnalityc);
-
         if (GameData.GetGameData().TutorialProgress > 0)
             _sceneToSwitchTo = Scene.MainMenu;
         else
