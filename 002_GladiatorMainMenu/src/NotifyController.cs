@@ -67,9 +67,9 @@ public class NotifyController : MonoBehaviour
     /// </summary>
     private void DisableNotification()
     {
-        // The first load makes the cancel cover everything saved at the last pause. Later calls keep
-        // the list, so reminders set since then survive; cancelled reminders stay in the list, so the
-        // next pause schedules them again.
+        // The first load makes the cancel cover everything saved at the last pause. Later calls
+        // keep the list, so reminders set since then survive. Cancelled reminders stay in the
+        // list, so the next pause schedules them again.
         if (listNotification == null) LoadNotication();
         foreach (var item in listNotification)
             LocalNotification.CancelNotification((int)item.TypeId);
@@ -181,7 +181,7 @@ public class NotifyController : MonoBehaviour
         // FindAll gives a separate list, so removing from listNotification does not change the
         // sequence being iterated.
         foreach (var runtimeNotification in result) listNotification.Remove(runtimeNotification);
-        // The time saved at the last pause goes too, so a later load does not bring the reminder back.
+        // The time saved at the last pause goes too, so the next start does not bring it back.
         PlayerPrefs.DeleteKey(string.Format("TimeNotify_{0}", notificationType));
     }
 

@@ -81,8 +81,8 @@ public class PlayFabLogin : MonoBehaviour
             return;
         }
 
-        // Runs in the first instance's Start only. After the cloud saver connects, GetTime fires at once
-        // and then every 10 seconds.
+        // Runs in the first instance's Start only. After the cloud saver connects, GetTime fires at
+        // once and then every 10 seconds.
         CloudSaver.OnConnectedToPlayFab += () => InvokeRepeating("GetTime", 0f, 10f);
     }
 
