@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Game.Framework.Systems;
 using GladiatorMainMenu;
 using LoadTimeTracker;
 using PlayFab;
+using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -64,6 +66,21 @@ namespace Game.Tests
             Assert.Equal(!dialog, Engine.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu", 300));
             Assert.Equal(dialog, GameObject.Find("LoaderCanvas/Gdpr/GdprPanel") != null);
             Assert.Equal(dialog ? GdprState.Rejected : GdprState.NotEuCountry, (GdprState)PlayerPrefs.GetInt("GdprState"));
+        }
+
+        [Fact]
+        public void GdprLookupWaitingForASilentServiceDoesNotHoldTheFrames()
+        {
+            var silent = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                Set(Make<GeoCountry>(), "_geoServiceUrl", "http://" + silent.LocalEndpoint + "/json");
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                Engine.Frames(5);
+                Assert.InRange(clock.Elapsed.TotalSeconds, 0, 10);
+            }
+            finally { silent.Stop(); }
         }
 
         [Fact]
@@ -261,9 +278,18 @@ namespace Game.Tests
             Assert.Empty(Engine.Exceptions);
         }
 
+        // Another player on the tournament leaderboard, with public tournament data that names it.
+        static void Rival(string name, int points)
+        {
+            PlayFabClientAPI.LoginWithCustomID(new LoginWithCustomIDRequest { CustomId = name, CreateAccount = true }, null, null);
+            PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = new Dictionary<string, string> { { "tournamentData", PlayerDataManager.CompressString("{\"displayName\":\"" + name + "\"}") } }, Permission = UserDataPermission.Public }, null, null);
+            PlayFabClientAPI.UpdatePlayerStatistics(new UpdatePlayerStatisticsRequest { Statistics = new List<StatisticUpdate> { new StatisticUpdate { StatisticName = "TournamentLeaderboard", Value = points } } }, null, null);
+        }
+
         [Fact]
         public void ServerClockTimersAndRivals()
         {
+            foreach (var rival in new[] { "a", "b", "c", "d", "e" }) Rival(rival, 60 - 10 * (rival[0] - 'a' + 1));
             PlayFabStandIn.SetTitleData("ActiveTournament", "{\"startDateTime\":\"" + DateTime.UtcNow.AddHours(-1).ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",\"durationHours\":24,\"tournamentIndex\":1,\"leaderBoardIndex\":1,\"tournamentId\":8}");
             var login = new GameObject("PlayFabLogin").AddComponent<PlayFabLogin>();
             login.CurrentCloudSaverInitializer = Make<CloudSaverInitializer>();
@@ -275,6 +301,14 @@ namespace Game.Tests
             PlayerDataManager.GetCurrentAccount().LastUpdateEnergy = DateTime.UtcNow.AddMinutes(-65);
             Engine.Seconds(1.5f);
             Assert.Equal(5, PlayerDataManager.GetCurrency(PeldaTia.Currency.BattlePass));
+
+            // Two changes in one frame, with "a" dropping below "e" between them: the rivals are those around the player after the second.
+            PlayerDataManager.SaveProgress();
+            Rival("a", 5);
+            PlayFabClientAPI.LoginWithAndroidDeviceID(new LoginWithAndroidDeviceIDRequest { AndroidDeviceId = SystemInfo.deviceUniqueIdentifier }, null, null);
+            PlayerDataManager.SaveProgress();
+            Engine.Frames(3);
+            PlayerDataManager.GetCurrentTournamentEnemy(rivals => Assert.Equal(new[] { "c", "d", "e", "a" }, rivals.Select(r => r.TournamentUserModel.DisplayName).Take(4)));
         }
 
         [Fact]
@@ -341,11 +375,22 @@ namespace Game.Tests
             NotifyController.CancelNotificationStatic(NotificationType.starterPackInApp);
             Assert.Null(NotifyController.GetNotificationStatic(NotificationType.starterPackInApp));
             Engine.Step();
+            var controller = GameObject.Find("NotificationController");
+            controller.SendMessage("OnApplicationFocus", false, SendMessageOptions.RequireReceiver);
+            controller.SendMessage("OnApplicationFocus", true, SendMessageOptions.RequireReceiver);
             LocalNotification.Notifications.Clear();
             Engine.SendApplicationPause(true);
             var sent = LocalNotification.Notifications.Single();
             Assert.Equal((int)NotificationType.adsInApp, sent.Id);
             Assert.Equal(XLocalization.Get("notify@ads@title"), sent.Title);
+
+            // Cancelled after the resume, the reminder saved at that pause does not come back on the next start.
+            Engine.SendApplicationPause(false);
+            controller.SendMessage("OnApplicationFocus", true, SendMessageOptions.RequireReceiver);
+            NotifyController.CancelNotificationStatic(NotificationType.adsInApp);
+            UnityEngine.Object.Destroy(controller);
+            Engine.Step();
+            Assert.Null(NotifyController.GetNotificationStatic(NotificationType.adsInApp));
         }
 
         [Fact]
