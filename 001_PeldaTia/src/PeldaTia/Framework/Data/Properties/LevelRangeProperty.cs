@@ -16,7 +16,7 @@ namespace PeldaTia.Framework.Data.Properties
         public LevelRangeProperty(int minLevel)
         {
             first = minLevel;
-            second = 100;
+            second = ConstsRepository.MaxLevelCap;
         }
     }
 }
