@@ -58,9 +58,9 @@ namespace TPC_Controller
             // The mesh is shared by every area on the same body, so it is put back only when no
             // area under the same parent is still enabled and has found a body.
             bool canResetMesh = true;
-            foreach (var tPC_CharacterRemoveMesh in transform.parent.GetComponentsInChildren<AreaForRemoveMeshPart>())
+            foreach (var area in transform.parent.GetComponentsInChildren<AreaForRemoveMeshPart>())
             {
-                if (tPC_CharacterRemoveMesh.enabled && tPC_CharacterRemoveMesh.Body != null)
+                if (area.enabled && area.Body != null)
                 {
                     canResetMesh = false;
                     break;

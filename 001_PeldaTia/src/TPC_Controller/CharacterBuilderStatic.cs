@@ -69,9 +69,9 @@ namespace TPC_Controller
             {
                 if (skinMeshes[i].transform.name == "cloth")
                 {
-                    foreach (var tPC_CharacterRemoveMesh in human.GetComponentsInChildren<AreaForRemoveMeshPart>())
+                    foreach (var area in human.GetComponentsInChildren<AreaForRemoveMeshPart>())
                     {
-                        MonoBehaviour.Destroy(tPC_CharacterRemoveMesh.gameObject);
+                        MonoBehaviour.Destroy(area.gameObject);
                     }
                     if (cloth == null)
                     {
