@@ -240,17 +240,17 @@ namespace TPC_Controller
             int j = 0;
             for (int i = 0; i < prevVertexes.Length; i++)
             {
-                bool isBadVertexe = true;
+                bool isKeptVertexe = true;
                 foreach (var badVertexe in vertexesForRemove)
                 {
                     if (i == badVertexe)
                     {
                         remap.Add(i, -1);
-                        isBadVertexe = false;
+                        isKeptVertexe = false;
                         break;
                     }
                 }
-                if (!isBadVertexe) continue;
+                if (!isKeptVertexe) continue;
                 remap.Add(i, j);
                 j++;
                 newVertexesList.Add(prevVertexes[i]);
