@@ -82,8 +82,8 @@ namespace TPC_Controller
                     targetFBBKWeight = 0.0f;
                     return;
                 }
-                var holdInteraction = intr as DZInteractiveObject.AttackInteraction;
-                if (holdInteraction != null && holdInteraction.AttackType != TPCActionAttack.AttackTypes.kick 
+                var attackInteraction = intr as DZInteractiveObject.AttackInteraction;
+                if (attackInteraction != null && attackInteraction.AttackType != TPCActionAttack.AttackTypes.kick 
                     && _tpcData.HoldAnimationType == (int)EHoldAnimationType.Boxing)
                 {
                     targetFBBKWeight = 0.0f;
