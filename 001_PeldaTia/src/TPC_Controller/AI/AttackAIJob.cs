@@ -125,7 +125,7 @@ namespace TPC_Controller.AI
 
 		private bool CanDistanceAnalyze()
 		{
-			if ((aiLevelMask & 0x10) == 16)
+			if ((aiLevelMask & 16) == 16)
 			{
 				return true;
 			}
@@ -134,7 +134,7 @@ namespace TPC_Controller.AI
 
 		private bool CanFastAiUpdate()
 		{
-			if ((aiLevelMask & 0x20) == 32)
+			if ((aiLevelMask & 32) == 32)
 			{
 				return true;
 			}
@@ -143,7 +143,7 @@ namespace TPC_Controller.AI
 
 		private bool CanSmartBackMove()
 		{
-			if ((aiLevelMask & 0x40) == 64)
+			if ((aiLevelMask & 64) == 64)
 			{
 				return true;
 			}
