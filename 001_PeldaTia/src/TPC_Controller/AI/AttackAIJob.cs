@@ -7,11 +7,11 @@ namespace TPC_Controller.AI
 	{
 		private float attackDist = 1.5f;
 
-		private UnityEngine.Transform[] friendly = new UnityEngine.Transform[0];
+		private Transform[] friendly = new Transform[0];
 
 		private TPCMoveBlock blockMoveForLookTarget;
 
-		private UnityEngine.Transform target;
+		private Transform target;
 
 		private InteractiveObject damageableTarget;
 
@@ -19,7 +19,7 @@ namespace TPC_Controller.AI
 
 		private float updateInterval = 0.2f;
 
-		private UnityEngine.Vector3 locPoint = UnityEngine.Vector3.zero;
+		private Vector3 locPoint = Vector3.zero;
 
 		private readonly int aiLevelMask;
 
@@ -35,7 +35,7 @@ namespace TPC_Controller.AI
 
 		private float nextMoveForwardTime;
 
-		public UnityEngine.Transform Target
+		public Transform Target
 		{
 			get
 			{
@@ -70,7 +70,7 @@ namespace TPC_Controller.AI
 			}
 		}
 
-		public UnityEngine.Transform[] Friendly
+		public Transform[] Friendly
 		{
 			get
 			{
@@ -154,7 +154,7 @@ namespace TPC_Controller.AI
 		{
 			base.Start(controller);
 			pathFinder = new PathFinderHelper(base.aiController.transform);
-			nextTimeForPowerAttack = UnityEngine.Time.time + 5f + UnityEngine.Random.value * 5f;
+			nextTimeForPowerAttack = Time.time + 5f + Random.value * 5f;
 			InteractiveObject interactiveObject = InteractiveObject.Get(base.aiController.transform);
 			IMover mover = interactiveObject as IMover;
 			if (mover != null && blockMoveForLookTarget == null && Target != null)
@@ -201,11 +201,11 @@ namespace TPC_Controller.AI
 
 		private bool IsFriendlyInAttackZone()
 		{
-			float targetDist = UnityEngine.Vector3.Distance(Target.position, base.aiController.transform.position);
-			UnityEngine.Transform[] friends = Friendly;
-			foreach (UnityEngine.Transform friend in friends)
+			float targetDist = Vector3.Distance(Target.position, base.aiController.transform.position);
+			Transform[] friends = Friendly;
+			foreach (Transform friend in friends)
 			{
-				float friendDist = UnityEngine.Vector3.Distance(friend.position, base.aiController.transform.position);
+				float friendDist = Vector3.Distance(friend.position, base.aiController.transform.position);
 				if (!(targetDist < friendDist) && base.aiController.transform.InverseTransformPoint(friend.position).normalized.z > 0.3f)
 				{
 					return true;
@@ -228,7 +228,7 @@ namespace TPC_Controller.AI
 			Vector3 targetPoint = Target.position;
 			if (CanDistanceAnalyze() && damageableTargetData != null)
 			{
-				targetPoint += UnityEngine.Vector3.ProjectOnPlane(damageableTargetData.Data.RigidbodyTPC.velocity / 3f, -base.aiController.transform.forward);
+				targetPoint += Vector3.ProjectOnPlane(damageableTargetData.Data.RigidbodyTPC.velocity / 3f, -base.aiController.transform.forward);
 			}
 			locPoint = base.aiController.transform.InverseTransformPoint(targetPoint);
 			nextTimeUpdate = Time.time + updateInterval;
@@ -447,7 +447,7 @@ namespace TPC_Controller.AI
 			{
 				return false;
 			}
-			float choice = UnityEngine.Random.value;
+			float choice = Random.value;
 			if (CanSmartBackMove())
 			{
 				choice = 1f;
@@ -458,7 +458,7 @@ namespace TPC_Controller.AI
 			}
 			if (choice > 0.66f)
 			{
-				if (!UnityEngine.Physics.Raycast(base.aiController.transform.position + base.aiController.transform.up, -base.aiController.transform.forward, 2f, 1))
+				if (!Physics.Raycast(base.aiController.transform.position + base.aiController.transform.up, -base.aiController.transform.forward, 2f, 1))
 				{
 					mover.Actions.Moving.Move.DodgeToBack();
 					return true;
@@ -474,7 +474,7 @@ namespace TPC_Controller.AI
 			}
 			if (choice > 0.33f)
 			{
-				if (!UnityEngine.Physics.Raycast(base.aiController.transform.position + base.aiController.transform.up, base.aiController.transform.right, 2f, 1))
+				if (!Physics.Raycast(base.aiController.transform.position + base.aiController.transform.up, base.aiController.transform.right, 2f, 1))
 				{
 					mover.Actions.Moving.Move.DodgeToRight();
 					return true;
@@ -484,7 +484,7 @@ namespace TPC_Controller.AI
 					return false;
 				}
 			}
-			if (!UnityEngine.Physics.Raycast(base.aiController.transform.position + base.aiController.transform.up, -base.aiController.transform.right, 2f, 1))
+			if (!Physics.Raycast(base.aiController.transform.position + base.aiController.transform.up, -base.aiController.transform.right, 2f, 1))
 			{
 				mover.Actions.Moving.Move.DodgeToLeft();
 				return true;
@@ -498,10 +498,10 @@ namespace TPC_Controller.AI
 			if (mover != null && !(Time.time < nextTimeForPowerAttack) && CanPowerAttack() && mover.Actions.Attacks.StartPrepering != null)
 			{
 				mover.Actions.Attacks.StartPrepering.StartAction(null);
-				nextTimeForPowerAttack = Time.time + 5f + UnityEngine.Random.value * 5f;
+				nextTimeForPowerAttack = Time.time + 5f + Random.value * 5f;
 				if (CanDistanceAnalyze())
 				{
-					nextTimeForPowerAttack = Time.time + 2f + UnityEngine.Random.value * 3f;
+					nextTimeForPowerAttack = Time.time + 2f + Random.value * 3f;
 				}
 			}
 		}

@@ -4,7 +4,7 @@ namespace TPC_Controller.AI
 {
 	public class MoveToPointAIJob : AbstractAIJob
 	{
-		private UnityEngine.Vector3 point;
+		private Vector3 point;
 
 		private PathFinderHelper pathFinder;
 
@@ -12,7 +12,7 @@ namespace TPC_Controller.AI
 
 		private float updateInterval = 0.1f;
 
-		public UnityEngine.Vector3 Point
+		public Vector3 Point
 		{
 			get
 			{

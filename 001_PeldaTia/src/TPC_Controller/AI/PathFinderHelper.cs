@@ -10,9 +10,9 @@ namespace TPC_Controller.AI
 
 		private float _distByNav;
 
-		private List<UnityEngine.Vector3> _path = new List<UnityEngine.Vector3>();
+		private List<Vector3> _path = new List<Vector3>();
 
-		private UnityEngine.Transform transOfAgent;
+		private Transform transOfAgent;
 
 		private bool _forceAddEndPoint = true;
 
@@ -38,7 +38,7 @@ namespace TPC_Controller.AI
 			}
 		}
 
-		public PathFinderHelper(UnityEngine.Transform agent, bool noDistWhenNoPath = false)
+		public PathFinderHelper(Transform agent, bool noDistWhenNoPath = false)
 		{
 			transOfAgent = agent;
 			_noDistWhenNoPath = noDistWhenNoPath;
