@@ -390,7 +390,7 @@ namespace Game.Framework.Systems
                 energyBooster = GetBoosterProperty(BoosterType.EnergyTournamentRestore)[0];
             }
 
-            double elapsedTimeTotalMinutes = 30 - (ServerTime - GetCurrentAccount().LastUpdateEnergy).TotalMinutes;
+            double elapsedTimeTotalMinutes = EnergyRecoveryTimeMinutes - (ServerTime - GetCurrentAccount().LastUpdateEnergy).TotalMinutes;
             if (energyBooster != null)
             {
                 var gettedTime = 0d;
@@ -405,7 +405,7 @@ namespace Game.Framework.Systems
                     elapsedTimeTotalMinutes = gettedTime * 2;
                 }
 
-                elapsedTimeTotalMinutes = 30 - elapsedTimeTotalMinutes;
+                elapsedTimeTotalMinutes = EnergyRecoveryTimeMinutes - elapsedTimeTotalMinutes;
             }
 
              if (elapsedTimeTotalMinutes > 0)
@@ -531,7 +531,7 @@ namespace Game.Framework.Systems
 
                 if (GetCurrentAccount().GetCurrency(Currency.BattlePass) < MaxBattlePass)
                 {
-                    GetCurrentAccount().LastUpdateEnergy = ServerTime.AddMinutes(-(elapsedTimeTotalMinutes % 30));
+                    GetCurrentAccount().LastUpdateEnergy = ServerTime.AddMinutes(-(elapsedTimeTotalMinutes % EnergyRecoveryTimeMinutes));
                 }
 
                 SaveProgress();
