@@ -1362,8 +1362,7 @@ namespace Game.Framework.Systems
         
         public static string ConvertNextTournamentTimeToString(int seconds)
         {
-            var s = seconds;
-            TimeSpan t = new TimeSpan(0, 0, (int)s);
+            TimeSpan t = new TimeSpan(0, 0, seconds);
             string message = XLocalization.Get("Tournament@willstartsoon");
 
             if (t.TotalDays > 1)
