@@ -614,9 +614,9 @@ namespace Game.Framework.Systems
             return !string.IsNullOrEmpty(accountModelJson) ? JsonUtility.FromJson<AccountModel>(accountModelJson) : null;
         }
 
-        public static void SaveAccountModel(AccountModel tournamentUser)
+        public static void SaveAccountModel(AccountModel accountModel)
         {
-            SaveLocalAccountFile(CompressString(JsonUtility.ToJson(tournamentUser)));
+            SaveLocalAccountFile(CompressString(JsonUtility.ToJson(accountModel)));
         }
 
         public static void RemoveSave()
