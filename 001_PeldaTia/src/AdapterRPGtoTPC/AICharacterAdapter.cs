@@ -177,7 +177,7 @@ namespace AdapterRPGtoTPC
 
                     if (currentAiState == AIState.FindEnemies)
                     {
-                        AttackAIJob attackJob1 = aiController.ActiveJob as AttackAIJob;
+                        AttackAIJob currentAttackJob = aiController.ActiveJob as AttackAIJob;
                         friends = new List<Transform>();
                         foreach (InteractiveObject io in watcher.GetVisible())
                         {
@@ -190,21 +190,21 @@ namespace AdapterRPGtoTPC
                                 }
                                 if ((rpgGO as HumanCharacter).FractionMask != humanRPGObject.FractionMask && (rpgGO as HumanCharacter).CurrentHealth > 0)
                                 {
-                                    if (attackJob1 == null || Vector3.Distance(io.ObjTransform.position, aiController.transform.position) < Vector3.Distance(attackJob1.Target.position, aiController.transform.position))
+                                    if (currentAttackJob == null || Vector3.Distance(io.ObjTransform.position, aiController.transform.position) < Vector3.Distance(currentAttackJob.Target.position, aiController.transform.position))
                                     {
                                         AttackAIJob newAttackJob = new AttackAIJob(humanRPGObject.AILevelMask);
                                         newAttackJob.Target = io.ObjTransform;
                                         newAttackJob.AttackDist = attackDist;
                                         aiController.ActiveJob = newAttackJob;
-                                        attackJob1 = newAttackJob;
+                                        currentAttackJob = newAttackJob;
                                     }
                                 }
                             }
 
                         }
-                        if (attackJob1 != null)
+                        if (currentAttackJob != null)
                         {
-                            attackJob1.Friendly = friends.ToArray();
+                            currentAttackJob.Friendly = friends.ToArray();
                         }
                     }
 
