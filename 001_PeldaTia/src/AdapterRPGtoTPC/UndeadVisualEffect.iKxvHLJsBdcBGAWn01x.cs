@@ -66,9 +66,7 @@ namespace AdapterRPGtoTPC
                 List<Material> savedMaterials = new List<Material>();
                 foreach (Material mat in rememberedMaterials[rend])
                 {
-                    Material besavedMat = mat;
-
-                    savedMaterials.Add(besavedMat);
+                    savedMaterials.Add(mat);
                 }
 
                 rend.sharedMaterials = savedMaterials.ToArray() ;
