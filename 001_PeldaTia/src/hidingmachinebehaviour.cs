@@ -15,7 +15,6 @@ public class HidingMachineBehaviour : StateMachineBehaviour
         // GameObject.Find returns only an active object with this exact name, and that object
         // needs a HiderInTime component.
         GameObject g = GameObject.Find(meshName);
-        HiderInTime h = g.GetComponent<HiderInTime>();
         g.GetComponent<HiderInTime>().hide(t);
     }
 
