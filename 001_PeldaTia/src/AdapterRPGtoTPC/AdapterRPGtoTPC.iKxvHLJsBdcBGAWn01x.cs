@@ -41,16 +41,16 @@ namespace AdapterRPGtoTPC
         {
 
             GameObject clothGo = new GameObject("ClothArmor");
-            Transform heroTransform = clothGo.transform;
-            heroTransform.position = clothData.Position;
-            heroTransform.rotation = clothData.Orientation;
+            Transform clothTransform = clothGo.transform;
+            clothTransform.position = clothData.Position;
+            clothTransform.rotation = clothData.Orientation;
             TPC_Controller.DZInteractiveObject.ClothArmor clothObj = null;
             if (clothData.ProfileId < 1)
             {
                 clothObj = new TPC_Controller.DZInteractiveObject.ClothArmor(
                    clothData.Appearance,
                    clothData.ArmorPower,
-                   heroTransform,
+                   clothTransform,
                    -1);
             }
             else
@@ -58,13 +58,13 @@ namespace AdapterRPGtoTPC
                 clothObj = new TPC_Controller.DZInteractiveObject.ClothArmor(
                    0,
                    clothData.ArmorPower,
-                   heroTransform,
+                   clothTransform,
                    clothData.ProfileId);
             }
 
 
-            heroTransform.gameObject.AddComponent<InteractiveObjectDestroyer>().IntrObject = clothObj;
-            heroTransform.gameObject.AddComponent<RPGGOContainer>().RpgGameObject = clothData;
+            clothTransform.gameObject.AddComponent<InteractiveObjectDestroyer>().IntrObject = clothObj;
+            clothTransform.gameObject.AddComponent<RPGGOContainer>().RpgGameObject = clothData;
 
             return clothObj;
         }
