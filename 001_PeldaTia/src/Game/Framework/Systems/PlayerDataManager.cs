@@ -390,7 +390,7 @@ namespace Game.Framework.Systems
                 energyBooster = GetBoosterProperty(BoosterType.EnergyTournamentRestore)[0];
             }
 
-            double elapsedTimeTotalMinutes = 30 - (ServerTime - GetCurrentAccount().LastUpdateEnergy).TotalMinutes;
+            double elapsedTimeTotalMinutes = EnergyRecoveryTimeMinutes - (ServerTime - GetCurrentAccount().LastUpdateEnergy).TotalMinutes;
             if (energyBooster != null)
             {
                 var gettedTime = 0d;
@@ -405,7 +405,7 @@ namespace Game.Framework.Systems
                     elapsedTimeTotalMinutes = gettedTime * 2;
                 }
 
-                elapsedTimeTotalMinutes = 30 - elapsedTimeTotalMinutes;
+                elapsedTimeTotalMinutes = EnergyRecoveryTimeMinutes - elapsedTimeTotalMinutes;
             }
 
              if (elapsedTimeTotalMinutes > 0)
@@ -531,7 +531,7 @@ namespace Game.Framework.Systems
 
                 if (GetCurrentAccount().GetCurrency(Currency.BattlePass) < MaxBattlePass)
                 {
-                    GetCurrentAccount().LastUpdateEnergy = ServerTime.AddMinutes(-(elapsedTimeTotalMinutes % 30));
+                    GetCurrentAccount().LastUpdateEnergy = ServerTime.AddMinutes(-(elapsedTimeTotalMinutes % EnergyRecoveryTimeMinutes));
                 }
 
                 SaveProgress();
@@ -614,9 +614,9 @@ namespace Game.Framework.Systems
             return !string.IsNullOrEmpty(accountModelJson) ? JsonUtility.FromJson<AccountModel>(accountModelJson) : null;
         }
 
-        public static void SaveAccountModel(AccountModel tournamentUser)
+        public static void SaveAccountModel(AccountModel accountModel)
         {
-            SaveLocalAccountFile(CompressString(JsonUtility.ToJson(tournamentUser)));
+            SaveLocalAccountFile(CompressString(JsonUtility.ToJson(accountModel)));
         }
 
         public static void RemoveSave()
@@ -1362,8 +1362,7 @@ namespace Game.Framework.Systems
         
         public static string ConvertNextTournamentTimeToString(int seconds)
         {
-            var s = seconds;
-            TimeSpan t = new TimeSpan(0, 0, (int)s);
+            TimeSpan t = new TimeSpan(0, 0, seconds);
             string message = XLocalization.Get("Tournament@willstartsoon");
 
             if (t.TotalDays > 1)
