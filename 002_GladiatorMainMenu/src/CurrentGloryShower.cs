@@ -3,42 +3,42 @@ using UnityEngine.UI;
 
 public class CurrentGloryShower : MonoBehaviour
 {
-    private static int _currentGold = 0;
-    private int _targetGold;
+    private static int _currentGlory = 0;
+    private int _targetGlory;
 
     private Text txt;
 
     private void OnEnable()
     {
         txt = GetComponent<Text>();
-        txt.text = _currentGold.ToString();
+        txt.text = _currentGlory.ToString();
 
-        _targetGold = GameData.GetGameData().CurrentArenaGlory;
+        _targetGlory = GameData.GetGameData().CurrentArenaGlory;
 
-        GameData.OnArenaGloryChanged += SetGold;
+        GameData.OnArenaGloryChanged += SetGlory;
     }
 
     private void OnDisable()
     {
-        GameData.OnArenaGloryChanged -= SetGold;
+        GameData.OnArenaGloryChanged -= SetGlory;
     }
 
-    void SetGold(int old, int newValue)
+    void SetGlory(int old, int newValue)
     {
-        _targetGold = newValue;
+        _targetGlory = newValue;
     }
 
     private void FixedUpdate()
     {
-        if (_currentGold != _targetGold)
+        if (_currentGlory != _targetGlory)
         {
-            var diff = _targetGold - _currentGold;
+            var diff = _targetGlory - _currentGlory;
             var step = (int)(diff * Time.fixedDeltaTime * 2);
             if (step == 0)
                 step = diff;
 
-            _currentGold += step;
-            txt.text = _currentGold.ToString();
+            _currentGlory += step;
+            txt.text = _currentGlory.ToString();
         }
     }
 }

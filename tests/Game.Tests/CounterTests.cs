@@ -12,7 +12,7 @@ namespace Game.Tests
         {
             GameData.Unload();
             typeof(CurrentGoldShower).GetField("_currentGold", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, -1);
-            typeof(CurrentGloryShower).GetField("_currentGold", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+            typeof(CurrentGloryShower).GetField("_currentGlory", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
             CurrentGoldShower.Frozen = false;
         }
 
