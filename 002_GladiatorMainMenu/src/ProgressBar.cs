@@ -44,8 +44,8 @@ public class ProgressBar : MonoBehaviour
         _marqueePosition++;
         for (int i = 0; i < _images.Length; i++)
         {
-            bool flag = ((i - _marqueePosition) % _images.Length + _images.Length <= _marqueeLength);
-            _images[i].sprite = flag ? _spriteOn : _spriteOff;
+            bool isOn = ((i - _marqueePosition) % _images.Length + _images.Length <= _marqueeLength);
+            _images[i].sprite = isOn ? _spriteOn : _spriteOff;
         }
     }
 
