@@ -75,8 +75,8 @@ public class MainCharacteraramsDelta : MonoBehaviour
 
 	float GetBlockPower()
 	{
-		var sourceValue1 = 0f;
-		var sourceValue2 = 0f;
+		var blockValue = 0f;
+		var maxBlockValue = 0f;
 		var armorValue = 0f;
 
 		foreach (var item in GameData.GetGameData().MainCharacter.ClosedOnHuman.AllCarringObjects) 
@@ -87,16 +87,16 @@ public class MainCharacteraramsDelta : MonoBehaviour
 			{
 				if(weapon.Weapon_Type == WeaponType.shield)
 				{
-					sourceValue1 = weapon.Mass;
+					blockValue = weapon.Mass;
 				}
 				else
 				{
-					sourceValue1 = 1.5f;
+					blockValue = 1.5f;
 				}
 
-				if(sourceValue1 > sourceValue2)
+				if(blockValue > maxBlockValue)
 				{
-					sourceValue2 = sourceValue1;
+					maxBlockValue = blockValue;
 				}
 			}
 
@@ -108,12 +108,12 @@ public class MainCharacteraramsDelta : MonoBehaviour
 			}
 		}
 
-		return sourceValue2 + armorValue;
+		return maxBlockValue + armorValue;
 	}
 
 	float GetSpeed()
 	{
-		var sourceValue1 = 0f;
+		var attackDuration = 0f;
 
 		foreach (var item in GameData.GetGameData().MainCharacter.ClosedOnHuman.AllCarringObjects) 
 		{
@@ -125,12 +125,12 @@ public class MainCharacteraramsDelta : MonoBehaviour
 
 				if(weapon.Length > 0)
 				{
-					sourceValue1 = sourceValue;
+					attackDuration = sourceValue;
 				}
 			}
 		}
 
-		return MathFunctions.MinAttackDuration / (MathFunctions.WeaponAttackDurationClamper(sourceValue1/ MathFunctions.AttackSpeedMultiplier(GameData.GetGameData().MainCharacter.MaxSterngth))) ;
+		return MathFunctions.MinAttackDuration / (MathFunctions.WeaponAttackDurationClamper(attackDuration/ MathFunctions.AttackSpeedMultiplier(GameData.GetGameData().MainCharacter.MaxSterngth))) ;
 	}
 
 	// Update is called once per frame
