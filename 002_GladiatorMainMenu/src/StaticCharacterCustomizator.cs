@@ -80,8 +80,8 @@ public class StaticCharacterCustomizator
         {
             if (item as HoldInteraction != null)
             {
-                var interVRL = item as HoldInteraction;
-                if (takeType == interVRL.TakingType)
+                var holdInteraction = item as HoldInteraction;
+                if (takeType == holdInteraction.TakingType)
                 {
                     item.Break();
                     GameObject.Destroy(item.SubmissiveObject.ObjTransform.gameObject);
@@ -90,14 +90,14 @@ public class StaticCharacterCustomizator
                 {
                     if (takeType == TakingTypes.inLeftHand)
                     {
-                        if (interVRL.TakingType == TakingTypes.inRightHand || interVRL.TakingType == TakingTypes.inBothHands)
+                        if (holdInteraction.TakingType == TakingTypes.inRightHand || holdInteraction.TakingType == TakingTypes.inBothHands)
                         {
                             item.Break();
                             GameObject.Destroy(item.SubmissiveObject.ObjTransform.gameObject);
                             continue;
                         }
                     }
-                    if (interVRL.TakingType == TakingTypes.inLeftHand)
+                    if (holdInteraction.TakingType == TakingTypes.inLeftHand)
                     {
                         if (takeType == TakingTypes.inRightHand || takeType == TakingTypes.inBothHands)
                         {
