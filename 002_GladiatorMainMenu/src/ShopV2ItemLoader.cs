@@ -133,8 +133,8 @@ public class ShopV2ItemLoader : MonoBehaviour {
     /// <param name="iType"></param>
     /// <returns></returns>
     private bool FilterCopetetive(ItemType iType) {
-        foreach (ItemType texItemType in Filters) {
-            if (texItemType == iType)
+        foreach (ItemType filter in Filters) {
+            if (filter == iType)
                 return true;
         }
         return false;
@@ -147,9 +147,9 @@ public class ShopV2ItemLoader : MonoBehaviour {
     /// <returns></returns>
     private bool OlreadyPurchased(ItemManagerAsset.Items item) {
         var purchused = GameData.GetGameData().GetPurchasedItems();
-        foreach (RPGGameObject itemTexture in purchused) {
-            if (item.ItemInnerType == ExtensionItemType.ConvertToItemType(itemTexture)
-                && item.SubType == itemTexture.Appearance)
+        foreach (RPGGameObject purchasedItem in purchused) {
+            if (item.ItemInnerType == ExtensionItemType.ConvertToItemType(purchasedItem)
+                && item.SubType == purchasedItem.Appearance)
                 return true;
         }
         return false;
