@@ -120,7 +120,7 @@ public class ShopV2ItemLoader : MonoBehaviour {
         _purchaseble = _purchaseble.OrderByDescending(x => x.Price).ToList();
         foreach (ItemManagerAsset.Items item in _purchaseble) {
             var inst = Instantiate(_prefubForShop, transform);
-            _loadedItems.Add((inst as Component).gameObject);
+            _loadedItems.Add(inst.gameObject);
             // инстанц
             inst.Init(item);
         }
