@@ -10,7 +10,7 @@ public class ScreenNoSleep : MonoBehaviour
 
     void Start()
     {
-        Screen.sleepTimeout = -1;  //NeverSleep
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     void Update()
