@@ -1,6 +1,5 @@
 /*
- * An example class of the Unity UI Extensions package (FancyScrollView examples): Example02Scene names it,
- * the repo lacks it.
+ * An example class of the Unity UI Extensions package (FancyScrollView examples).
  *
  * Drag example scroll view: follows its ScrollPositionController, takes a new list of cell data on
  * demand, and on a pressed cell selects it and scrolls it to the middle.

@@ -1,6 +1,5 @@
 /*
- * An example class of the Unity UI Extensions package (FancyScrollView examples): Example02Scene names it,
- * the repo lacks it.
+ * An example class of the Unity UI Extensions package (FancyScrollView examples).
  *
  * Cell of the drag example: shows its message, tints itself when it is the selected cell, and
  * reports a press of its button to the shared context. It moves down the view as the scroll

@@ -1,6 +1,5 @@
 /*
- * An example class of the Unity UI Extensions package (FancyScrollView examples): Example03Scene names it,
- * the repo lacks it.
+ * An example class of the Unity UI Extensions package (FancyScrollView examples).
  *
  * Cell of the scroll-direction example: shows its message, tints itself when it is the selected
  * cell, reports a press of its button to the shared context, and moves across the view from left
