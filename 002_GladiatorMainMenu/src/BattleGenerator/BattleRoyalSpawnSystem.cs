@@ -76,8 +76,8 @@ namespace BattleGenerator
             humChar.AILevelMask += (int) AILevel.Nano_Evasion;
             humChar.AILevelMask += (int) AILevel.Attack;
 
-            TPC_Controller.DZInteractiveObject.InteractiveObject iAR=AdapterRPGtoTPC.SpawnerRPGObjects.Spawn(humChar);
-            _spawnedWariors.Add(iAR.ObjTransform, humChar);
+            TPC_Controller.DZInteractiveObject.InteractiveObject spawnedHumObj=AdapterRPGtoTPC.SpawnerRPGObjects.Spawn(humChar);
+            _spawnedWariors.Add(spawnedHumObj.ObjTransform, humChar);
             _warriorIndex++;
         }
 
