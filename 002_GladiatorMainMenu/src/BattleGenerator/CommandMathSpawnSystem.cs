@@ -52,7 +52,7 @@ namespace BattleGenerator
 							spawnPosIndex = transform.GetChild(spawnPointIndex).childCount - 1;
 						}
 
-						SpawnCharacterInRandomPoint(hum, transform.GetChild(spawnPointIndex).GetChild(spawnPosIndex), _fractionIndex);
+						SpawnCharacterAtPoint(hum, transform.GetChild(spawnPointIndex).GetChild(spawnPosIndex), _fractionIndex);
 						spawnPosIndex++;
 					}
 					if (enemiesCount > 0)
@@ -149,7 +149,7 @@ namespace BattleGenerator
 			}
 		}
 
-		void	SpawnCharacterInRandomPoint(HumanCharacter humChar, Transform spawnPoint, int fraction)
+		void	SpawnCharacterAtPoint(HumanCharacter humChar, Transform spawnPoint, int fraction)
 		{
 			Transform posTransform = spawnPoint;
 
