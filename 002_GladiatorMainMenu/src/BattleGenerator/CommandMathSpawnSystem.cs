@@ -41,8 +41,7 @@ namespace BattleGenerator
 							enemiesCount = -1;
 							_playerFraction = _fractionIndex;
 						}
-						int spawnPointIndex = 0;
-						spawnPointIndex = _fractionIndex - 1;
+						int spawnPointIndex = _fractionIndex - 1;
 						if (spawnPointIndex >= transform.childCount)
 						{
 							spawnPointIndex = transform.childCount - 1;
@@ -151,11 +150,9 @@ namespace BattleGenerator
 
 		void	SpawnCharacterAtPoint(HumanCharacter humChar, Transform spawnPoint, int fraction)
 		{
-			Transform posTransform = spawnPoint;
-
 			humChar.FractionMask = fraction;
-			humChar.Position = posTransform.position;
-			humChar.Orientation = posTransform.rotation;
+			humChar.Position = spawnPoint.position;
+			humChar.Orientation = spawnPoint.rotation;
 			humChar.CurrentHealth = humChar.MaxHealth;
 			humChar.CurrentEndurence = humChar.MaxEndurence;
 
