@@ -41,8 +41,7 @@ namespace BattleGenerator
 							enemiesCount = -1;
 							_playerFraction = _fractionIndex;
 						}
-						int spawnPointIndex = 0;
-						spawnPointIndex = _fractionIndex - 1;
+						int spawnPointIndex = _fractionIndex - 1;
 						if (spawnPointIndex >= transform.childCount)
 						{
 							spawnPointIndex = transform.childCount - 1;
@@ -52,7 +51,7 @@ namespace BattleGenerator
 							spawnPosIndex = transform.GetChild(spawnPointIndex).childCount - 1;
 						}
 
-						SpawnCharacterInRandomPoint(hum, transform.GetChild(spawnPointIndex).GetChild(spawnPosIndex), _fractionIndex);
+						SpawnCharacterAtPoint(hum, transform.GetChild(spawnPointIndex).GetChild(spawnPosIndex), _fractionIndex);
 						spawnPosIndex++;
 					}
 					if (enemiesCount > 0)
@@ -149,13 +148,11 @@ namespace BattleGenerator
 			}
 		}
 
-		void	SpawnCharacterInRandomPoint(HumanCharacter humChar, Transform spawnPoint, int fraction)
+		void	SpawnCharacterAtPoint(HumanCharacter humChar, Transform spawnPoint, int fraction)
 		{
-			Transform posTransform = spawnPoint;
-
 			humChar.FractionMask = fraction;
-			humChar.Position = posTransform.position;
-			humChar.Orientation = posTransform.rotation;
+			humChar.Position = spawnPoint.position;
+			humChar.Orientation = spawnPoint.rotation;
 			humChar.CurrentHealth = humChar.MaxHealth;
 			humChar.CurrentEndurence = humChar.MaxEndurence;
 
